@@ -1,0 +1,176 @@
+using UnityEngine;
+using System.Collections;
+using DoozyUI;
+using DG.Tweening;
+
+/// <summary>
+/// Shows an effect only for the listed skill ids, with mEffectType choosing the animation.
+/// </summary>
+public class FightUISkillEffect : MonoBehaviour
+{
+    public float mDelay;
+    public UISkillEffectType mEffectType = UISkillEffectType.SkillNone;
+    private UISkillEffectAni mAni;
+    CanvasGroup mCanGroup;
+
+    public  int[]  mSkillID;
+    public float mDuration;
+
+    void SetAni()
+    {
+        switch (mEffectType)
+        {
+            case UISkillEffectType.SkillNone:
+                break;
+            case UISkillEffectType.SkillDuangShake:
+                // A new animation object on each show, so an older sequence is not killed by the
+                // next one.
+                mAni = new UISkillDuangShakeUIEffect();
+                break;
+            case UISkillEffectType.SkillMove:
+                mAni = new UISkillMoveUIEffect();
+                break;
+            case UISkillEffectType.SkillNormalShake:
+                // The shake uses this component's mDuration and a fixed out time of 0.3s.
+                mAni = new UISkillNormalShakeEffectAni(mDuration,0.3f);
+                break;
+            default:
+                break;
+        }
+    }
+
+    public void ShowEffect(int mID)
+    {
+        if (!IsAvaibleID(mID))
+        {
+            return;
+        }
+        SetAni();
+
+        if (mEffectType == UISkillEffectType.SkillNone)
+        {
+            return;
+        }
+        gameObject.SetActive(true);
+
+        // Kept at alpha 0 until the delay ends, so nothing flashes before the effect starts.
+        mCanGroup = GetComponent<CanvasGroup>();
+        if (mCanGroup != null)
+        {
+            mCanGroup.alpha = 0;
+        }
+        StartCoroutine(ShowAni(transform));
+    }
+
+    IEnumerator ShowAni(Transform pTrans)
+    {
+        // Waits one frame first, so mDelay counts from the next frame.
+        yield return null;
+        yield return new WaitForSeconds(mDelay);
+        
+        if (mAni != null)
+        {
+            if (mCanGroup != null)
+            {
+                mCanGroup.alpha = 1;
+            }
+            mAni.DoAni(pTrans);
+        }
+    }
+
+
+    public bool IsAvaibleID(int id)
+    {
+        // An empty id list means no skill triggers the effect.
+        for (int i = 0; i < mSkillID.Length; i++)
+        {
+            if (mSkillID[i] == id)
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+}
+
+public class UISkillEffectAni
+{
+    protected Sequence mSeq;
+    public virtual void DoAni(Transform pTrans)
+    {
+        // Kills any running sequence so two animations never drive the same object.
+        if (mSeq != null)
+        {
+            mSeq.Kill(false);
+            mSeq = null;
+        }
+
+        mSeq = DOTween.Sequence();
+        pTrans.gameObject.SetActive(true);
+    } 
+}
+
+
+/// <summary>
+/// 左右滑动效果
+/// </summary>
+public class UISkillMoveUIEffect : UISkillEffectAni
+{
+    float mInAndOutTime = 0.1f;
+    float mStadyTime = 0.4f;
+    float mMoveDistance = 120;
+
+
+
+    
+}
+
+
+/// <summary>
+/// 普通震动效果
+/// </summary>
+public class UISkillNormalShakeEffectAni : UISkillEffectAni
+{
+    float mShakeDuration = 0.8f;
+
+    float outTime = 0.3f;
+    public UISkillNormalShakeEffectAni()
+    {
+
+    }
+
+    public UISkillNormalShakeEffectAni(float pduration, float pOutTime)
+    {
+        outTime = pOutTime;
+        mShakeDuration = pduration;
+    }
+    float mShakeRatio = 30;
+
+}
+
+/// <summary>
+/// Duang震动效果
+/// </summary>
+public class UISkillDuangShakeUIEffect : UISkillEffectAni
+{
+    float mShakeDuration = 0.8f;
+
+    float outTime = 0.3f;
+    public UISkillDuangShakeUIEffect()
+    {
+
+    }
+
+    public UISkillDuangShakeUIEffect(float pduration, float pOutTime)
+    {
+        outTime = pOutTime;
+        mShakeDuration = pduration;
+    }
+
+    float x_Offset = 50;
+    float z_Rotate_Offset = 20;
+    float mShakeRatio = 30;
+    float yMoveDistance = 100;
+    float moveTime = 0.2f;
+}

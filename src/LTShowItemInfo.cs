@@ -1,0 +1,119 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Item card that fills icon, rarity frame, name and description colour from the item config table;
+/// any reference left unassigned in the inspector is looked up by child name in Awake.
+/// </summary>
+public class LTShowItemInfo : MonoBehaviour
+{
+	public virtual void Awake()
+	{
+		if (this.mItemIcon == null)
+		{
+			// Child names are matched exactly, so the spelling "ItemICon" must match the prefab
+			// hierarchy.
+			Transform iconTrans = base.transform.FindChild("ItemICon");
+			if (iconTrans != null)
+			{
+				this.mItemIcon = iconTrans.GetComponent<Image>();
+			}
+		}
+		if (this.mClassIcon == null)
+		{
+			Transform classTrans = base.transform.FindChild("ItemClass");
+			if (classTrans != null)
+			{
+				this.mClassIcon = classTrans.GetComponent<Image>();
+			}
+		}
+		if (this.mItemName == null)
+		{
+			Transform nameTrans = base.transform.FindChild("ItemName");
+			if (nameTrans != null)
+			{
+				this.mItemName = nameTrans.GetComponent<Text>();
+			}
+		}
+		if (this.mItemDes == null)
+		{
+			Transform desTextTrans = base.transform.FindChild("ItemDes");
+			if (desTextTrans != null)
+			{
+				this.mItemDes = desTextTrans.GetComponent<Text>();
+			}
+		}
+		if (this.DesTrans == null)
+		{
+			// Looked up as "Destinataion"; renaming the child without updating this string leaves
+			// DesTrans null.
+			Transform destination = base.transform.FindChild("Destinataion");
+			if (destination != null)
+			{
+				this.DesTrans = destination;
+			}
+		}
+	}
+
+	public virtual void RefreshItem(int pItemID, int pClass)
+	{
+		this.ItemID = pItemID;
+		Hashtable itemById = sdConfDataMgr.Instance().GetItemById(pItemID.ToString());
+		// A class of -1 means take the rarity from the item's "Quility" field.
+		if (pClass == -1)
+		{
+			pClass = int.Parse(itemById["Quility"].ToString());
+		}
+		this.mItemClass = pClass;
+		// Class is 1-based; class 1 maps to index 0 of classSpriteName and classColor, so 0 or a
+		// value above the table length throws.
+		string classSprite = "Equip_" + LTRoleAttrMgr.classSpriteName[pClass - 1];
+		Color color = LTRoleAttrMgr.classColor[pClass - 1];
+		// Icon and name stay empty strings when the item id has no config entry.
+		string iconPath = string.Empty;
+		string showName = string.Empty;
+		if (itemById != null)
+		{
+			iconPath = itemById["IconPath"].ToString();
+			showName = itemById["ShowName"].ToString();
+		}
+		if (this.mItemIcon != null)
+		{
+			UIManagerExten.SetSpriteByName(this.mItemIcon, iconPath, null);
+		}
+		if (this.mClassIcon != null)
+		{
+			UIManagerExten.SetSpriteByName(this.mClassIcon, classSprite, null);
+		}
+		if (this.mItemName != null)
+		{
+			this.mItemName.text = showName;
+			this.mItemName.color = color;
+		}
+		if (this.mItemDes != null)
+		{
+			this.mItemDes.text = string.Empty;
+			this.mItemDes.color = color;
+		}
+	}
+
+	public virtual void ShowItemAni()
+	{
+	}
+
+	public Image mClassIcon;
+
+	public Image mItemIcon;
+
+	public Text mItemName;
+
+	public Text mItemDes;
+
+	public Transform DesTrans;
+
+	public int ItemID;
+
+	protected int mItemClass;
+}

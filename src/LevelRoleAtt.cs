@@ -1,0 +1,4 @@
+using LY;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton holder with no members.
+/// </summary>
+public class ShowMsgHintManager : Singleton<ShowMsgHintManager>
+{
+
+}

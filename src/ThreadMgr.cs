@@ -1,0 +1,169 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+public class ThreadMgr
+{
+    private static ThreadMgr mInstance = null;
+    private Queue<Action> threadList1 = new Queue<Action>();
+    private Queue<Action> threadList2 = new Queue<Action>();
+    private Queue<Action> threadList3 = new Queue<Action>();
+    private int countCurr = 0;
+    private int count1 = 0;
+    private int count2 = 0;
+    private int count3 = 0;
+    public static ThreadMgr Instance
+    {
+        get
+        {
+            if (null == mInstance)
+            {
+                mInstance = new ThreadMgr();
+                mInstance.OnInstance();
+            }
+            return mInstance;
+        }
+    }
+
+    private void OnInstance()
+    {
+
+    }
+
+    public int CountCurr
+    {
+        get
+        {
+            return count1 + count2 + count3;
+        }
+    }
+
+    private int ind = 0;
+    /// <summary>
+    /// Spreads actions round-robin over three queues; e.g. the fourth action goes back to queue
+    /// one.
+    /// </summary>
+    public void AddThread(Action action)
+    {
+        if (ind == 0)
+        {
+            threadList1.Enqueue(action);
+        }
+        else if (ind == 1)
+        {
+            threadList2.Enqueue(action);
+        }
+        else if (ind == 2)
+        {
+            threadList3.Enqueue(action);
+        }
+        ind++;
+        if (ind >= 3)
+        {
+            ind = 0;
+        }
+    }
+
+    public void StartThread()
+    {
+        // Stops the clone loop first; a running loop exits on its next check.
+        StartCloneHashTable(false);
+        // Counts are taken before the workers start, so CountCurr reflects queued work at once.
+        count1 = threadList1.Count;
+        count2 = threadList2.Count;
+        count3 = threadList3.Count;
+        ThreadPool.QueueUserWorkItem(OnRunThread1);
+        ThreadPool.QueueUserWorkItem(OnRunThread2);
+        ThreadPool.QueueUserWorkItem(OnRunThread3);
+
+    }
+
+    private void OnRunThread1(object obj)
+    {
+        // Destroy stops workers only between actions; anything left stays queued.
+        while (threadList1.Count > 0 && !isDestroy)
+        {
+            Action action = threadList1.Dequeue();
+            // Count drops when an action is taken, not when it finishes, so CountCurr can be zero
+            // while the last action still runs.
+            count1 = threadList1.Count;
+            // Null actions are skipped.
+            if (action != null)
+            {
+                action.Invoke();
+            }
+        }
+    }
+
+    private void OnRunThread2(object obj)
+    {
+        while (threadList2.Count > 0 && !isDestroy)
+        {
+            Action action = threadList2.Dequeue();
+            count2 = threadList2.Count;
+            if (action != null)
+            {
+                action.Invoke();
+            }
+        }
+    }
+
+    private void OnRunThread3(object obj)
+    {
+        while (threadList3.Count > 0 && !isDestroy)
+        {
+            Action action = threadList3.Dequeue();
+            count3 = threadList3.Count;
+            if (action != null)
+            {
+                action.Invoke();
+            }
+        }
+    }
+
+    private bool startCloneBln = false;
+
+    public void StartClonehashTable(sdGameLevel.LevelType levelType)
+    {
+        // Runs only for level types other than NONE and Login.
+        StartCloneHashTable(levelType != sdGameLevel.LevelType.NONE && levelType != sdGameLevel.LevelType.Login);
+    }
+    public void StartCloneHashTable(bool bln)
+    {
+        // A worker is queued only on a false-to-true change, so repeated true calls never start a
+        // second loop.
+        if (startCloneBln == bln)
+        {
+            return;
+        }
+        startCloneBln = bln;
+        if (startCloneBln)
+        {
+            ThreadPool.QueueUserWorkItem(OnRunCloneHashTable);
+        }
+    }
+
+    private void OnRunCloneHashTable(object obj)
+    {
+        while (startCloneBln && !isDestroy)
+        {
+            if (sdConfDataMgr.Instance().OnRunCloneHaseTable())
+            {
+                // Clearing the flag ends the loop and lets the next true call start a new one.
+                startCloneBln = false;
+            }
+        }
+    }
+
+    private bool isDestroy = false;
+    public void OnDestroy()
+    {
+        isDestroy = true;
+    }
+
+    public void Clear()
+    {
+
+    }
+}
