@@ -1,4 +1,3 @@
-using HeaderProtoCommon;
 using UnityEngine;
 
 public class GameSwitchData : MonoBehaviour

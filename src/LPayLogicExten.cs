@@ -1,5 +1,4 @@
 using System;
-using StageCommon;
 public static class LPayLogicExten
 	{
 		/// <summary>

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using StageCommon;
 using System.Text;
 
-using Whalin;
-using Actor;
 
     /// <summary>
     /// LSDK2接口的标准实现

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using UniEventSystem;
 
 /** 此界面显示道具，包括宠物、武器、皮肤等*/
 public class LTItemDisplayUI : RPGPanelBase<LTItemDisplayUI>

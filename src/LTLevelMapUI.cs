@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using HutongGames.PlayMaker;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using UniEventSystem;
 
 /** 此界面显示关卡地图*/
 

@@ -1,4 +1,3 @@
-using Data.ClothesStruct;
 using System;
 using System.Collections;
 using System.Collections.Generic;

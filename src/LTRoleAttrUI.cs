@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using plugins.ad;
-using UIWidgets;
 
 public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Framework.Data;
 
 public class LevelTeachTip : sdTriggerReceiver
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening.Core;
 using DG.Tweening;
-using Phoenix.ActionExtension;
 
 public partial class NewBubbleBaseLogic {
    

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Phoenix.FileManagement;
 using DG.Tweening;
 using DoozyUI;
-using Phoenix.PlaymakerExtension;
 /// <summary>
 /// 关卡管理类(控制关卡开放，解锁弹出动画)
 /// </summary>

@@ -1,8 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
-using StageCommon;
 using UnityEngine.UI;
-using Actor;
     /// <summary>
     /// 支付需要用的ID映射列表
     /// </summary>

@@ -1,11 +1,5 @@
-using Games.Level;
-using LevelEditor;
-using Games.LevelData;
-using ResData;
 using System;
 using UnityEngine;
-using Games.Skill;
-using Games.Events;
 
 public class TSingleton<T>
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using HeaderProto;
-using HowinSystem.UI;
-using HowinSystem;
 
 public class PlayMakerMovieScene : BaseMovieScene
 {

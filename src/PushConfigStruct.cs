@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using HowinLibrary;
 using Hashtable = System.Collections.Hashtable;
 using UnityEngine;
 /// <summary>

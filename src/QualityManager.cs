@@ -1,5 +1,4 @@
 using UnityEngine;
-using HowinLibrary;
 
 
 public class QualityManager : TSingleton<QualityManager>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using MelraTix;
 using UnityEngine.UI;
-using LosingPassword;
 using UnityEngine.EventSystems;
 using DoozyUI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using StageCommon;
 
     public class ServerDataManager : Singleton<ServerDataManager>
     {

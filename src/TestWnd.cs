@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using UIWidgets;
 using System.Xml.Serialization;
-using Howin;
 using DG.Tweening;
 using System;
 using System.Reflection;

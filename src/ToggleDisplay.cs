@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LY;
 
 /// <summary>
 /// Alternates obj_1 and obj_2 every showTime seconds. showFisrt picks which one is visible first.

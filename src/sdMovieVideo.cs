@@ -1,5 +1,4 @@
 using UnityEngine;
-using DD.GameData.ResourcesTable;
 
 public class sdMovieVideo : sdMovieBase<sdMovieVideo>
 {

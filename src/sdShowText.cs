@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using LSDK;
 
 
 public class sdShowText : MonoBehaviour 

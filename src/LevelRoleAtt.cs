@@ -1,4 +1,0 @@
-using LY;
-using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.SceneManagement;

@@ -1,0 +1,128 @@
+// Stands in for the player's screen and touch: console actions run between frames (DESIGN.md, 'The engine stand-in').
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class ConsoleDevice
+    {
+        public static int Run(TextReader input, TextWriter output, float step = 1f / 30f)
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0) continue;
+                output.WriteLine("> " + line);
+                string[] w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                string arg = w.Length > 1 ? w[1] : "";
+                try
+                {
+                    switch (w[0])
+                    {
+                        case "quit": Engine.Quit(); output.Flush(); return 0;
+                        case "screen":
+                            var lines = new List<string>();
+                            foreach (GameObject go in Roots()) Collect(go, 0, lines);
+                            foreach (string l in lines) output.WriteLine(l);
+                            break;
+                        case "wait":
+                            int n = (int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / step - 1e-4);
+                            for (int i = 0; i < n; i++) Engine.Tick(step);
+                            break;
+                        case "key":
+                            if (!Enum.TryParse(arg, true, out KeyCode k)) { output.WriteLine("no key " + arg); break; }
+                            Input.PressKey(k);
+                            Engine.Tick(step);
+                            break;
+                        case "click":
+                            Button b = Find<Button>(arg, x => x.interactable);
+                            if (b == null) { output.WriteLine("no button " + arg); break; }
+                            Input.PressMouse(0);
+                            b.OnPointerClick(new PointerEventData(null));
+                            Engine.Tick(step);
+                            break;
+                        case "type":
+                            InputField f = Find<InputField>(arg, x => x.interactable);
+                            if (f == null) { output.WriteLine("no input field " + arg); break; }
+                            string text = w.Length > 2 ? w[2] : "";
+                            f.text = text;
+                            f.onValueChanged.Invoke(text);
+                            f.onEndEdit.Invoke(text);
+                            Engine.Tick(step);
+                            break;
+                        default: output.WriteLine("unknown action " + w[0] + " (click, type, key, wait, screen, quit)"); break;
+                    }
+                }
+                catch (Exception e) { output.WriteLine("! " + e); }
+                output.Flush();
+            }
+            Engine.Quit();
+            return 0;
+        }
+
+        static List<GameObject> Roots() => Engine.Roots.ToList();
+
+        static IEnumerable<GameObject> Tree(GameObject go)
+        {
+            yield return go;
+            for (int i = 0; i < go.transform.childCount; i++)
+                foreach (GameObject d in Tree(go.transform.GetChild(i).gameObject)) yield return d;
+        }
+
+        static bool Same(string name, string want) => name == want || Regex.Replace(name, @"^(\[[^\]]*\])+", "") == want;
+
+        static T Find<T>(string path, Func<T, bool> usable) where T : Behaviour
+        {
+            string[] want = path.Split('/');
+            foreach (GameObject go in Roots().SelectMany(Tree))
+            {
+                T c = go.GetComponent<T>();
+                if (c == null || !c.isActiveAndEnabled || !usable(c)) continue;
+                Transform t = go.transform;
+                int i = want.Length - 1;
+                for (; i >= 0 && t != null && Same(t.name, want[i]); i--) t = t.parent;
+                if (i < 0) return c;
+            }
+            return null;
+        }
+
+        static void Collect(GameObject go, int depth, List<string> lines)
+        {
+            if (!go.activeInHierarchy) return;
+            string pad = new string(' ', depth * 2);
+            int at = lines.Count;
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                string s = Describe(c);
+                if (s != null) lines.Add(pad + go.name + ": " + s);
+            }
+            bool own = lines.Count > at;
+            for (int i = 0; i < go.transform.childCount; i++) Collect(go.transform.GetChild(i).gameObject, depth + 1, lines);
+            if (!own && lines.Count > at) lines.Insert(at, pad + go.name);
+        }
+
+        static string Quote(string s) => "\"" + (s ?? "").Replace("\n", "\\n") + "\"";
+
+        static string Describe(Component c)
+        {
+            if (c is Behaviour b && !b.enabled) return null;
+            switch (c)
+            {
+                case Text t: return "Text " + Quote(t.text);
+                case Image i: Sprite s = i.overrideSprite != null ? i.overrideSprite : i.sprite; return s != null ? "Image " + s.name : "Image";
+                case RawImage r: return r.texture != null ? "RawImage " + r.texture.name : "RawImage";
+                case Button bt: return bt.interactable ? "Button" : "Button (not interactable)";
+                case InputField f: return "InputField " + Quote(f.text);
+                case Toggle tg: return "Toggle " + (tg.isOn ? "on" : "off");
+                default: return null;
+            }
+        }
+    }
+}
