@@ -42,18 +42,17 @@ namespace UnityEngine
                             Engine.Tick(step);
                             break;
                         case "click":
-                            Button b = Find<Button>(arg, x => x.interactable);
+                            Button b = Find<Button>(arg, x => x.IsInteractable());
                             if (b == null) { output.WriteLine("no button " + arg); break; }
                             Input.PressMouse(0);
                             b.OnPointerClick(new PointerEventData(null));
                             Engine.Tick(step);
                             break;
                         case "type":
-                            InputField f = Find<InputField>(arg, x => x.interactable);
+                            InputField f = Find<InputField>(arg, x => x.IsInteractable());
                             if (f == null) { output.WriteLine("no input field " + arg); break; }
                             string text = w.Length > 2 ? w[2] : "";
                             f.text = text;
-                            f.onValueChanged.Invoke(text);
                             f.onEndEdit.Invoke(text);
                             Engine.Tick(step);
                             break;
@@ -76,7 +75,7 @@ namespace UnityEngine
                 foreach (GameObject d in Tree(go.transform.GetChild(i).gameObject)) yield return d;
         }
 
-        static bool Same(string name, string want) => name == want || Regex.Replace(name, @"^(\[[^\]]*\])+", "") == want;
+        static bool Same(string name, string want) => name == want || Regex.Replace(name, @"^(\[[^\]]*\])+|\(Clone\)$", "") == want;
 
         static T Find<T>(string path, Func<T, bool> usable) where T : Behaviour
         {
@@ -116,9 +115,9 @@ namespace UnityEngine
             switch (c)
             {
                 case Text t: return "Text " + Quote(t.text);
-                case Image i: Sprite s = i.overrideSprite != null ? i.overrideSprite : i.sprite; return s != null ? "Image " + s.name : "Image";
+                case Image i: return i.overrideSprite != null ? "Image " + i.overrideSprite.name : "Image";
                 case RawImage r: return r.texture != null ? "RawImage " + r.texture.name : "RawImage";
-                case Button bt: return bt.interactable ? "Button" : "Button (not interactable)";
+                case Button bt: return bt.IsInteractable() ? "Button" : "Button (not interactable)";
                 case InputField f: return "InputField " + Quote(f.text);
                 case Toggle tg: return "Toggle " + (tg.isOn ? "on" : "off");
                 default: return null;

@@ -27,7 +27,7 @@ namespace UnityEngine
             loadedFrom = FilePath;
             values = new Dictionary<string, object>();
             if (!File.Exists(loadedFrom)) return;
-            foreach (string line in File.ReadAllLines(loadedFrom, Encoding.UTF8))
+            foreach (string line in File.ReadAllLines(loadedFrom))
             {
                 string[] p = line.Split('\t');
                 if (p.Length < 3) continue;
@@ -47,7 +47,7 @@ namespace UnityEngine
                 string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString();
                 sb.Append(t).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
             }
-            File.WriteAllText(loadedFrom, sb.ToString(), Encoding.UTF8);
+            File.WriteAllText(loadedFrom, sb.ToString());
         }
 
         static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
