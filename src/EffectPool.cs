@@ -30,7 +30,7 @@ public class EffectPool : Singleton<EffectPool>
     /// <param name="isFollow">是否跟随父节点</param>
     /// <param name="followGap">跟随偏移值</param>
     /// <returns></returns>
-    public EffectControl Show(string path, Transform parentTr,Vector3 pos, Quaternion rot, Vector3 scale,float life, sdGameActor actor,bool isFollow,Vector3 followGap)
+    public EffectControl Show(string path, Transform parentTr,Vector3 pos, Quaternion rot, Vector3 scale,float life, sdGameActor actor = null,bool isFollow = false,Vector3 followGap = default(Vector3))
     {
         if (path == null)
             return null;
@@ -107,7 +107,7 @@ public class EffectPool : Singleton<EffectPool>
         control.SetActive(false);
     }
 
-    public void PreLoad(string path, int count)
+    public void PreLoad(string path, int count = 1)
     {
         if (string.IsNullOrEmpty(path))
             return;

@@ -6,6 +6,12 @@ using DoozyUI;
 
 //日志打点
 
+public interface ILogPage
+{
+    string getCurPage();
+    string getExtralString();
+}
+
 /// <summary>
 /// 副面板日志页面功能类
 /// </summary>

@@ -155,7 +155,7 @@ public class LTItemPackageUI : RPGPanelBase<LTItemPackageUI>
     public void BuyPackage()
     {
         // The result callback reads mType when it runs, not when the purchase starts.
-        LPayLogicExten.dealBuy(null, (int)mType, 1, true, orderPayResult: (payResult, b, c) =>
+        LPayLogicExten.dealBuy(null, (int)mType, 1, true, (payResult, b, c) =>
         {
             if (payResult.code == PayResultCode.SUCCESS)
             {

@@ -5,7 +5,7 @@ using DG.Tweening;
 /// <summary>
 /// 随便提醒道具
 /// </summary>
-public class LTRandomPushItem : MonoBehaviour
+public partial class LTRandomPushItem : MonoBehaviour
 {
 
     private Button mBtn;

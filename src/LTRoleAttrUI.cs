@@ -1151,7 +1151,7 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
                     ItemTransferData info = weaponUpgradeData[i];
                     HowinLog.Log("材料", i, info.ItemtTID, info.ItemCount);
                     mShowNeedItemInfos[i].gameObject.SetActive(true);
-                    mShowNeedItemInfos[i].RefreshNeedItem(info.ItemtTID, count: info.ItemCount);
+                    mShowNeedItemInfos[i].RefreshNeedItem(info.ItemtTID, -1, info.ItemCount);
                     // Only slots 0 and 1 have progress lines. If any shown material is short, the
                     // plain upgrade button is swapped for the one-key button.
                     if (i == 0)

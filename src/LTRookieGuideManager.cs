@@ -9,13 +9,17 @@ public enum LTGuideType
 	FingerHintGuide , //手指提示
 	ClickTipGuideBtn,	//单纯提示点击按钮
 	SlidingGuide,		//虚拟摇杆
-	PetEquipGuide		//宠物装备，脸脸提示
+	PetEquipGuide,		//宠物装备，脸脸提示
+	ShowMessage,
+	PromptGuide
 }
 
 public enum LTGuideID  {
 	GuideID_FirstBossFightSelfWeaponAtk = 10302,
 	GuideID_OpeningFight = 10101,
 	GuideID_CUpgradeSkill = 10306,
+	PET_BUY = 11002,
+	PET_UPGRADE = 11008,
 }
 
 /// <summary>

@@ -7,7 +7,8 @@ public enum ShopItemSpecialType{
 	VipPack,		//VIP
 	GoldPack,
 	OneYuan,
-	Other
+	Other,
+	None = 0, HOTSALE = 1, LIMITSALE = 2	// shop table itemspecialType: 0 no flag, 1 hot, 2 limited
 }
 
 public class ShopItemData{

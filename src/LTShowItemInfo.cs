@@ -57,7 +57,7 @@ public class LTShowItemInfo : MonoBehaviour
 		}
 	}
 
-	public virtual void RefreshItem(int pItemID, int pClass)
+	public virtual void RefreshItem(int pItemID, int pClass = -1)
 	{
 		this.ItemID = pItemID;
 		Hashtable itemById = sdConfDataMgr.Instance().GetItemById(pItemID.ToString());

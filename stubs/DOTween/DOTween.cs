@@ -26,6 +26,7 @@ namespace DG.Tweening
         }
 
         internal static void Remove(Tween t) => tweens.Remove(t);
+        internal static void Clear() => tweens.Clear();
 
         static void Update()
         {

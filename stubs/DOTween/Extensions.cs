@@ -48,7 +48,9 @@ namespace DG.Tweening
             => new TweenerCore<Vector3>(target, get, set, end, d, Add);
 
         public static Tweener DOScale(this Transform t, float endValue, float duration)
-            => V(t, () => t.localScale, v => t.localScale = v, new Vector3(endValue, endValue, endValue), duration);
+            => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
+            => V(t, () => t.localScale, v => t.localScale = v, endValue, duration);
 
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
             => V(t, () => t.position, v => t.position = snapping ? Round(v) : v, endValue, duration);

@@ -55,6 +55,8 @@ namespace UnityEngine
             objects.Clear(); live.Clear(); coroutines.Clear(); toDestroy.Clear(); timers.Clear();
             pendingScene = null;
             Time.ResetAll();
+            Input.Clear();
+            DG.Tweening.DOTween.Clear();
         }
 
         public static void Quit()

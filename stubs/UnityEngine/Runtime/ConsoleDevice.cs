@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class ConsoleDevice
     {
-        public static int Run(TextReader input, TextWriter output, float step = 1f / 30f)
+        public static int Run(TextReader input, TextWriter output, float step = 1f / 30f, bool quitAtEnd = true)
         {
             string line;
             while ((line = input.ReadLine()) != null)
@@ -62,7 +62,7 @@ namespace UnityEngine
                 catch (Exception e) { output.WriteLine("! " + e); }
                 output.Flush();
             }
-            Engine.Quit();
+            if (quitAtEnd) Engine.Quit();
             return 0;
         }
 

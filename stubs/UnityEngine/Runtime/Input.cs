@@ -27,6 +27,7 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, int> pressed = new Dictionary<KeyCode, int>();
 
         public static void PressKey(KeyCode key) { pressed[key] = Time.frameCount + 1; }
+        internal static void Clear() { pressed.Clear(); }
         public static void PressMouse(int button) { PressKey(KeyCode.Mouse0 + button); }
 
         static KeyCode Parse(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);

@@ -1,0 +1,6 @@
+public enum ActorType
+{
+    AT_Player,
+    AT_Monster,
+    AT_Pet,
+}

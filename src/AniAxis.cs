@@ -1,0 +1,6 @@
+public enum AniAxis
+{
+    AxisX,
+    AxisY,
+    AxisZ,
+}

@@ -1,0 +1,7 @@
+// Where the role attribute panel returns to.
+public enum BackUI
+{
+    None,
+    selectroleUI,
+    levelMapUI,
+}

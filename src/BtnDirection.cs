@@ -1,0 +1,8 @@
+// Side of the weapon ring a button sits on, clockwise from the top.
+public enum BtnDirection
+{
+    Top,
+    Right,
+    Bottom,
+    Left,
+}

@@ -1,0 +1,3 @@
+public delegate void CallBack_Void();
+
+public delegate void CallBack_Void_S(string value);

@@ -1,0 +1,7 @@
+public enum DisplayItemType
+{
+    None,
+    PET,
+    WEAPON,
+    RoleSuit,
+}

@@ -1,0 +1,6 @@
+// Item class column values.
+public enum GameItemType
+{
+    Weapon = 0,
+    FashionWeapon = 1,
+}

@@ -1,0 +1,47 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The game's start, on the first scene's one object: config and panel config, the UI root canvas with its
+// "AniMask", the managers the scene holds, the SDK's hook into the game, then the select-role scene (the hub).
+public class GameStart : MonoBehaviour
+{
+    void Awake()
+    {
+        sdConfDataMgr.Instance().LoadAll();
+        LoadPanelConfig();
+        GameObject canvas = new GameObject("UICanvas", typeof(RectTransform), typeof(Canvas));
+        GameObject mask = new GameObject("AniMask", typeof(RectTransform), typeof(Image));
+        mask.transform.SetParent(canvas.transform, false);
+        mask.SetActive(false);
+        DontDestroyOnLoad(canvas);
+        UIManagerExten.Init(canvas.GetComponent<Canvas>());
+        DontDestroyOnLoad(gameObject);
+        gameObject.AddComponent<GameInitLoggerStep1>();
+        gameObject.AddComponent<GameSwitchData>();
+        gameObject.AddComponent<CancelButtonListener>();
+        LSDKManager.Instance.sdkInf = new LSDKInf_Imply();
+        new GameObject("SelectRoleSceneInit").AddComponent<SelectRoleSceneInit>();
+    }
+
+    // Config/PanelConfig: one row a panel class, keyed by the class's full name.
+    static void LoadPanelConfig()
+    {
+        PanelConfigDataManager.panelConfigDatas = new Dictionary<string, PanelConfigData>();
+        foreach (DictionaryEntry e in sdConfDataMgr.Instance().GetTable("PanelConfig"))
+        {
+            Hashtable row = (Hashtable)e.Value;
+            PanelConfigDataManager.panelConfigDatas[(string)e.Key] = new PanelConfigData
+            {
+                PanelClassName = (string)e.Key,
+                PanelID = (int)row["PanelID"],
+                PanelName_CN = (string)row["PanelName_CN"],
+                PrefabPath = (string)row["PrefabPath"],
+                PushID = (int)row["PushID"],
+                Persistent = (int)row["Persistent"],
+                isSendPrepanelLogPage = (bool)row["isSendPrepanelLogPage"],
+            };
+        }
+    }
+}

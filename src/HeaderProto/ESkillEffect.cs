@@ -1,0 +1,6 @@
+namespace HeaderProto
+{
+    public enum ESkillEffect
+    {
+    }
+}

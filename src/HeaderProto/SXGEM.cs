@@ -1,0 +1,8 @@
+// A gem set in an item.
+namespace HeaderProto
+{
+    public class SXGEM
+    {
+        public int m_TID;
+    }
+}

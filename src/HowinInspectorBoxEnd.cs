@@ -1,0 +1,6 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Field)]
+public class HowinInspectorBoxEndAttribute : Attribute
+{
+}

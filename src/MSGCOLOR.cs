@@ -1,0 +1,5 @@
+// Colour of a toast line.
+public enum MSGCOLOR
+{
+    Yellow,
+}

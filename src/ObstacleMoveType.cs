@@ -1,0 +1,5 @@
+public enum ObstacleMoveType
+{
+    Line,
+    Spline,
+}

@@ -1,0 +1,7 @@
+// How a panel animates in.
+public enum OpenAniType
+{
+    None,
+    Scale,
+    LocalMove,
+}

@@ -1,0 +1,7 @@
+// Tabs of the role attribute panel.
+public enum RoleAttrBlock
+{
+    Equip,
+    Skill,
+    Weapon,
+}

@@ -1,0 +1,6 @@
+public enum ServiceUIType
+{
+    HELP,
+    COMPLAINT,
+    ABOUT,
+}

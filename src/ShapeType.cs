@@ -1,0 +1,5 @@
+public enum ShapeType
+{
+    eSphere,
+    eCapsule,
+}

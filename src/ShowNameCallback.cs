@@ -1,0 +1,2 @@
+// Called when the boss name banner is done.
+public delegate void ShowNameCallback();

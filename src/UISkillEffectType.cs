@@ -1,0 +1,7 @@
+public enum UISkillEffectType
+{
+    SkillNone,
+    SkillNormalShake,
+    SkillDuangShake,
+    SkillMove,
+}

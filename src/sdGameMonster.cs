@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class sdGameMonster : sdGameActor
+{
+    public int templateID;
+    public EBeatPriority beatPriority = EBeatPriority.BP_Middle;
+    public SDMonsterDrop DropInfo = new SDMonsterDrop();
+    public sdBehaviourAdvancedState behaviourState;
+    bool noDrop;
+    GameObject hpUI;
+
+    // A monster placed in the scene reads its row of the Monster table; a pet is set up by PetSpawn.
+    void Start()
+    {
+        if (Property.Count > 0) return;
+        actorType = ActorType.AT_Monster;
+        groupID = 1;
+        Hashtable row = sdConfDataMgr.Instance().GetTable("Monster")[templateID] as Hashtable;
+        if (row == null) return;
+        foreach (DictionaryEntry e in row) Property[e.Key] = e.Value;
+        Property["HP"] = row["MaxHP"];
+        foreach (string id in (row["Skills"] as string).Split(';'))
+            if (id.Length > 0) skillTree.AddSkill(int.Parse(id));
+        DropInfo.money = (int)row["Money"];
+        if ((row["Drops"] as string).Length > 0)
+        {
+            string[] drops = (row["Drops"] as string).Split(';');
+            DropInfo.items = new int[drops.Length];
+            DropInfo.itemCount = new int[drops.Length];
+            for (int i = 0; i < drops.Length; i++)
+            {
+                string[] d = drops[i].Split(':');
+                DropInfo.items[i] = int.Parse(d[0]);
+                DropInfo.itemCount[i] = d.Length > 1 ? int.Parse(d[1]) : 1;
+            }
+        }
+        MonsterAutoFight maf = new MonsterAutoFight();
+        maf.EyeDistance = (float)row["EyeDistance"];
+        maf.ChaseDistance = (float)row["ChaseDistance"];
+        maf.SetActor(this);
+        autoFight = maf;
+        behaviourState = sdBehaviourAdvancedState.Load(maf, templateID);
+        InitPassiveStates();
+    }
+
+    public EBeatPriority GetBeatPriority() { return beatPriority; }
+
+    public void ActiveHPUI()
+    {
+        if (hpUI == null)
+        {
+            hpUI = UnityEngine.Object.Instantiate(Resources.Load("Prefab/MonsterHpBar")) as GameObject;
+            hpUI.transform.parent = transform;
+            hpUI.transform.localPosition = new Vector3(0f, 2.5f, 0f);
+        }
+        hpUI.SetActive(true);
+        Text label = hpUI.GetComponentInChildren<Text>();
+        if (label != null) label.text = Property["Name"] as string;
+        RefreshHPUI();
+    }
+
+    public void DeactiveHPUI()
+    {
+        if (hpUI != null) hpUI.SetActive(false);
+        MonsterHpShowLogic.Instance.onDeactiveUI(this);
+    }
+
+    void RefreshHPUI()
+    {
+        Transform fill = hpUI == null ? null : hpUI.transform.Find("Fill");
+        if (fill != null) fill.GetComponent<Image>().fillAmount = MaxHP > 0 ? (float)HP / MaxHP : 0f;
+    }
+
+    public override void OnHurt(sdActorInterface attacker, int damage, bool critical)
+    {
+        base.OnHurt(attacker, damage, critical);
+        if (actorType == ActorType.AT_Monster && !IsDead()) MonsterHpShowLogic.Instance.OnMonsterHurtHandler(this);
+        RefreshHPUI();
+    }
+
+    public void NoDropKill()
+    {
+        noDrop = true;
+        AddHP(-HP);
+    }
+
+    public void PlayAudio(string path)
+    {
+        if (QualityManager.HideSound || string.IsNullOrEmpty(path)) return;
+        AudioSource source = GetComponent<AudioSource>();
+        if (source == null) source = gameObject.AddComponent<AudioSource>();
+        source.PlayOneShot(Resources.Load<AudioClip>(path));
+    }
+
+    protected override void OnDead()
+    {
+        base.OnDead();
+        if (actorType != ActorType.AT_Monster) return;
+        DeactiveHPUI();
+        if (!noDrop) DropMgr.Instance.AddDropInfo(this);
+        Singleton<LevelScoreManager>.Instance.OnMonsterKilled(templateID);
+        Destroy(gameObject, 2f);
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+        if (behaviourState != null && !IsDead()) behaviourState.Update();
+    }
+}

@@ -1,0 +1,5 @@
+public class sdGameSkill
+{
+    public int templateID;
+    public int level;
+}

@@ -1,0 +1,5 @@
+// A role of the player's account.
+public class sdPlayerInfo
+{
+    public string mRoleName;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+// The level's goal: reached (hit by its trigger), it stops the fight clock and, once the hero is back
+// to idle or walking, ends the level won.
+public class sdTuiTuEnd : sdTriggerReceiver
+{
+    public override void OnTriggerHitted(GameObject obj, int[] param)
+    {
+        if (sdGameLevel.instance == null || sdGameLevel.instance.tuiTuEnd != null) return;
+        Singleton<LevelScoreManager>.Instance.IsFight = false;
+        Singleton<LevelScoreManager>.Instance.IsFight_Boss = false;
+        sdGameLevel.instance.tuiTuEnd = this;
+    }
+
+    public void PlayerSkillEnd()
+    {
+        sdGameLevel.instance.EndLevel(true);
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as example/ does, on a fresh data folder, and drives it with console actions.
+public sealed class GameRun : IDisposable
+{
+    public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    public GameRun()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Start();
+    }
+
+    // A cold start on the same saved game: the engine is emptied, the saved prefs are read again.
+    public void Start()
+    {
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        LPayment.SetTestAnswerPaid(false);
+        new GameObject("GameStart").AddComponent<GameStart>();
+        Engine.Tick(1f / 30f);
+    }
+
+    // Runs console actions (one a line) and returns what they printed; the run does not quit.
+    public string Do(string actions)
+    {
+        var output = new StringWriter();
+        ConsoleDevice.Run(new StringReader(actions + "\n"), output, 1f / 30f, quitAtEnd: false);
+        return output.ToString();
+    }
+
+    // Runs the built game in its own process on this data folder, as a player starts it, and returns its output.
+    public string RunProcess(string actions)
+    {
+        string dll = Path.Combine(AppContext.BaseDirectory, "Example.dll");
+        var info = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + dll + "\"")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+        };
+        info.Environment["GAME_DATA_DIR"] = DataDir;
+        using (var p = System.Diagnostics.Process.Start(info))
+        {
+            p.StandardInput.Write(actions + "\nquit\n");
+            p.StandardInput.Close();
+            var err = p.StandardError.ReadToEndAsync();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            return output;
+        }
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+}
