@@ -46,7 +46,7 @@ public class EnhanceItem :MonoBehaviour{
 		{
 			return;
 		}
-		if (!Singleton<LTRookieGuideManager>.Instance.GetShowGuideFlag(LTGuideID.PET_UPGRADE))
+		if (!Singleton<LTRookieGuideManager>.Instance.IsShieldGuide && !Singleton<LTRookieGuideManager>.Instance.GetShowGuideFlag(LTGuideID.PET_UPGRADE))
 		{
 			Singleton<sdUICharacter>.Instance.ShowMsgLine(LanguageManager.GetString("Teaching"));
 			return;

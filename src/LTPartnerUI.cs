@@ -231,7 +231,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
 
   /// <summary>
   /// Clicks are ignored while the guide mask is up or after an upgrade request has locked the
-  /// buttons. OnUpgradeBtnClick sets isLockBtn, and nothing in this class clears it.
+  /// buttons. OnUpgradeBtnClick sets isLockBtn, and PetUpgradeCallBack clears it.
   /// </summary>
   public override void OnButtonClicked(Button btn)
   {
@@ -437,9 +437,9 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     // -1 means "no pushed pet". A pushed pet is picked only for random-role accounts.
     int mPetID = (!Singleton<ServerDataManager>.Instance.IsRandomRole()) ? -1 : Singleton<LTPushManager>.Instance.RandomPushPet();
     // Preselection applies only once the pet-buy guide has been shown or the first pet is above
-    // level 1. Otherwise the free-get button is shown and the skill block stays hidden. num2 then
-    // stays 1, which is the second carousel slot.
-    if (Singleton<LTRookieGuideManager>.Instance.GetShowGuideFlag(LTGuideID.PET_BUY) || Singleton<sdNewPetMgr>.Instance.GetFirstPetLevel() > 1)
+    // level 1 (or the guide is switched off). Otherwise the free-get button is shown and the skill
+    // block stays hidden. num2 then stays 1, which is the second carousel slot.
+    if (Singleton<LTRookieGuideManager>.Instance.IsShieldGuide || Singleton<LTRookieGuideManager>.Instance.GetShowGuideFlag(LTGuideID.PET_BUY) || Singleton<sdNewPetMgr>.Instance.GetFirstPetLevel() > 1)
     {
       if (mPetID == -1)
       {
@@ -542,6 +542,11 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     bool active = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(selectedPetTempID);
 
     this.mBuyBlock.SetActive(!active);
+    PetBuyInfo buyInfo = this.GetPetBuyInfo(selectedPetTempID);
+    this.synthetiseText.text = buyInfo.curFragmentNum + "/" + buyInfo.maxFragemtnNum;
+    bool carried = Singleton<sdNewPetMgr>.Instance.IsCarryPet(selectedPetTempID);
+    getPanelObject("CarryPetBtn").gameObject.SetActive(!carried);
+    getPanelObject("AlreadyCarry").gameObject.SetActive(carried);
     // Pay ids come from the template id. Level 1 with reason BUY is the purchase price.
     LPayItem payConfigItem = LPaymentConfigManager.GetPayConfigItem(PayIDCustom.PetIDToTID(selectedPetTempID, false), 1, DealPayReason.BUY, false);
 
@@ -608,8 +613,8 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
 
   public void OnUpgradeBtnClick()
   {
-    // Locks all buttons until something outside this class clears isLockBtn. The pet info must
-    // exist, or the next line throws.
+    // Locks all buttons until PetUpgradeCallBack clears isLockBtn. The pet info must exist, or the
+    // next line throws.
     this.isLockBtn = true;
     SClientPetInfo petInfoByTemplateID = Singleton<sdNewPetMgr>.Instance.GetPetInfoByTemplateID(this.SelectedTemplateID);
     ulong dBID = petInfoByTemplateID.m_uuDBID;
@@ -693,7 +698,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
   {
     if (!this.mIsHaveSelectedPet)
     {
-      Singleton<sdUICharacter>.Instance.ShowMsgLine("请购买次宠物", Color.yellow, -1f, default(Vector3));
+      Singleton<sdUICharacter>.Instance.ShowMsgLine("请购买此宠物", Color.yellow, -1f, default(Vector3));
     }
     else
     {
@@ -735,6 +740,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       else
       {
         sdPetMsg.Send_CS_SET_BATTLE_PET_REQ(0, dBID);
+        this.RefreshPetUI(this.SelectedTemplateID);
       }
     }
   }
@@ -1125,6 +1131,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
 
   public void PetUpgradeCallBack()
   {
+    this.isLockBtn = false;
     SClientPetInfo petInfoByTemplateID = Singleton<sdNewPetMgr>.Instance.GetPetInfoByTemplateID(this.SelectedTemplateID);
     if (petInfoByTemplateID != null)
     {

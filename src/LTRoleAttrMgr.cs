@@ -534,11 +534,11 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
     }
 
     /// <summary>
-    /// Flags any non-max skill whose next level has a coin price, whether or not the player has
-    /// enough coins.
+    /// Flags any non-max skill whose next level has a coin price the player's coins cover.
     /// </summary>
     public bool IsSkillBtnFlag()
     {
+        int curCoinNum = (int)Singleton<sdGameItemMgr>.Instance.GetRoleCoinCount();
         int[] curSkillIDs = Singleton<sdGameSkillMgr>.Instance.GetCurSkills();
         foreach (int skillId in curSkillIDs)
         {
@@ -550,7 +550,7 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
             LPayItem item = LPaymentConfigManager.GetPayConfigItem(skillId, curSkillLevel + 1, DealPayReason.Coin);
             if (item == null)
                 continue;
-            if (item.priceInCoin != -1)
+            if (item.priceInCoin != -1 && item.priceInCoin <= curCoinNum)
             {
                 Singleton<sdUICharacter>.Instance.mOpenBlock = RoleAttrBlock.Skill;
                 return true;

@@ -1604,8 +1604,8 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
         for (int i = 0; i < equipItemList.Count; i++)
         {
             LTEquipItemBtn ins = equipItemList[i];
-            // Advancing is allowed only when no slot is Advance_1 and every slot is Invalid.
-            if (ins.mEA == EquipAdvanced.Advance_1 || ins.mBtnState != EquipBtnState.Invalid)//判断是否全部装备都满级 ,在满级的情况下canmerge为红色
+            // Advancing is allowed only when no slot is Advance_1 and every slot is merged (Equiped).
+            if (ins.mEA == EquipAdvanced.Advance_1 || ins.mBtnState != EquipBtnState.Equiped)//判断是否全部装备都满级 ,在满级的情况下canmerge为红色
             {
                 flag = false;
                 break;

@@ -66,20 +66,19 @@ public class PetAutoState : MonsterAutoState
             return true;
         }
         if (mFollow.Active()) mFollow.Stop(af);
-        af.Actor.CastSkill(mXPSkill, dir.normalized);
-        mXPSkill = 0;
+        if (af.Actor.CastSkill(mXPSkill, dir.normalized)) mXPSkill = 0;
         return true;
     }
 
-    // errorCode 3: the pet has no such skill, 4: it is cooling down, 6: no target.
+    // errorCode 1: cooling down, 3: no such skill or no target.
     public bool DoXPSkill(int skillId, AutoFight af, ref int errorCode)
     {
         sdSkill skill = af.Actor.skillTree.getSkill(skillId);
         if (skill == null) { errorCode = 3; return false; }
-        if (!skill.Ready) { errorCode = 4; return false; }
+        if (!skill.Ready) { errorCode = 1; return false; }
         bool enemy = Convert.ToInt32(skill.actionStateList[0].stateData["byTargetType"]) == (int)HeaderProto.ESkillObjType.SKILL_OBJ_ENEMY;
         sdActorInterface target = enemy ? af.FindNearestEnemy(((PetAutoFight)af).BattleFollowDistance * 2f, true) : sdGameLevel.instance.mainChar;
-        if (target == null) { errorCode = 6; return false; }
+        if (target == null) { errorCode = 3; return false; }
         mXPSkill = skillId;
         mXPTarget = target;
         return true;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Casts the ready skill that reaches the target (the longest cooldown first), else closes in to the
+// Casts the ready attack skill that reaches the target (the longest cooldown first), else closes in to the
 // shortest reach.
 public class TargetState : BehaviourState
 {
@@ -33,6 +33,7 @@ public class TargetState : BehaviourState
         int skillID = 0;
         foreach (sdSkill s in actor.skillTree.Skills)
         {
+            if ((int)s.actionStateList[0].stateData["byTargetType"] != (int)HeaderProto.ESkillObjType.SKILL_OBJ_ENEMY) continue;
             float cast = Convert.ToInt32(s.actionStateList[0].stateData["CastDistance"]) * 0.001f;
             if (cast > 0f) reach = Mathf.Min(reach, cast);
             if (dis <= cast && s.Ready && s.cd > bestCd)

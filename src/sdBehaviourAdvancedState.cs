@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
 // A monster's scripted phases from the MonsterBehaviour table: each node (rows of one Node number) starts
 // when its HP trigger passes, leaving the states of the node before it and entering its own.

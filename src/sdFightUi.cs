@@ -29,6 +29,7 @@ public class sdFightUi : RPGPanelBase<sdFightUi>
             btn.gameObject.SetActive(i <= skills.Length);
             if (i <= skills.Length) btn.Find("Name").GetComponent<Text>().text = sdConfDataMgr.Instance().GetSkill(skills[i - 1].ToString())["strName"] as string;
         }
+        getPanelObject("PetSkill").gameObject.SetActive(sdGameLevel.instance.mainChar.Retainer != null);
         getPanelObject("Auto").Find("On").gameObject.SetActive(sdGameLevel.instance.AutoMode);
         getPanelObject<Text>("HeroName").text = SDNetGlobal.playerList[SDNetGlobal.lastSelectRole].mRoleName;
         getPanelObject<Text>("HeroLevel").text = "Lv." + sdGameLevel.instance.mainChar.GetProp("Level");
@@ -68,6 +69,7 @@ public class sdFightUi : RPGPanelBase<sdFightUi>
     {
         string name = btn.name;
         if (name.StartsWith("Skill")) CastSkill(int.Parse(name.Substring(5)));
+        else if (name == "PetSkill") CastPetSkill();
         else if (name == "Roll" && Finger != null) Finger.Roll(sdGameLevel.instance.mainChar.TargetFaceDirection);
         else if (name == "Auto")
         {
@@ -100,6 +102,17 @@ public class sdFightUi : RPGPanelBase<sdFightUi>
         }
         int reason = 0;
         if (!Finger.CastSkill(skills[index - 1], ref reason))
+            Singleton<sdUICharacter>.Instance.ShowMsgLine(sdConfDataMgr.Instance().GetShowStr("Error_" + reason), Color.yellow);
+    }
+
+    // The carried pet's special skill, on request.
+    void CastPetSkill()
+    {
+        sdGameMonster pet = sdGameLevel.instance.mainChar.Retainer as sdGameMonster;
+        if (pet == null) return;
+        int reason = 0;
+        int skill = (int)sdConfDataMgr.Instance().GetPetTemplate(pet.templateID.ToString())["SpSkill"];
+        if (!((PetAutoFight)pet.autoFight).DoXPSkill(skill, ref reason))
             Singleton<sdUICharacter>.Instance.ShowMsgLine(sdConfDataMgr.Instance().GetShowStr("Error_" + reason), Color.yellow);
     }
 

@@ -73,16 +73,14 @@ public class sdGameActor : sdActorInterface
         return CastSkill(id);
     }
 
-    // failReason: 1 dead, 2 locked, 3 unknown skill, 4 cooling down, 5 busy.
+    // failReason (shown as "Error_<n>"): 1 cooling down, 3 not possible now (dead, locked, busy or no such skill).
     public bool CastSkill(int id, ref int failReason)
     {
         sdSkill skill = skillTree.getSkill(id);
         sdBaseState cur = logicTSM.currentState;
-        if (IsDead()) failReason = 1;
-        else if (HasDebuffState(ECreatureActionState.CREATURE_ACTION_STATE_LIMIT_SKILL) || HasDebuffState(ECreatureActionState.CREATURE_ACTION_STATE_IDLE)) failReason = 2;
-        else if (skill == null || skill.actionStateList.Count == 0) failReason = 3;
-        else if (!skill.Ready) failReason = 4;
-        else if (cur != null && !cur.bPassive && skill.actionStateList[0] != cur) failReason = 5;
+        if (IsDead() || HasDebuffState(ECreatureActionState.CREATURE_ACTION_STATE_LIMIT_SKILL) || HasDebuffState(ECreatureActionState.CREATURE_ACTION_STATE_IDLE)
+            || skill == null || skill.actionStateList.Count == 0 || (cur != null && !cur.bPassive && skill.actionStateList[0] != cur)) failReason = 3;
+        else if (!skill.Ready) failReason = 1;
         else
         {
             skill.lastCastTime = Time.time;
@@ -179,8 +177,8 @@ public class sdGameActor : sdActorInterface
             sdBaseState want = _moveVector.sqrMagnitude > 0.01f && !locked && walkState != null ? walkState : idleState;
             if (want != null && want != cur) logicTSM.nextState = want;
         }
-        float speed = cur == null ? 0f : cur.bMoveState ? Property.ContainsKey("MoveSpeed") ? Convert.ToSingle(Property["MoveSpeed"]) : 4f
-            : cur.stateData != null ? Convert.ToSingle(cur.stateData["MoveSpeed"]) : 0f;
+        // Walking uses the actor's MoveSpeed, a skill action its own (a roll's dash), others stand.
+        float speed = cur == null ? 0f : Convert.ToSingle(cur.bMoveState ? Property["MoveSpeed"] : cur.stateData == null ? null : cur.stateData["MoveSpeed"]);
         if (!locked && !IsDead() && speed > 0f && _moveVector.sqrMagnitude > 0.01f)
         {
             Vector3 dir = _moveVector.normalized;

@@ -32,8 +32,10 @@ public class sdGameItemMgr : Singleton<sdGameItemMgr>
         }
         if (!PlayerPrefs.HasKey(BagKey))
         {
-            // A new role starts with the default weapon in hand.
+            // A new role starts with the default weapon in hand and the starter equipment in the bag.
             Equip(AddItem(DefaultWeaponTID, 1));
+            foreach (string tid in LTRoleAttrMgr.startEquipItemIDs)
+                AddItem(int.Parse(tid), 1);
             return;
         }
         foreach (string entry in PlayerPrefs.GetString(BagKey).Split(';'))

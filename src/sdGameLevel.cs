@@ -46,7 +46,7 @@ public class sdGameLevel : MonoBehaviour
         level.mainCamera = sdGameCamera.Create();
         level.mainChar.InitFight();
         level.mainChar.Retainer = level.CreatePet();
-        DropMgr.Instance.init(false);
+        DropMgr.Instance.Clear();
         BubblePoolManager.Instance.InitPool();
         Singleton<LevelScoreManager>.Instance.IsFight = true;
         UIManagerExten.LoadPanel<sdFightUi>(null);
@@ -82,6 +82,7 @@ public class sdGameLevel : MonoBehaviour
         pet.autoFight = af;
         pet.InitPassiveStates();
         go.SetActive(true);
+        pet.ActiveHPUI();
         return pet;
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -52,7 +51,7 @@ public class sdGameMonster : sdGameActor
     {
         if (hpUI == null)
         {
-            hpUI = UnityEngine.Object.Instantiate(Resources.Load("Prefab/MonsterHpBar")) as GameObject;
+            hpUI = Instantiate(Resources.Load("Prefab/MonsterHpBar")) as GameObject;
             hpUI.transform.parent = transform;
             hpUI.transform.localPosition = new Vector3(0f, 2.5f, 0f);
         }
@@ -102,6 +101,7 @@ public class sdGameMonster : sdGameActor
         DeactiveHPUI();
         if (!noDrop) DropMgr.Instance.AddDropInfo(this);
         Singleton<LevelScoreManager>.Instance.OnMonsterKilled(templateID);
+        if (sdGameLevel.instance != null) sdGameLevel.instance.expGained += GetProp("Exp");
         Destroy(gameObject, 2f);
     }
 

@@ -37,6 +37,9 @@ public static class sdItemMsg
             Mgr.Unequip(item);
         else
             Mgr.Equip(item);
+        // The role's stats follow its equipment, as the server's property update would.
+        if (sdGameLevel.instance != null && sdGameLevel.instance.mainChar != null)
+            sdGameLevel.instance.mainChar.RefreshProp();
     }
 
     // One fromTid becomes one toTid in the bag; the inputs are used up unless the merge is free (ea Normal).

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -17,18 +16,16 @@ public class sdMainChar : sdGameActor
         get { return Property.ContainsKey(key) ? Property[key] : string.Empty; }
     }
 
-    // The hero object (model from Resources "Model/MainChar") with its stats, skills and finger control.
+    // The hero (model "Model/MainChar") with its stats and passive states, and its avatar for the UI ("Model/MainCharAvatar").
     public static sdMainChar Create(Transform parent)
     {
-        GameObject go = UnityEngine.Object.Instantiate(Resources.Load("Model/MainChar")) as GameObject;
+        GameObject go = Instantiate(Resources.Load("Model/MainChar")) as GameObject;
         go.name = "MainChar";
         go.transform.parent = parent;
         sdMainChar hero = go.AddComponent<sdMainChar>();
         hero.actorType = ActorType.AT_Player;
         go.GetComponentInChildren<UnityEngine.UI.Text>().text = SDNetGlobal.playerList[SDNetGlobal.lastSelectRole].mRoleName;
-        hero.avatarNode = UnityEngine.Object.Instantiate(Resources.Load("Model/MainCharAvatar")) as GameObject;
-        hero.avatarNode.transform.parent = go.transform;
-        hero.avatarNode.SetActive(false);
+        hero.avatarNode = Instantiate(Resources.Load("Model/MainCharAvatar")) as GameObject;
         hero.RefreshProp();
         hero.RefreshAvatar();
         hero.InitPassiveStates();

@@ -53,16 +53,19 @@ public static class sdPetMsg
             Panel.OnBuyPetCallback();
     }
 
-    // The pet goes up one level.
+    // The pet goes up one level (none at the top level); the panel is answered either way.
     public static void Send_CS_PET_GET_EXP_RPT(ulong dbid)
     {
         SClientPetInfo info = Mgr.GetPetInfo(dbid);
-        if (info == null || Mgr.GetPetCurLevelNeedExp(info.m_uiTemplateID, info.m_iAbility, info.m_iLevel) == 0)
+        if (info == null)
             return;
-        Hashtable rec = Mgr.GetPetRecord(dbid);
-        rec["Lv"] = info.m_iLevel + 1;
-        rec["Exp"] = 0;
-        RoleRecordData.Save();
+        if (Mgr.GetPetCurLevelNeedExp(info.m_uiTemplateID, info.m_iAbility, info.m_iLevel) > 0)
+        {
+            Hashtable rec = Mgr.GetPetRecord(dbid);
+            rec["Lv"] = info.m_iLevel + 1;
+            rec["Exp"] = 0;
+            RoleRecordData.Save();
+        }
         if (Panel != null)
             Panel.PetUpgradeCallBack();
     }

@@ -24,7 +24,8 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static void Quit() { Engine.Quit(); }
+        public static void Quit() { Engine.Quit(); quitting = true; }
+        internal static bool quitting;
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 }

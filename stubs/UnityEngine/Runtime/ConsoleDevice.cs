@@ -61,8 +61,10 @@ namespace UnityEngine
                 }
                 catch (Exception e) { output.WriteLine("! " + e); }
                 output.Flush();
+                if (Application.quitting) { Application.quitting = false; return 0; }
             }
             if (quitAtEnd) Engine.Quit();
+            Application.quitting = false;
             return 0;
         }
 
