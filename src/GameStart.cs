@@ -4,17 +4,22 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The game's start, on the first scene's one object: config and panel config, the UI root canvas with its
-// "AniMask", the managers the scene holds, the SDK's hook into the game, then the select-role scene (the hub).
+// "AniMask", the managers the scene holds, the SDK's hook into the game, the GM window (hidden) with its enter
+// button, then the select-role scene (the hub).
 public class GameStart : MonoBehaviour
 {
     void Awake()
     {
+        TSingleton<QualityManager>.GetSingleton().SetQuality();
         sdConfDataMgr.Instance().LoadAll();
         LoadPanelConfig();
         GameObject canvas = new GameObject("UICanvas", typeof(RectTransform), typeof(Canvas));
         GameObject mask = new GameObject("AniMask", typeof(RectTransform), typeof(Image));
         mask.transform.SetParent(canvas.transform, false);
         mask.SetActive(false);
+        GameObject uiCamera = new GameObject("UICamera", typeof(Camera));
+        uiCamera.transform.SetParent(canvas.transform, false);
+        canvas.GetComponent<Canvas>().worldCamera = uiCamera.GetComponent<Camera>();
         DontDestroyOnLoad(canvas);
         UIManagerExten.Init(canvas.GetComponent<Canvas>());
         DontDestroyOnLoad(gameObject);
@@ -22,6 +27,11 @@ public class GameStart : MonoBehaviour
         gameObject.AddComponent<GameSwitchData>();
         gameObject.AddComponent<CancelButtonListener>();
         LSDKManager.Instance.sdkInf = new LSDKInf_Imply();
+        Singleton<NewLevelManger>.Instance.InitLevelManager();
+        TestWnd.init();
+        GameObject gm = new GameObject("TestWndEnter", typeof(RectTransform), typeof(Button));
+        gm.transform.SetParent(canvas.transform, false);
+        gm.GetComponent<Button>().onClick.AddListener(gm.AddComponent<TestWndEnterScript>().OnClick);
         new GameObject("SelectRoleSceneInit").AddComponent<SelectRoleSceneInit>();
     }
 

@@ -19,6 +19,7 @@ public class LTLevelResultTargetItem : MonoBehaviour {
         set
         {
             targetDes = value;
+            mTargetDes.text = value;
         }
     }
 

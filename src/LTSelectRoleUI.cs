@@ -385,7 +385,7 @@ public class LTSelectRoleUI : RPGPanelBase<LTSelectRoleUI>
         {
             roleEffect = SetModelEffectState(roleEffectParent,roleStarLevel);
         }
-        SetModelEffectActive(roleEffectParent, roleStarLevel);
+        SetModelEffectActive(roleEffect, roleStarLevel);
     }
 
 

@@ -14,8 +14,12 @@ public class SelectChar : MonoBehaviour
             ui.ShowLTRoleAttrUI(RoleAttrBlock.Equip, BackUI.selectroleUI);
         else if (ui.mBackType == BackRoleSelectUIType.PARTNER)
             ui.ShowLTPartnerUI();
+        else if (ui.IsFromGameScene)
+            ui.ShowLTLevelMapUI();
         else
-            ui.ShowLTSelectRoleUI(!ui.IsFromGameScene);
+            ui.ShowLTSelectRoleUI();
+        if (ui.tBag != null && !Singleton<LTRookieGuideManager>.Instance.IsHideShowLevelReward())
+            ui.ShowLTDisplayLevelRewardItemUI();
         ui.mBackType = BackRoleSelectUIType.NONE;
         ui.IsFromGameScene = false;
     }

@@ -38,7 +38,7 @@ public class SendPageClickLogHandler : MonoBehaviour
         {
             // Looks for the nearest ILogPage above the button. The click listener is attached only
             // if one exists, so automatic sends always have a parent page.
-            Transform t = transform.parent; Debug.Log("DBG start " + name + " " + ButtonName + " " + AutoSend);
+            Transform t = transform.parent;
             while (t != null && t.GetComponent<ILogPage>() == null)
             {
                 t = t.parent;

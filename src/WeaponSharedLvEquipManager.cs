@@ -48,6 +48,8 @@ public class WeaponSharedLvEquipManager
 
     public static void Init(Hashtable table)
     {
+        Datas.Clear();
+        MaxLv = 0;
         IDictionaryEnumerator ie = table.GetEnumerator();
         while (ie.MoveNext())
         {

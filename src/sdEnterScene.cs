@@ -21,7 +21,7 @@ public static class sdEnterScene
         RoleRecordData.Save();
         Hashtable baseProp = Singleton<sdGlobalDatabase>.Instance.globalData["MainCharBaseProp"] as Hashtable;
         baseProp["Level"] = level;
-        baseProp["Experience"] = cur;
+        baseProp["Experience"] = baseProp["Exp"] = cur;
         if (sdGameLevel.instance != null && sdGameLevel.instance.mainChar != null)
             sdGameLevel.instance.mainChar.RefreshProp();
         Singleton<sdNewPetMgr>.Instance.AddCarriedPetExp(exp);

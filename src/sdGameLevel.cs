@@ -50,6 +50,9 @@ public class sdGameLevel : MonoBehaviour
         BubblePoolManager.Instance.InitPool();
         Singleton<LevelScoreManager>.Instance.IsFight = true;
         UIManagerExten.LoadPanel<sdFightUi>(null);
+        // The scene's own content (monsters, areas, triggers) from its view "Scene/<scene>".
+        Object content = Resources.Load("Scene/" + scene);
+        if (content != null) Instantiate(content).name = scene;
         return level;
     }
 

@@ -8,6 +8,10 @@ public class sdGameMonster : sdGameActor
     public EBeatPriority beatPriority = EBeatPriority.BP_Middle;
     public SDMonsterDrop DropInfo = new SDMonsterDrop();
     public sdBehaviourAdvancedState behaviourState;
+    // The scene's receivers told of this monster's death (e.g. a wave gate or the level end).
+    public sdTriggerReceiver[] deadReceivers = new sdTriggerReceiver[0];
+    // A boss (set in the scene) comes in under its name banner and starts the boss clock.
+    public bool isBoss;
     bool noDrop;
     GameObject hpUI;
 
@@ -43,6 +47,9 @@ public class sdGameMonster : sdGameActor
         autoFight = maf;
         behaviourState = sdBehaviourAdvancedState.Load(maf, templateID);
         InitPassiveStates();
+        if (!isBoss) return;
+        Singleton<LevelScoreManager>.Instance.IsFight_Boss = true;
+        UIManagerExten.LoadPanel<ShowBossName>(go => RPGPanelBase<ShowBossName>.instance.RefreshUI(Property["Name"] as string, gameObject));
     }
 
     public EBeatPriority GetBeatPriority() { return beatPriority; }
@@ -102,6 +109,8 @@ public class sdGameMonster : sdGameActor
         if (!noDrop) DropMgr.Instance.AddDropInfo(this);
         Singleton<LevelScoreManager>.Instance.OnMonsterKilled(templateID);
         if (sdGameLevel.instance != null) sdGameLevel.instance.expGained += GetProp("Exp");
+        foreach (sdTriggerReceiver r in deadReceivers)
+            if (r != null) r.OnTriggerHitted(gameObject, new int[4]);
         Destroy(gameObject, 2f);
     }
 

@@ -1,7 +1,7 @@
 using System.Collections;
 
 // Runtime data shared by the scenes: the main character's base properties (ints, loaded from the role
-// record), its dress and item records, and the chosen level difficulty.
+// record; "Exp" is its current experience), its dress and item records, and the chosen level difficulty.
 public class sdGlobalDatabase : Singleton<sdGlobalDatabase>
 {
     public Hashtable globalData = NewGlobalData();
@@ -14,6 +14,7 @@ public class sdGlobalDatabase : Singleton<sdGlobalDatabase>
             int n;
             baseProp[e.Key] = int.TryParse(e.Value.ToString(), out n) ? (object)n : e.Value;
         }
+        baseProp["Exp"] = HashTableUtils.GetInt(baseProp, "Experience", "0");
         Hashtable data = new Hashtable();
         data["MainCharBaseProp"] = baseProp;
         data["MainCharDressInfo"] = RoleRecordData.GetTable(LocalRecordKey.Dress);

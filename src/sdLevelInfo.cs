@@ -112,6 +112,8 @@ public static class sdLevelInfo
         }
         TempBag bag = SDGlobal.tmpBag;
         SDGlobal.tmpBag = new TempBag();
+        if (bag.money > 0 || bag.itemList.Count > 0)
+            sdUICharacter.Instance.tBag = bag;
         Singleton<sdGameItemMgr>.Instance.AddCoin(bag.money);
         foreach (TempItem t in bag.itemList)
             sdItemMsg.msg_SCID_ROLE_BAG_SINGLE_ENTER_NTF_Offline((int)sdItemMsgConfig.BagType.Bag, t.itemId, t.itemCount);

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 // The level's goal: reached (hit by its trigger), it stops the fight clock and, once the hero is back
@@ -14,6 +15,20 @@ public class sdTuiTuEnd : sdTriggerReceiver
 
     public void PlayerSkillEnd()
     {
+        StartCoroutine(ShowWin());
+    }
+
+    // With its WinAreaParam the chest falls and sprays what was picked up, which is then collected; the level ends won.
+    IEnumerator ShowWin()
+    {
+        WinAreaParam p = GetComponent<WinAreaParam>();
+        if (p != null)
+        {
+            yield return new WaitForSeconds(p.FinishWaitTime);
+            DropCollectionShow.CreateShowLogic(p.CollectionShowDropTime, p.CollectionShowTime);
+            yield return new WaitForSeconds(p.CollectionShowDropTime + p.CollectionShowTime + p.CollectionShowWaitTime);
+            DropCollectionShow.ForceCollect();
+        }
         sdGameLevel.instance.EndLevel(true);
     }
 }

@@ -67,6 +67,13 @@ public class sdUICharacter : Singleton<sdUICharacter>
 
     public void HideLTRoleAttrUI() { Hide<LTRoleAttrUI>(); }
 
+    public void ShowWeaponAwakeUI(int weaponTid) { Show<WeaponAwakeUI>(p => p.Refresh(weaponTid)); }
+
+    // The long-press tip of an item, next to the pressed item (its anchored position).
+    public void ShowLTPressTipUI(int itemId, Vector3 pos) { Show<LTPressTipUI>(p => p.RefreshUI(itemId, pos)); }
+
+    public void HideLTPressTipUI() { Hide<LTPressTipUI>(); }
+
     public void ShowLTPartnerUI() { Show<LTPartnerUI>(p => p.RefreshPets()); }
 
     public void HideLTPartnerUI() { Hide<LTPartnerUI>(); }
@@ -109,6 +116,9 @@ public class sdUICharacter : Singleton<sdUICharacter>
     public void ShowLTDisplayRewardItemUI(QuickEndResultData data) { Show<LTShowRewardItemUI>(p => p.RefreshUI(data)); }
 
     public void HideLTDisplayRewardItemUI() { Hide<LTShowRewardItemUI>(); }
+
+    // The items a won level brought (tBag) fly to their buttons.
+    public void ShowLTDisplayLevelRewardItemUI() { Show<LTLeveRewardItemUI>(p => p.RefreshUI(tBag)); }
 
     public void HideLTDisplayLevelRewardItemUI() { Hide<LTLeveRewardItemUI>(); }
 

@@ -23,9 +23,14 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public bool isOn;
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) isOn = !isOn;
+        }
     }
 
     public class InputField : Selectable

@@ -16,9 +16,11 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public class AnimationCurve
+    public class AnimationCurve : ICloneOnInstantiate
     {
         readonly List<Keyframe> m_Keys = new List<Keyframe>();
+
+        public object CloneForInstantiate(Func<object, object> remap) => new AnimationCurve(keys);
 
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 

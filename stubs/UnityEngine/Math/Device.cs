@@ -4,13 +4,13 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width => 1280;
-        public static int height => 720;
+        public static int height { get; set; } = 720;
         public static float dpi => 96f;
     }
 
     public static class SystemInfo
     {
-        public static int systemMemorySize => 4096;
+        public static int systemMemorySize { get; set; } = 4096;
     }
 
     public static class QualitySettings

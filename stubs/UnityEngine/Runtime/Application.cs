@@ -19,7 +19,7 @@ namespace UnityEngine
         }
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string streamingAssetsPath => dataPath;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string version => "1.0";

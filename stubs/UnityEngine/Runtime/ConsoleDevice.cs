@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -30,6 +31,7 @@ namespace UnityEngine
                         case "screen":
                             var lines = new List<string>();
                             foreach (GameObject go in Roots()) Collect(go, 0, lines);
+                            Gui(lines, null, null, null);
                             foreach (string l in lines) output.WriteLine(l);
                             break;
                         case "wait":
@@ -42,18 +44,17 @@ namespace UnityEngine
                             Engine.Tick(step);
                             break;
                         case "click":
-                            Button b = Find<Button>(arg, x => x.IsInteractable());
-                            if (b == null) { output.WriteLine("no button " + arg); break; }
+                            Selectable b = (Selectable)Find<Button>(arg, x => x.IsInteractable()) ?? Find<Toggle>(arg, x => x.IsInteractable());
+                            if (b == null && !Gui(null, arg, null, null)) { output.WriteLine("no button " + arg); break; }
                             Input.PressMouse(0);
-                            b.OnPointerClick(new PointerEventData(null));
+                            (b as IPointerClickHandler)?.OnPointerClick(new PointerEventData(null));
                             Engine.Tick(step);
                             break;
                         case "type":
                             InputField f = Find<InputField>(arg, x => x.IsInteractable());
-                            if (f == null) { output.WriteLine("no input field " + arg); break; }
                             string text = w.Length > 2 ? w[2] : "";
-                            f.text = text;
-                            f.onEndEdit.Invoke(text);
+                            if (f == null && !Gui(null, null, arg, text)) { output.WriteLine("no input field " + arg); break; }
+                            if (f != null) { f.text = text; f.onEndEdit.Invoke(text); }
                             Engine.Tick(step);
                             break;
                         default: output.WriteLine("unknown action " + w[0] + " (click, type, key, wait, screen, quit)"); break;
@@ -69,6 +70,26 @@ namespace UnityEngine
         }
 
         static List<GameObject> Roots() => Engine.Roots.ToList();
+
+        // One OnGUI pass of every active behaviour that has one: drawn under "<object> (OnGUI)", or the tap / typing
+        // given to the GUI control so named. True when a control took it.
+        static bool Gui(List<string> lines, string click, string field, string text)
+        {
+            foreach (GameObject go in Roots().SelectMany(Tree).Where(g => g.activeInHierarchy).ToList())
+                foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
+                {
+                    var onGui = m.enabled ? m.GetType().GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) : null;
+                    if (onGui == null) continue;
+                    var drawn = lines == null ? null : new List<string>();
+                    if (GUILayout.Pass(() => onGui.Invoke(m, null), drawn, click, field, text)) return true;
+                    if (drawn != null && drawn.Count > 0)
+                    {
+                        lines.Add(go.name + " (OnGUI)");
+                        lines.AddRange(drawn.Select(l => "  " + l));
+                    }
+                }
+            return false;
+        }
 
         static IEnumerable<GameObject> Tree(GameObject go)
         {

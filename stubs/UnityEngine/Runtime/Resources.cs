@@ -41,6 +41,7 @@ namespace UnityEngine
                     return file == null ? null : ViewLoader.Build(File.ReadAllText(file), Path.GetFileName(path));
                 });
                 if (view != null) return type == typeof(GameObject) || any ? view : ((GameObject)view).GetComponent(type);
+                if (type == typeof(GameObject) && !key.StartsWith("localuiprefab/")) return Blank(key, path);
                 if (!any) { Debug.LogWarning("Resources.Load: no view " + path); return null; }
             }
             if (any || type == typeof(TextAsset))
@@ -57,7 +58,7 @@ namespace UnityEngine
                 if (text != null || !any) return text;
                 type = key.Contains("shader") || key.Contains("material") ? typeof(Material)
                     : key.StartsWith("music/") || key.Contains("sound") ? typeof(AudioClip) : null;
-                if (type == null) { Debug.LogWarning("Resources.Load: nothing at " + path); return null; }
+                if (type == null) return key.StartsWith("localuiprefab/") ? null : Blank(key, path);
             }
             return Cached(type.FullName + ":" + key, () =>
             {
@@ -65,6 +66,12 @@ namespace UnityEngine
                 asset.name = Path.GetFileName(path);
                 return asset;
             });
+        }
+
+        // Missing art (a model or effect prefab) is a blank placeholder object; UI views must exist.
+        static Object Blank(string key, string path)
+        {
+            return Cached("view:" + key, () => new GameObject(Path.GetFileName(path)) { isPrefabAsset = true });
         }
 
         static Object Cached(string key, Func<Object> make)
