@@ -35,7 +35,7 @@ using System.Text;
                 // so count is not added again. The result is clamped to zero.
                 int iCount = Mathf.Max(0, isBasicDataAlreadyChanged ? item.Count : item.Count + count);
 
-                sdPetMsg.msg_SC_GATHER_SINGLE_ENTER_NTF_Offline(itemId, iCount);
+                sdPetMsg.msg_SC_GATHER_SINGLE_ENTER_NTF_Offline(itemId, iCount - sdNewPetMgr.GetFragmentCount(itemId));
             }
             else if (item.tag == "material")
             {
@@ -160,7 +160,7 @@ using System.Text;
 
         /// <summary>
         /// Levels are unlocked by saving empty records for indices after the current count, up to
-        /// but not including targetLevelCount.
+        /// and including targetLevelCount.
         /// </summary>
         void LSDKInf.OpenLevel(int levelCount, LOpenLevelType type)
         {
@@ -187,13 +187,13 @@ using System.Text;
                     break;
                 case LOpenLevelType.after:
                     // This opens levelCount more levels, capped at the total. With 5 open and
-                    // levelCount 2, the target is 8 and indices 6 and 7 are saved.
-                    targetLevelCount = Mathf.Min(curLevelCount + levelCount + 1, getLevelCount());
+                    // levelCount 2, the target is 7 and indices 6 and 7 are saved.
+                    targetLevelCount = Mathf.Min(curLevelCount + levelCount, getLevelCount());
                     break;
             }
             // The pre-increment skips the index that is already open. A target at or below the
             // current count saves nothing.
-            while (++curLevelCount < targetLevelCount)
+            while (++curLevelCount <= targetLevelCount)
             {
                 HowinLog.Log("开启关卡：", curLevelCount, IndexToLevel(curLevelCount));
                 sdLevelInfo.SaveLevelInfo((uint)IndexToLevel(curLevelCount),new int[]{0,0,0});

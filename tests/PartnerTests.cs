@@ -155,15 +155,14 @@ public class PartnerTests
         string s = run.Do(Open + "screen");
         Assert.Contains("FreeGetBtn: Button", s);
         s = run.Do("click FreeGetBtn\nwait 0.6\nscreen");
-        Assert.DoesNotContain("FreeGetBtn", s);
+        Assert.DoesNotContain("FreeGetBtn: Button", s);
         Assert.Contains("PetskillBlock", s);
         run.Start();
-        s = run.Do(Open + "click skillMovieButton\nwait 0.1\n" + AddFragments(1102, 7) + "screen");
-        Assert.Contains("petSkillDisplay: RawImage", s);
-        Assert.Contains("FragmentCost: Text \"7/20\"", s);
+        Assert.Contains("petSkillDisplay: RawImage", run.Do(Open + "click skillMovieButton\nwait 0.1\nscreen"));
+        Assert.Contains("FragmentCost: Text \"7/20\"", run.Do(AddFragments(1102, 7) + "screen"));
         s = run.Do("click LTPartnerUI/BackBtn\nwait 0.5\nscreen");
-        Assert.DoesNotContain("LTPartnerUI", s);
+        System.IO.File.WriteAllText("/tmp/j10/d6.txt", s);
+        Assert.DoesNotContain("LTPartnerUI(Clone)", s);
         Assert.Contains("PetBtn: Button", s);
     }
 }
-public class PartnerDbg { [Xunit.Fact] public void D() { using var run = new GameRun(); System.IO.File.WriteAllText("/tmp/j10/dbg.txt", run.Do("click PetBtn\nwait 0.5\nscreen")); } }

@@ -5,7 +5,7 @@
 // a setting. Lines that are blank or start with '#' are skipped. Settings: active=false, layer=N, tag=X, else the
 // first listed component (then the Transform) with a field or settable property of that name; values: numbers,
 // bools, enum names, "strings", Vector2/3/4 as 1,2,3, Color as #RRGGBB[AA], asset names (placeholders),
-// @Path/From/Root references, [a, b] lists, null. Unset serialized reference fields take the nearest
+// @Path/From/Root references, [a, b] lists, {field=value;...} serializable objects, null. Unset serialized reference fields take the nearest
 // descendant (breadth-first) named like the field. The whole view gets RectTransforms if any node has a UI component.
 using System;
 using System.Collections;
@@ -212,6 +212,16 @@ namespace UnityEngine
             if (t.IsPrimitive) return System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
             if (t == typeof(Color)) return HexColor(v);
             if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(Unquote(v), t);
+            if (v.StartsWith("{"))
+            {
+                object o = Activator.CreateInstance(t);
+                foreach (string kv in v.Trim('{', '}').Split(';').Where(x => x.Contains('=')))
+                {
+                    var m = (FieldInfo)Member(t, kv.Substring(0, kv.IndexOf('=')).Trim());
+                    m.SetValue(o, Convert(kv.Substring(kv.IndexOf('=') + 1), m.FieldType, root));
+                }
+                return o;
+            }
             float[] f = v.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).Concat(new float[4]).ToArray();
             if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
             if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f[2]);

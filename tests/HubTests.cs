@@ -1,0 +1,252 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// Issue 8: the hub (LTSelectRoleUI), its panels, the panel framework and the seven-day login reward.
+public class HubTests : IDisposable
+{
+    readonly GameRun run = new GameRun();
+
+    public void Dispose() { run.Dispose(); }
+
+    // The hub with the day's login reward closed.
+    void Hub() { run.Do("wait 1\nclick CloseBtn\nwait 1"); }
+
+    static int Count(string s, string part) { return Regex.Matches(s, Regex.Escape(part)).Count; }
+
+    string Log(string actions)
+    {
+        var err = new StringWriter();
+        TextWriter old = Console.Error;
+        Console.SetError(err);
+        try { run.Do(actions); } finally { Console.SetError(old); }
+        return err.ToString();
+    }
+
+    [Fact]
+    public void Start_ShowsCurrentOutfitAndVipCountdown()
+    {
+        string s = run.Do("wait 1\nscreen");
+        Assert.Contains("RoleName: Text \"默认装扮\"", s);
+        Assert.Contains("roleSkillIcon: Image skill_11003", s);
+        Assert.Contains("RoleUpgradeBtn: Button", s);
+        Assert.DoesNotContain("BuyRoleSuitBtn", s);
+        Assert.Matches("vipCountdown: Text \"\\d\\d:\\d\\d:\\d\\d\"", s);
+    }
+
+    [Fact]
+    public void SwitchOutfit_OwnedOneStaysCurrentAfterRestart()
+    {
+        Hub();
+        LPayment.SetTestAnswerPaid(true);
+        run.Do("click switch_stui_Right\nclick BuyRoleSuitBtn\nwait 1\nclick OkBtn\nwait 1");
+        LPayment.SetTestAnswerPaid(false);
+        // Left to the owned default, left again wraps to the last (unowned) outfit: the default stays current.
+        Assert.Contains("RoleName: Text \"大师套装\"", run.Do("click switch_stui_Left\nclick switch_stui_Left\nscreen"));
+        Assert.Equal(0, LTRoleSuitManager.Instance.CurRoleSuitIndex);
+        run.Do("click switch_stui_Right\nclick switch_stui_Right\nquit");
+        Assert.Contains("RoleName: Text \"星辰套装\"", run.RunProcess("wait 1\nscreen"));
+    }
+
+    [Fact]
+    public void BuyAndUpgrade_Unpaid_GrantNothing()
+    {
+        Hub();
+        string s = run.Do("click RoleUpgradeBtn\nclick RoleOneUpgradeBtn\nclick switch_stui_Right\nclick BuyRoleSuitBtn\nwait 1\nclick OkBtn\nscreen");
+        Assert.Contains("MsgLine: Text \"支付失败\"", s);
+        Assert.Contains("BuyRoleSuitBtn: Button", s);
+        Assert.Equal(0, sdConfDataMgr.Instance().GetRoleStarLevel(-1));
+        Assert.Equal(0, LTRoleSuitManager.Instance.CurRoleSuitIndex);
+    }
+
+    [Theory]
+    [InlineData("RoleUpgradeBtn", 1, "升星成功！")]
+    [InlineData("RoleOneUpgradeBtn", 5, "已达最高星级")]
+    public void Upgrade_Paid_RaisesStars(string button, int stars, string tip)
+    {
+        Hub();
+        LPayment.SetTestAnswerPaid(true);
+        string s = run.Do("click " + button + "\nscreen");
+        Assert.Contains(tip, s);
+        Assert.Equal(stars, sdConfDataMgr.Instance().GetRoleStarLevel(-1));
+        Assert.Equal(stars, Regex.Matches(s, @"Star\d: Image").Count);
+        Assert.Equal(stars < 5, s.Contains("RoleUpgradeBtn: Button"));
+        Transform aura = RPGPanelBase<LTSelectRoleUI>.instance.getPanelObject("roleEffectParent").GetChild(0);
+        int glows = 0;
+        for (int i = 0; i < aura.childCount; i++) if (aura.GetChild(i).gameObject.activeSelf) glows++;
+        Assert.Equal(Math.Min(stars, aura.childCount), glows);
+    }
+
+    [Fact]
+    public void PetBtn_WithUnownedOutfit_FallsBackToOwnedOneAndOpensPets()
+    {
+        Hub();
+        string s = run.Do("click switch_stui_Right\nclick PetBtn\nwait 1\nscreen");
+        Assert.Contains("LTPartnerUI(Clone)", s);
+        Assert.Contains("RoleName: Text \"默认装扮\"", s);
+    }
+
+    [Theory]
+    [InlineData("switch_stui_Right", "LTSingleItemPushUI(Clone)")]
+    [InlineData("switch_stui_Left", "LTVipUI(Clone)")]
+    public void SkillsWithUnownedOutfit_OfferItWhenPushesAreOn(string switchBtn, string offer)
+    {
+        Hub();
+        Singleton<ServerDataManager>.Instance.GeneralControl = "1";
+        string s = run.Do("click " + switchBtn + "\nclick WeaponSkill\nwait 1\nscreen");
+        Assert.Contains(offer, s);
+        Assert.DoesNotContain("LTRoleAttrUI", s);
+    }
+
+    [Fact]
+    public void StartGame_ReadyWarThenLevelMap()
+    {
+        Hub();
+        Assert.Contains("ReadyWarUI(Clone)", run.Do("click StartGameBtn\nwait 1\nscreen"));
+        string s = run.Do("click StartGame\nwait 1\nscreen");
+        Assert.Contains("LTLevelMapUI(Clone)", s);
+        Assert.DoesNotContain("ReadyWarUI(Clone)", s);
+    }
+
+    [Theory]
+    [InlineData("RoleSuitGiftBtn", "RoleSuitGift: Text")]
+    [InlineData("PartnerGiftBtn", "PetGift: Text")]
+    public void GiftButtons_OpenTheirPackage(string button, string shown)
+    {
+        Hub();
+        string s = run.Do("click " + button + "\nwait 1\nscreen");
+        Assert.Contains("LTItemPackageUI(Clone)", s);
+        Assert.Contains(shown, s);
+    }
+
+    [Fact]
+    public void RedeemCode_EmptyLocalAndServerCodes()
+    {
+        Hub();
+        Assert.Contains("请输入兑换码", run.Do("click RedeemCodeBtn\nwait 1\nclick ContinueGameBtn\nscreen"));
+        Assert.Contains("兑换码无效", run.Do("type InputField _OpenGuide1\nclick ContinueGameBtn\nscreen"));
+        Assert.True(GameSwitchData.instance.IsOpenGuide);
+        Assert.Contains("SDK gift code refused: GIFT2024", Log("type InputField GIFT2024\nclick ContinueGameBtn\nwait 1"));
+        Assert.DoesNotContain("LTRedeemCodeUI", run.Do("screen"));
+        Assert.DoesNotContain("LTRedeemCodeUI", run.Do("click RedeemCodeBtn\nwait 1\nclick CloseBtn\nwait 1\nscreen"));
+    }
+
+    [Theory]
+    [InlineData("_OpenGuide1", true)]
+    [InlineData("_OpenGuide0", false)]
+    [InlineData("_OpenGuide", false)]
+    public void RedeemCode_OpenGuideSwitch(string code, bool on)
+    {
+        Hub();
+        GameSwitchData.instance.IsOpenGuide = !on;
+        run.Do("click RedeemCodeBtn\nwait 1\ntype InputField " + code + "\nclick ContinueGameBtn");
+        Assert.Equal(on, GameSwitchData.instance.IsOpenGuide);
+    }
+
+    [Fact]
+    public void MailVipAndBack()
+    {
+        Hub();
+        Assert.Contains("SDK mail normal", Log("click MailBtn"));
+        Assert.Contains("LTVipUI(Clone)", run.Do("click vipBtn\nwait 1\nscreen"));
+        run.Do("click CloseBtn\nwait 1");
+        string s = run.Do("click BackBtn\nwait 1\nscreen");
+        Assert.Contains("MsgText: Text \"确定要退出游戏吗？\"", s);
+        Assert.DoesNotContain("LTSelectRoleUI", s);
+        Assert.Contains("LTSelectRoleUI(Clone)", run.Do("click CancelBtn\nwait 1\nscreen"));
+    }
+
+    [Fact]
+    public void Panel_AnimatesUnderMask_EscapeClosesWhenIdle()
+    {
+        Hub();
+        Assert.Contains("AniMask: Image", run.Do("click RedeemCodeBtn\nscreen"));
+        string s = run.Do("key Escape\nwait 1\nscreen");
+        Assert.Contains("LTRedeemCodeUI(Clone)", s);
+        Assert.DoesNotContain("AniMask", s);
+        Assert.DoesNotContain("LTRedeemCodeUI", run.Do("key Escape\nscreen"));
+        run.Do("click RedeemCodeBtn\nwait 1");
+        RPGPanelBase<LTRedeemCodeUI>.instance.PlayDoozyuiEndAni();
+        Assert.Contains("AniMask: Image", run.Do("wait 0.1\nscreen"));
+        Assert.True(RPGPanelBase<LTRedeemCodeUI>.instance.transform.localScale.x < 1f);
+        s = run.Do("wait 1\nscreen");
+        Assert.DoesNotContain("LTRedeemCodeUI", s);
+        Assert.DoesNotContain("AniMask", s);
+    }
+
+    [Fact]
+    public void SceneLoad_DestroysPanelsUnlessPersistent()
+    {
+        Hub();
+        LTSelectRoleUI hub = RPGPanelBase<LTSelectRoleUI>.instance;
+        UIManagerExten.LoadPanel<sdUILoading>(null);
+        sdUILoading loading = RPGPanelBase<sdUILoading>.instance;
+        ResourceMgr.Instance.LoadLevel(SelectChar.SceneName);
+        run.Do("wait 1");
+        Assert.True(hub == null);
+        Assert.True(loading != null);
+        Assert.True(RPGPanelBase<LTSelectRoleUI>.instance != null);
+    }
+
+    [Fact]
+    public void PanelWithPushId_OffersItsPackage()
+    {
+        Hub();
+        ServerDataManager server = Singleton<ServerDataManager>.Instance;
+        server.GeneralControl = "1";
+        server.p_ShowGiftsbox = "702_3_100_5";
+        string s = run.Do("click StartGameBtn\nwait 1\nscreen");
+        Assert.Contains("ReadyWarUI(Clone)", s);
+        Assert.Contains("PetGift: Text", s);
+    }
+
+    [Fact]
+    public void PageClickLog_OneLineWithPageAndLevel()
+    {
+        Hub();
+        string log = Log("click StartGameBtn\nwait 1");
+        Assert.Equal(1, Count(log, "SDK page log:"));
+        Assert.Contains("SDK page log: 主界面 StartGameBtn 0_-1", log);
+    }
+
+    [Fact]
+    public void SevenDayReward_CollectThenNextDayOffersNext()
+    {
+        string s = run.Do("wait 1\nclick collect\nscreen");
+        Assert.Contains("MsgLine: Text \"获得金币x200\"", s);
+        Assert.Contains("collected: Image", s);
+        Assert.Equal(200, sdGameItemMgr.Instance.GetRoleCoinCount());
+        run.Do("quit");
+        run.Start();
+        Assert.DoesNotContain("LTSevenDayRewardUI", run.Do("wait 1\nscreen"));
+        PlayerPrefs.SetString("loginDay", DateTime.Today.AddDays(-1).ToShortDateString() + "_1_0");
+        PlayerPrefs.Save();
+        run.Start();
+        s = run.Do("wait 1\nclick collect\nwait 0.1\nscreen");
+        Assert.Contains("获得钻石x88", s);
+        Assert.Equal(2, Count(s, "Got: Image"));
+        Assert.DoesNotContain("LTSevenDayRewardUI", run.Do("click CloseBtn\nwait 1\nscreen"));
+    }
+
+    [Theory]
+    [InlineData(null, 1)]
+    [InlineData("-3_3_0", 4)]
+    [InlineData("0_3_0", 0)]
+    [InlineData("-1_7_1", 0)]
+    public void SevenDayReward_OfferFollowsSavedDay(string saved, int offeredDay)
+    {
+        if (saved != null)
+        {
+            string[] f = saved.Split('_');
+            PlayerPrefs.SetString("loginDay", DateTime.Today.AddDays(int.Parse(f[0])).ToShortDateString() + "_" + f[1] + "_" + f[2]);
+            PlayerPrefs.Save();
+            run.Start();
+        }
+        string s = run.Do("wait 1\nscreen");
+        Assert.Equal(offeredDay > 0, s.Contains("collect: Button"));
+        if (offeredDay > 0)
+            Assert.Equal(offeredDay - 1, Count(s, "Got: Image"));
+    }
+}

@@ -1,0 +1,211 @@
+using UnityEngine;
+using Xunit;
+
+// The role attribute panel (equipment, skills, weapon), opened from the hub's RoleAttr / WeaponSkill / WeanponBtn.
+// A fresh role owns the weapon 1011001 and the five starter items (X01) in its bag; X01 + 3x201 + 1x205 -> X02,
+// X02 -> X03 on an advance, X03 + 5x201 + 1x211 -> X04 (last).
+public class RoleAttrTests
+{
+    const string Panel = "LTRoleAttrUI/";
+    static readonly int[] Starters = { 1011101, 1011201, 1011401, 1011501, 1011601 };
+
+    static sdGameItemMgr Items => Singleton<sdGameItemMgr>.Instance;
+
+    // Every slot holds its X02 item (merged, not yet advanced).
+    static void WearMergedSet()
+    {
+        foreach (int tid in Starters)
+            sdItemMsg.notifyEquipItem(Items.AddItem(tid + 1, 1).instanceID.ToString(), 1);
+    }
+
+    [Fact]
+    public void Blocks_OpenFromHubAndMap_BackReturns()
+    {
+        using var run = new GameRun();
+        string s = run.Do("click RoleAttr\nwait 0.5\nscreen");
+        Assert.Contains("EquipBlock", s);
+        Assert.DoesNotContain("WeaponBlock", s);
+        Assert.Matches("CombatValue: Text \"[1-9][0-9]*\"", s);
+        s = run.Do("click " + Panel + "BackBtn\nwait 0.5\nclick WeaponSkill\nwait 0.5\nscreen");
+        Assert.Contains("SkillBlock", s);
+        Assert.DoesNotContain("EquipBlock", s);
+        s = run.Do("click " + Panel + "BackBtn\nwait 0.5\nscreen");
+        Assert.DoesNotContain("LTRoleAttrUI(Clone)", s);
+        Assert.Contains("LTSelectRoleUI", s);
+
+        sdUICharacter.Instance.ShowLTLevelMapUI();
+        s = run.Do("click weaponStrengthen\nwait 0.5\nscreen");
+        Assert.Contains("WeaponBlock", s);
+        Assert.False(RPGPanelBase<LTLevelMapUI>.instance.gameObject.activeSelf);
+        run.Do("click " + Panel + "BackBtn\nwait 0.5");
+        Assert.True(RPGPanelBase<LTLevelMapUI>.instance.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RoleStatsSubPanel_ShowsHeroStats()
+    {
+        using var run = new GameRun();
+        string s = run.Do("click RoleAttr\nwait 0.5\nclick roleAttrSubuiBtn\nscreen");
+        Assert.Contains("RoleLevel: Text \"1\"", s);
+        Assert.Contains("LevelExpText: Text \"0 / 100\"", s);
+        Assert.Contains("roleAttackValue: Text \"20 ~ 30\"", s);
+        Assert.Contains("roleHpValue: Text \"500\"", s);
+        s = run.Do("click CloseRoleAttrSubUIBtn\nscreen");
+        Assert.DoesNotContain("CloseRoleAttrSubUIBtn: Button", s);
+    }
+
+    [Fact]
+    public void EquipSlot_EquipsThenRecipeThenMerges()
+    {
+        using var run = new GameRun();
+        string s = run.Do("click RoleAttr\nwait 0.5\nclick Item_Helmet\nwait 1\nscreen");
+        Assert.Contains("MsgLine: Text \"防御：13\"", s);
+        Assert.NotNull(Items.getEquipItemByPos(1));
+
+        s = run.Do("click Item_Helmet\nwait 0.1\nscreen");
+        Assert.Contains("ItemName: Text \"精良头盔\"", s);
+        Assert.Contains("ItemCount: Text \"0 / 3\"", s);
+        run.Do("click GoGetItemBtn\nwait 0.1");
+        Assert.False(RPGPanelBase<LTRoleAttrUI>.instance.getPanelObject("EquipMergeSubUI").gameObject.activeSelf);
+
+        Items.AddItem(201, 3);
+        Items.AddItem(205, 1);
+        run.Do("click " + Panel + "BackBtn\nwait 0.5\nclick RoleAttr\nwait 0.5\nclick Item_Helmet\nwait 0.1");
+        Assert.Equal(1011102, Items.getEquipItemByPos(1).templateID);
+        Assert.Equal(0, Items.GetItemCount(201));
+        s = run.Do("wait 2\nclick Item_Helmet\nscreen");
+        Assert.Contains("MsgLine: Text \"已装备该物品\"", s);
+    }
+
+    [Fact]
+    public void Advance_RaisesLevelWhenAllSlotsMerged_KeptAfterRestart()
+    {
+        using var run = new GameRun();
+        string s = run.Do("click RoleAttr\nwait 0.5\nclick EquipOnekeyAdv\nclick Equip_Advanced\nwait 0.1\nscreen");
+        Assert.Contains("MsgLine: Text \"支付失败\"", s);
+        Assert.Contains("NeedItem1", s);  // no slot qualifies: the first lacking slot's recipe
+        Assert.Equal(1, LTRoleAttrMgr.Instance.CurAdvLevel);
+
+        WearMergedSet();
+        s = run.Do("click MergeUICloseBtn\nclick " + Panel + "BackBtn\nwait 0.5\nclick RoleAttr\nwait 0.5\nclick Equip_Advanced\nwait 5\nscreen");
+        Assert.Equal(2, LTRoleAttrMgr.Instance.CurAdvLevel);
+        Assert.Equal(1011103, Items.getEquipItemByPos(1).templateID);
+        Assert.Contains("AdvLevelIcon: Image Equip_adv_Lv.2", s);
+        s = run.Do("click Equip_Advanced\nscreen");
+        Assert.Contains("MsgLine: Text \"已满级\"", s);
+        Assert.Contains("AdvLevelIcon: Image Equip_adv_Lv.2", run.RunProcess("click RoleAttr\nwait 0.5\nscreen"));
+    }
+
+    [Fact]
+    public void Skills_ShowInfo_UpgradeAnswersUnpaid_PaidRaisesLevel()
+    {
+        using var run = new GameRun();
+        string s = run.Do("click WeaponSkill\nwait 0.5\nclick SkillItem0/SkillUpgradeBtn\nclick OneKeyBtn\nwait 0.1\nscreen");
+        Assert.Contains("skillName: Text \"横扫\"", s);
+        Assert.Contains("skillDes: Text \"挥剑横扫前方敌人，伤害随等级1提升\"", s);
+        Assert.Contains("MsgLine: Text \"支付失败\"", s);
+        Assert.Equal(1, Singleton<sdGameSkillMgr>.Instance.GetSkillLevel(11001));
+
+        LPayment.SetTestAnswerPaid(true);
+        s = run.Do("click OneKeyBtn\nwait 3\nscreen");
+        Assert.Equal(5, Singleton<sdGameSkillMgr>.Instance.GetSkillLevel(11001));
+        Assert.Contains("maxLevel: Text \"技能已满级\"", s);
+        Assert.DoesNotContain("SkillUpgradeBtn", s);
+    }
+
+    [Fact]
+    public void Skill_UnownedOutfit_ShowsOffer()
+    {
+        using var run = new GameRun();
+        run.Do("click WeaponSkill\nwait 0.5");
+        RPGPanelBase<LTRoleAttrUI>.instance.InitSkillData(true, 1);
+        string s = run.Do("click SkillItem0/SkillUpgradeBtn\nwait 0.5\nscreen");
+        Assert.Contains("skillName: Text \"大师斩\"", s);
+        Assert.DoesNotContain("支付失败", s);  // no payment: the offer of the outfit (LTSingleItemPushUI) instead
+        Assert.Equal(1, Singleton<sdGameSkillMgr>.Instance.GetSkillLevel(12001));
+    }
+
+    [Fact]
+    public void Weapon_UpgradeWithMaterials_ConsumesAndRaisesLevel()
+    {
+        using var run = new GameRun();
+        string s = run.Do("click WeanponBtn\nwait 0.5\nclick AwakeButton\nclick onekeyWeaponUpgradeBtn\nwait 0.1\nscreen");
+        Assert.Contains("WeaponNameCurr: Text \"初始之剑\"", s);
+        Assert.Contains("WeaponNameNext: Text \"初始之剑·觉醒\"", s);
+        Assert.Contains("ItemCount: Text \"0 / 2\"", s);
+        Assert.DoesNotContain("weaponUpgradeBtn:", s);
+        Assert.Equal(0, WeaponSharedLvEquipManager.curUpgradeLv);
+
+        Items.AddItem(201, 5);
+        s = run.Do("click " + Panel + "BackBtn\nwait 0.5\nclick WeanponBtn\nwait 0.5\nclick weaponUpgradeBtn\nwait 1.5\nscreen");
+        Assert.Equal(1, WeaponSharedLvEquipManager.curUpgradeLv);
+        Assert.Equal(3, Items.GetItemCount(201));
+        Assert.Equal(1091101, Items.getEquipItemByPos(3).templateID);
+        Assert.Contains("ItemAttrTxt_2: Text \"1武器等级\"", s);
+        Assert.Contains("ItemCount: Text \"3 / 4\"", s);
+    }
+
+    [Fact]
+    public void AwakenPanel_ShowsCurrentAndNext_MaxShowsTip()
+    {
+        using var run = new GameRun();
+        run.Do("click WeanponBtn\nwait 0.5");
+        sdUICharacter.Instance.ShowWeaponAwakeUI(1011001);
+        string s = run.Do("click WeaponAwakeUI/AwakeButton\nwait 0.1\nscreen");
+        Assert.Contains("AtkValue_1: Text \"+20\"", s);
+        Assert.Contains("MsgLine: Text \"支付失败\"", s);
+        Assert.DoesNotContain("MaxLvTip", s);
+
+        LPayment.SetTestAnswerPaid(true);
+        s = run.Do("click WeaponAwakeUI/OnekeyAwakeButton\nwait 2.5\nscreen");
+        Assert.Equal(1, Items.GetItemCount(1011003));
+        Assert.Contains("MaxLvTip: Text", s);
+        Assert.DoesNotContain("Weapon_1", s);
+        s = run.Do("click WeaponAwakeUI/BackBtn\nscreen");
+        Assert.DoesNotContain("WeaponAwakeUI(Clone)", s);
+    }
+
+    [Fact]
+    public void PressTip_ShowsItemTextNextToItem()
+    {
+        using var run = new GameRun();
+        sdUICharacter.Instance.ShowLTPressTipUI(1011102, new Vector3(100, 50, 0));
+        string s = run.Do("screen");
+        Assert.Contains("ItemName: Text \"精良头盔\"", s);
+        Assert.Contains("ItemDes: Text \"合成后的装备\"", s);
+        Assert.Contains("ItemClass: Image Equip_green", s);
+        Assert.Equal(new Vector2(70, 110), ((RectTransform)RPGPanelBase<LTPressTipUI>.instance.msg).anchoredPosition);
+    }
+
+    [Fact]
+    public void RedDots_LightOnlyWhenSomethingCanBeMergedOrBought()
+    {
+        using var run = new GameRun();
+        string s = run.Do("screen");
+        Assert.DoesNotContain("weaponRedPoint", s);
+        Assert.DoesNotContain("skillRedPoint", s);
+        Items.SetCoin(499);
+        Items.AddItem(201, 5);
+        Items.AddItem(211, 1);
+        s = run.Do("click RoleAttr\nwait 0.5\nclick " + Panel + "BackBtn\nwait 0.5\nscreen");
+        Assert.Contains("weaponRedPoint", s);
+        Assert.DoesNotContain("skillRedPoint", s);
+        Items.SetCoin(500);
+        s = run.Do("click RoleAttr\nwait 0.5\nclick " + Panel + "BackBtn\nwait 0.5\nscreen");
+        Assert.Contains("skillRedPoint", s);
+    }
+
+    [Theory]
+    [InlineData(true, EquipBtnState.Valid)]
+    [InlineData(false, EquipBtnState.Invalid)]
+    public void EquipBtnState_OfAdvanceItem_FollowsMaterials(bool enough, EquipBtnState state)
+    {
+        using var run = new GameRun();
+        sdItemMsg.notifyEquipItem(Items.getItemUIDByTID(1011101).ToString(), 1);
+        Items.AddItem(201, enough ? 3 : 2);
+        Items.AddItem(205, 1);
+        Assert.Equal(state, LTRoleAttrMgr.Instance.GetEquipBtnState(1011101));
+        Assert.Equal(EquipBtnState.Equiped, LTRoleAttrMgr.Instance.GetEquipBtnState(1011201));
+        Assert.Equal(enough ? 0 : 201, LTRoleAttrMgr.Instance.GetMergeItemLackItemId(1011101));
+    }
+}
