@@ -11,7 +11,7 @@ public class sdBattleSystem
     public virtual bool init() { return true; }
     public virtual void finl() { }
 
-    // Living enemies (or friends, the attacker included) within radius of pos and within half of angle (degrees) of forward.
+    // Living enemies (or friends, the attacker included) within radius of pos (their body shape touched) and within half of angle (degrees) of forward.
     public List<sdActorInterface> FindTargets(sdActorInterface attacker, Vector3 pos, Vector3 forward, float radius, float angle, bool enemy)
     {
         List<sdActorInterface> list = new List<sdActorInterface>();
@@ -20,9 +20,21 @@ public class sdBattleSystem
             if (a.IsDead() || (enemy ? !AutoFight.IsEnemy(a, attacker) : a.GetGroupID() != attacker.GetGroupID())) continue;
             Vector3 d = a.transform.position - pos;
             d.y = 0f;
-            if (d.magnitude <= radius && (angle >= 360f || d.sqrMagnitude < 0.01f || Vector3.Angle(forward, d) <= angle * 0.5f)) list.Add(a);
+            if (InReach(a, pos, radius, d) && (angle >= 360f || d.sqrMagnitude < 0.01f || Vector3.Angle(forward, d) <= angle * 0.5f)) list.Add(a);
         }
         return list;
+    }
+
+    // A body with a collider is hit when the strike's sphere touches its capsule, else when its centre is inside.
+    static bool InReach(sdActorInterface a, Vector3 pos, float radius, Vector3 d)
+    {
+        Collider body = a.GetComponent<Collider>();
+        if (body == null) return d.magnitude <= radius;
+        sdCapsuleShape shape = new sdCapsuleShape();
+        CharacterController cc = body as CharacterController;
+        if (cc != null) shape.SetInfo(cc);
+        else shape.SetInfo(body);
+        return shape.IsIntersect(pos, radius);
     }
 
     public int DoSkillAttack(sdGameActor attacker, Hashtable skill)

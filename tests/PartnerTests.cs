@@ -77,7 +77,7 @@ public class PartnerTests
         for (int i = 0; i < clicks; i++)
             run.Do("click upgradeBtn");
         Assert.Equal(level, (int)PetRecord(2)["Lv"]);
-        Assert.Contains("尚未解锁", run.Do("click Item2\nscreen"));
+        Assert.Contains("MsgLine: Text \"碎片不足\"", run.Do("click BreakPetBtn\nscreen"));
     }
 
     [Theory]
@@ -143,8 +143,9 @@ public class PartnerTests
     {
         using var run = new GameRun();
         LPayment.SetTestAnswerPaid(paid);
-        run.Do(Open + "click buyBtn\nclick OkBtn\nwait 0.1");
+        string s = run.Do(Open + "click buyBtn\nclick OkBtn\nwait 0.1\nscreen");
         Assert.Equal(paid, Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(2));
+        Assert.Contains(paid ? "AlreadyCarry: Button" : "支付失败", s);
     }
 
     [Fact]
@@ -161,7 +162,6 @@ public class PartnerTests
         Assert.Contains("petSkillDisplay: RawImage", run.Do(Open + "click skillMovieButton\nwait 0.1\nscreen"));
         Assert.Contains("FragmentCost: Text \"7/20\"", run.Do(AddFragments(1102, 7) + "screen"));
         s = run.Do("click LTPartnerUI/BackBtn\nwait 0.5\nscreen");
-        System.IO.File.WriteAllText("/tmp/j10/d6.txt", s);
         Assert.DoesNotContain("LTPartnerUI(Clone)", s);
         Assert.Contains("PetBtn: Button", s);
     }

@@ -1,4 +1,5 @@
 // Stands in for the player's screen and touch: console actions run between frames (DESIGN.md, 'The engine stand-in').
+// Beyond DESIGN's list: `tap` (a touch on no button), `drag NAME DX DY` (a swipe by DX,DY pixels on that object).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +51,23 @@ namespace UnityEngine
                             (b as IPointerClickHandler)?.OnPointerClick(new PointerEventData(null));
                             Engine.Tick(step);
                             break;
+                        case "tap":
+                            Input.PressMouse(0);
+                            Engine.Tick(step);
+                            break;
+                        case "drag":
+                            GameObject d = Roots().SelectMany(Tree).FirstOrDefault(g => g.activeInHierarchy && Same(g.name, arg));
+                            if (d == null) { output.WriteLine("no object " + arg); break; }
+                            float[] by = (w.Length > 2 ? w[2] : "0 0").Split(' ').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                            var pe = new PointerEventData(null) { position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
+                            foreach (var h in d.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(pe);
+                            Engine.Tick(step);
+                            pe.delta = new Vector2(by[0], by[1]);
+                            pe.position += pe.delta;
+                            foreach (var h in d.GetComponents<IDragHandler>()) h.OnDrag(pe);
+                            foreach (var h in d.GetComponents<IEndDragHandler>()) h.OnEndDrag(pe);
+                            Engine.Tick(step);
+                            break;
                         case "type":
                             InputField f = Find<InputField>(arg, x => x.IsInteractable());
                             string text = w.Length > 2 ? w[2] : "";
@@ -57,7 +75,7 @@ namespace UnityEngine
                             if (f != null) { f.text = text; f.onEndEdit.Invoke(text); }
                             Engine.Tick(step);
                             break;
-                        default: output.WriteLine("unknown action " + w[0] + " (click, type, key, wait, screen, quit)"); break;
+                        default: output.WriteLine("unknown action " + w[0] + " (click, tap, drag, type, key, wait, screen, quit)"); break;
                     }
                 }
                 catch (Exception e) { output.WriteLine("! " + e); }
