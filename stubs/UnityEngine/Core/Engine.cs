@@ -51,7 +51,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in objects.ToArray()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
+            // Scripts may make new objects while being destroyed (OnDisable, OnDestroy): destroy those too.
+            for (int i = 0; i < 10 && objects.Exists(g => !g.destroyed); i++)
+                foreach (var g in objects.ToArray()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
             objects.Clear(); live.Clear(); coroutines.Clear(); toDestroy.Clear(); timers.Clear();
             pendingScene = null;
             Time.ResetAll();
