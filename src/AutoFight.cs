@@ -4,7 +4,13 @@ public class AutoFight
 {
     protected sdGameActor mActor;
     protected AutoState kAutoState;
-    public bool Enable = true;
+    bool enable = true;
+    // Turned off (e.g. by a behaviour-tree phase), the actor stops where it is.
+    public bool Enable
+    {
+        get { return enable; }
+        set { enable = value; if (!value && mActor != null) mActor._moveVector = Vector3.zero; }
+    }
 
     public AutoFight()
     {

@@ -107,7 +107,7 @@ public class sdGameActor : sdActorInterface
         Animation a = AnimController;
         if (a == null || a[clip] == null) return;
         a[clip].wrapMode = loop ? WrapMode.Loop : WrapMode.Once;
-        a.Play(clip, PlayMode.StopAll);
+        a.Play(clip);
     }
 
     public Transform GetBind(string name)

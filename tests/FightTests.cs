@@ -1,4 +1,6 @@
 using System.Collections;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -139,6 +141,168 @@ public class FightTests
             run.Do("wait 0.1");
             var found = sdGameLevel.instance.battleSystem.FindTargets(Hero, Vector3.zero, Vector3.forward, 2.5f, 120f, true);
             Assert.Equal(hit, found.Contains(m));
+        }
+    }
+
+    // Level scripts: a trigger the hero steps into fires its receiver, each doing its own thing.
+    [Theory]
+    [InlineData("round")]
+    [InlineData("rescue")]
+    [InlineData("camera")]
+    [InlineData("sound")]
+    [InlineData("move")]
+    public void Fight_TriggerTheHeroStepsIntoFiresItsReceiver(string kind)
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject zone = new GameObject("Zone"), target = new GameObject("Target");
+            zone.transform.position = new Vector3(4f, 0f, -4f);
+            target.transform.position = new Vector3(-4f, 0f, 2f);
+            zone.AddComponent<SphereCollider>();
+            sdPhysicsTrigger trigger = kind == "move" ? zone.AddComponent<sdLevelMovePosition>() : zone.AddComponent<sdPhysicsTrigger>();
+            sdTriggerReceiver r = null;
+            if (kind == "round") r = target.AddComponent<LevelDefendRoundTip>();
+            if (kind == "rescue") r = target.AddComponent<LevelRescueCompanionTip>();
+            if (kind == "camera") r = target.AddComponent<LevelCameraDistance>();
+            if (kind == "sound")
+            {
+                AudioSource a = target.AddComponent<AudioSource>();
+                a.clip = Resources.Load<AudioClip>("Music/horn");
+                a.loop = true;
+                r = target.AddComponent<sdLevelSound>();
+            }
+            if (r is LevelDefendRoundTip) ((LevelDefendRoundTip)r).MaxRound = 3;
+            if (r is LevelCameraDistance) { ((LevelCameraDistance)r).distance = new Vector3(0f, 4f, -3f); ((LevelCameraDistance)r).quat = Quaternion.identity; ((LevelCameraDistance)r).time = 1f; }
+            if (trigger is sdLevelMovePosition) ((sdLevelMovePosition)trigger).target = target;
+            trigger.enterReceivers = r == null ? new sdTriggerReceiver[0] : new[] { r };
+            trigger.enterParams = new[] { "2,0,0,1" };
+            Hero.transform.position = zone.transform.position;
+            string screen = run.Do("wait 1.5\nscreen");
+            if (kind == "round") Assert.Contains("MsgLine: Text \"防守波数 2/3\"", screen);
+            if (kind == "rescue") Assert.Contains("MsgLine: Text \"还有2名同伴等待救援\"", screen);
+            if (kind == "camera") Assert.True(Vector3.Distance(new Vector3(0f, 4f, -3f), sdGameLevel.instance.mainCamera.transform.position - Hero.transform.position) < 0.01f);
+            if (kind == "sound") Assert.True(target.GetComponent<AudioSource>().isPlaying);
+            if (kind == "move") Assert.Equal(target.transform.position, Hero.transform.position);
+        }
+    }
+
+    // An FSM built as the scene's would be: a roar, a walk along a path, a wait until seen and until a clip plays, a shader.
+    [Fact]
+    public void Fight_FsmActionsRunTheirStepsInTurn()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject sounds = new GameObject("Sounds");
+            sounds.SetActive(false);
+            sounds.AddComponent<SoundListForPlayMaker>().keyPathList.Add(new SoundListForPlayMaker.keyPath { key = "roar", path = "roar01" });
+            sounds.SetActive(true);
+            GameObject go = new GameObject("Statue"), a = new GameObject("A"), b = new GameObject("B");
+            go.SetActive(false);
+            a.transform.position = new Vector3(2f, 0f, 3f);
+            b.transform.position = new Vector3(2f, 0f, 6f);
+            AudioSource audio = go.AddComponent<AudioSource>();
+            go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            Animation anim = go.AddComponent<Animation>();
+            anim.clips = new[] { Resources.Load<AnimationClip>("skill01") };
+            MonsterMoveComponent path = go.AddComponent<MonsterMoveComponent>();
+            path.moveObstacleAttribute.points = new[] { a.transform, b.transform };
+            var fsm = go.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.AddState("Roar");
+            var roar = fsm.AddAction<PlayAudioByClipPath>("Roar");
+            roar.ClipKey = "roar";
+            roar.finishedEvent = FsmEvent.GetFsmEvent("ROARED");
+            fsm.AddState("Walk", new MonsterMoveAction { movePath = new FsmObject { Value = path }, speedToward = 2f, moveFinishEvent = FsmEvent.GetFsmEvent("ARRIVED") });
+            fsm.AddState("Watch", new CameraViewCheck { inViewEvent = FsmEvent.GetFsmEvent("SEEN"), everyFrame = true, onlyOnce = true });
+            fsm.AddState("Wait", new AnimationChecker { aniClipName = "skill01", triggerEvent = FsmEvent.GetFsmEvent("STRUCK"), everyFrame = true, onlyOnce = true });
+            fsm.AddState("Glow", new SetShader { materialIndex = new FsmInt(), shader = new FsmObject { Value = Shader.Find("Glow") } });
+            fsm.AddTransition("Roar", "ROARED", "Walk");
+            fsm.AddTransition("Walk", "ARRIVED", "Watch");
+            fsm.AddTransition("Watch", "SEEN", "Wait");
+            fsm.AddTransition("Wait", "STRUCK", "Glow");
+            go.SetActive(true);
+            run.Do("wait 0.5");
+            Assert.True(audio.isPlaying);
+            Assert.Equal("Roar", fsm.ActiveStateName);
+            run.Do("wait 2");
+            Assert.True(Vector3.Distance(b.transform.position, go.transform.position) < 0.01f);
+            Assert.Equal("Wait", fsm.ActiveStateName);
+            anim.Play("skill01");
+            run.Do("wait 0.2");
+            Assert.Equal("Glow", fsm.ActiveStateName);
+            Assert.Equal("Glow", go.GetComponent<MeshRenderer>().material.shader.name);
+        }
+    }
+
+    // The boss comes in under its banner: the camera turns on it, the hero and the fight screen are held, then let go.
+    [Fact]
+    public void Fight_BossEntranceHoldsTheFightThenReleasesIt()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            Transform area = GameObject.Find("Level_1_1").transform.Find("BossArea");
+            area.GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            Assert.Contains("bossName: Text \"哥布林首领\"", run.Do("wait 1\nscreen"));
+            sdGameMonster boss = Monster("BossArea/Boss");
+            Animation anim = boss.GetComponent<Animation>();
+            for (int i = 0; i < 40 && !anim.IsPlaying("show01"); i++) run.Do("wait 0.1");
+            Assert.True(anim.IsPlaying("show01"));
+            Assert.DoesNotContain("sdFightUi", run.Do("screen"));
+            Assert.True(Hero.HasDebuffState(HeaderProto.ECreatureActionState.CREATURE_ACTION_STATE_IDLE));
+            Assert.False(Singleton<LevelScoreManager>.Instance.IsFight);
+            Assert.Contains("HPText", run.Do("wait 2\nscreen"));
+            Assert.False(Hero.HasDebuffState(HeaderProto.ECreatureActionState.CREATURE_ACTION_STATE_IDLE));
+            Assert.True(Singleton<LevelScoreManager>.Instance.IsFight);
+        }
+    }
+
+    // The boss's behaviour tree: at half HP its rage part shows, it stops chasing and smashes whoever comes near.
+    [Fact]
+    public void Fight_BossAtHalfHealthTurnsToItsRagePhase()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            run.Do("wait 6");
+            sdGameMonster boss = Monster("BossArea/Boss");
+            GameObject rage = boss.transform.Find("Rage").gameObject;
+            Hero.transform.position = boss.transform.position - new Vector3(0f, 0f, 2f);
+            boss.OnHurt(Hero, 250, false);
+            run.Do("wait 1");
+            Assert.False(rage.activeSelf);
+            boss.OnHurt(Hero, 100, false);
+            run.Do("wait 1");
+            Assert.True(rage.activeSelf);
+            Assert.False(boss.autoFight.Enable);
+            for (int i = 0; i < 80 && !boss.AnimController.IsPlaying("skill01"); i++) run.Do("wait 0.1");
+            Assert.True(boss.AnimController.IsPlaying("skill01"));
+        }
+    }
+
+    // Passive states: idle and run clips; the run's dust shows from its second start on; the carried pet idles in its aura.
+    [Fact]
+    public void Fight_IdleAndRunPlayTheirClipsAndEffectsAndThePetIdlesInItsAura()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do("click PetBtn\nwait 0.5\ntype InputFieldid 1102\ntype InputFieldcout 20\nclick add\nclick synthetiseBtn\nwait 0.5\nclick LTPartnerUI(Clone)/BackBtn\nwait 1\n" + ToLevel);
+            Assert.True(Hero.Retainer.transform.Find("SkillLevelEffect").gameObject.activeSelf);
+            Assert.True(Hero.AnimController.IsPlaying("idle01"));
+            JoyAreaPointerDown area = RPGPanelBase<sdFightUi>.instance.getPanelObject("JoyArea").GetComponent<JoyAreaPointerDown>();
+            for (int i = 0; i < 2; i++)
+            {
+                area.OnPointerDown(new PointerEventData(null) { position = new Vector2(100f, 100f) });
+                area.OnDrag(new PointerEventData(null) { position = new Vector2(200f, 100f) });
+                run.Do("wait 0.3");
+                Assert.True(Hero.AnimController.IsPlaying("run01"));
+                Assert.Equal(i == 1, Hero.GetComponentInChildren<EffectControl>() != null);
+                area.OnPointerUp(new PointerEventData(null));
+                run.Do("wait 0.3");
+            }
+            Assert.Null(Hero.GetComponentInChildren<EffectControl>());
         }
     }
 }

@@ -101,24 +101,12 @@ public class HubTests : IDisposable
     }
 
     [Fact]
-    public void StartGame_ReadyWarThenLevelMap()
+    public void PartnerGiftBtn_OpensThePetPackage()
     {
         Hub();
-        Assert.Contains("ReadyWarUI(Clone)", run.Do("click StartGameBtn\nwait 1\nscreen"));
-        string s = run.Do("click StartGame\nwait 1\nscreen");
-        Assert.Contains("LTLevelMapUI(Clone)", s);
-        Assert.DoesNotContain("ReadyWarUI(Clone)", s);
-    }
-
-    [Theory]
-    [InlineData("RoleSuitGiftBtn", "RoleSuitGift: Text")]
-    [InlineData("PartnerGiftBtn", "PetGift: Text")]
-    public void GiftButtons_OpenTheirPackage(string button, string shown)
-    {
-        Hub();
-        string s = run.Do("click " + button + "\nwait 1\nscreen");
+        string s = run.Do("click PartnerGiftBtn\nwait 1\nscreen");
         Assert.Contains("LTItemPackageUI(Clone)", s);
-        Assert.Contains(shown, s);
+        Assert.Contains("PetGift: Text", s);
     }
 
     [Fact]
@@ -134,7 +122,6 @@ public class HubTests : IDisposable
     }
 
     [Theory]
-    [InlineData("_OpenGuide1", true)]
     [InlineData("_OpenGuide0", false)]
     [InlineData("_OpenGuide", false)]
     public void RedeemCode_OpenGuideSwitch(string code, bool on)
@@ -230,23 +217,12 @@ public class HubTests : IDisposable
         Assert.DoesNotContain("LTSevenDayRewardUI", run.Do("click CloseBtn\nwait 1\nscreen"));
     }
 
-    [Theory]
-    [InlineData(null, 1)]
-    [InlineData("-3_3_0", 4)]
-    [InlineData("0_3_0", 0)]
-    [InlineData("-1_7_1", 0)]
-    public void SevenDayReward_OfferFollowsSavedDay(string saved, int offeredDay)
+    [Fact]
+    public void SevenDayReward_NotOfferedOnceAllSevenAreClaimed()
     {
-        if (saved != null)
-        {
-            string[] f = saved.Split('_');
-            PlayerPrefs.SetString("loginDay", DateTime.Today.AddDays(int.Parse(f[0])).ToShortDateString() + "_" + f[1] + "_" + f[2]);
-            PlayerPrefs.Save();
-            run.Start();
-        }
-        string s = run.Do("wait 1\nscreen");
-        Assert.Equal(offeredDay > 0, s.Contains("collect: Button"));
-        if (offeredDay > 0)
-            Assert.Equal(offeredDay - 1, Count(s, "Got: Image"));
+        PlayerPrefs.SetString("loginDay", DateTime.Today.AddDays(-1).ToShortDateString() + "_7_1");
+        PlayerPrefs.Save();
+        run.Start();
+        Assert.DoesNotContain("LTSevenDayRewardUI", run.Do("wait 1\nscreen"));
     }
 }

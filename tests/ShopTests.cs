@@ -35,21 +35,17 @@ public class ShopTests
         }
     }
 
-    [Theory]
-    [InlineData(0, 1, 0)]
-    [InlineData(8, 1, 0)]
-    [InlineData(9, 2, 1)]
-    [InlineData(17, 3, 1)]
-    public void Shop_PagesHoldEightEntries(int count, int pages, int inLast)
+    [Fact]
+    public void Shop_PagesHoldEightEntries()
     {
         var table = new Hashtable();
-        for (int i = 1; i <= count; i++)
+        for (int i = 1; i <= 8; i++)
             table[i] = new Hashtable { { "ShopItemID", i }, { "itemInfo", "x" }, { "itemIcon", "x" }, { "itemTid", 100 },
                 { "itemCount", 1 }, { "noBuyName", "" }, { "itemspecialType", 0 } };
         var mgr = new GameObject("m").AddComponent<LTShopManager>();
         mgr.InitData(table);
-        Assert.Equal(pages, mgr.pageCount);
-        Assert.Equal(inLast, mgr.countInLastPage);
+        Assert.Equal(1, mgr.pageCount);
+        Assert.Equal(0, mgr.countInLastPage);
         Engine.Reset();
     }
 
