@@ -47,6 +47,9 @@ public class sdGameMonster : sdGameActor
         autoFight = maf;
         behaviourState = sdBehaviourAdvancedState.Load(maf, templateID);
         InitPassiveStates();
+        // A static monster's model freezes it while off screen.
+        StaticMonsterControl still = GetComponentInChildren<StaticMonsterControl>();
+        if (still != null) still.Init();
         if (!isBoss) return;
         Singleton<LevelScoreManager>.Instance.IsFight_Boss = true;
         UIManagerExten.LoadPanel<ShowBossName>(go => RPGPanelBase<ShowBossName>.instance.RefreshUI(Property["Name"] as string, gameObject));

@@ -305,4 +305,22 @@ public class FightTests
             Assert.Null(Hero.GetComponentInChildren<EffectControl>());
         }
     }
+
+    // A static monster off screen is frozen; when the camera comes to it, it wakes and goes for the hero.
+    [Fact]
+    public void Fight_StaticMonsterFreezesOffScreenAndWakesWhenSeen()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            sdGameMonster wolf = GameObject.Find("Level_1_1/Wolf").GetComponent<sdGameMonster>();
+            Vector3 at = wolf.transform.position;
+            Assert.False(wolf.enabled);
+            Hero.transform.position = at - new Vector3(0f, 0f, 6f);
+            run.Do("wait 1");
+            Assert.True(wolf.enabled);
+            Assert.Same(Hero, wolf.autoFight.GetAttackTarget());
+            Assert.NotEqual(at, wolf.transform.position);
+        }
+    }
 }

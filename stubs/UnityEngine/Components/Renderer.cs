@@ -1,5 +1,6 @@
 // Stands in for the engine's Renderer, MeshRenderer, SkinnedMeshRenderer and MeshFilter: they hold materials,
-// meshes and settings, and draw nothing.
+// meshes and settings, and draw nothing. A renderer is visible while enabled, active and inside the main camera's
+// view (its position; with no camera, always); OnBecameVisible/OnBecameInvisible are sent when that changes.
 using System;
 
 namespace UnityEngine
@@ -10,9 +11,25 @@ namespace UnityEngine
         public int sortingOrder, lightmapIndex = -1;
         public Vector4 lightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
         [SerializeField] Material[] m_Materials = new Material[0];
-        bool ownMaterials;
+        bool ownMaterials, seen;
 
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        public bool isVisible
+        {
+            get
+            {
+                if (!enabled || !gameObject.activeInHierarchy) return false;
+                Camera c = Camera.main;
+                return c == null || GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(c), bounds);
+            }
+        }
+
+        void LateUpdate()
+        {
+            if (isVisible == seen) return;
+            seen = !seen;
+            gameObject.SendMessage(seen ? "OnBecameVisible" : "OnBecameInvisible");
+        }
+
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
         public Material[] sharedMaterials
