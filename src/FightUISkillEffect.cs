@@ -97,6 +97,7 @@ public class FightUISkillEffect : MonoBehaviour
 public class UISkillEffectAni
 {
     protected Sequence mSeq;
+    protected const int ShakeCount = 10;
     public virtual void DoAni(Transform pTrans)
     {
         // Kills any running sequence so two animations never drive the same object.
@@ -121,9 +122,17 @@ public class UISkillMoveUIEffect : UISkillEffectAni
     float mStadyTime = 0.4f;
     float mMoveDistance = 120;
 
-
-
-    
+    // Slides in from the left, stays, slides out to the right, then hides.
+    public override void DoAni(Transform pTrans)
+    {
+        base.DoAni(pTrans);
+        Vector3 pos = pTrans.localPosition;
+        pTrans.localPosition = pos - new Vector3(mMoveDistance, 0, 0);
+        mSeq.Append(pTrans.DOLocalMoveX(pos.x, mInAndOutTime));
+        mSeq.AppendInterval(mStadyTime);
+        mSeq.Append(pTrans.DOLocalMoveX(pos.x + mMoveDistance, mInAndOutTime));
+        mSeq.AppendCallback(() => { pTrans.localPosition = pos; pTrans.gameObject.SetActive(false); });
+    }
 }
 
 
@@ -147,6 +156,15 @@ public class UISkillNormalShakeEffectAni : UISkillEffectAni
     }
     float mShakeRatio = 30;
 
+    // Shakes sideways by mShakeRatio for mShakeDuration, then shrinks away in outTime and hides.
+    public override void DoAni(Transform pTrans)
+    {
+        base.DoAni(pTrans);
+        Vector3 pos = pTrans.localPosition, scale = pTrans.localScale;
+        mSeq.Append(pTrans.DOLocalMoveX(pos.x + mShakeRatio, mShakeDuration / ShakeCount).SetLoops(ShakeCount, LoopType.Yoyo));
+        mSeq.Append(pTrans.DOScale(0, outTime));
+        mSeq.AppendCallback(() => { pTrans.localPosition = pos; pTrans.localScale = scale; pTrans.gameObject.SetActive(false); });
+    }
 }
 
 /// <summary>
@@ -173,4 +191,18 @@ public class UISkillDuangShakeUIEffect : UISkillEffectAni
     float mShakeRatio = 30;
     float yMoveDistance = 100;
     float moveTime = 0.2f;
+
+    // Drops in from above, offset and tilted, bouncing into place in moveTime; then shakes and shrinks away.
+    public override void DoAni(Transform pTrans)
+    {
+        base.DoAni(pTrans);
+        Vector3 pos = pTrans.localPosition, rot = pTrans.localEulerAngles, scale = pTrans.localScale;
+        pTrans.localPosition = pos + new Vector3(x_Offset, yMoveDistance, 0);
+        pTrans.localEulerAngles = rot + new Vector3(0, 0, z_Rotate_Offset);
+        mSeq.Append(pTrans.DOLocalMove(pos, moveTime).SetEase(Ease.OutBack));
+        mSeq.Join(pTrans.DOLocalRotate(rot, moveTime));
+        mSeq.Append(pTrans.DOLocalMoveX(pos.x + mShakeRatio, mShakeDuration / ShakeCount).SetLoops(ShakeCount, LoopType.Yoyo));
+        mSeq.Append(pTrans.DOScale(0, outTime));
+        mSeq.AppendCallback(() => { pTrans.localPosition = pos; pTrans.localScale = scale; pTrans.gameObject.SetActive(false); });
+    }
 }

@@ -103,6 +103,8 @@ public class sdFightUi : RPGPanelBase<sdFightUi>
         int reason = 0;
         if (!Finger.CastSkill(skills[index - 1], ref reason))
             Singleton<sdUICharacter>.Instance.ShowMsgLine(sdConfDataMgr.Instance().GetShowStr("Error_" + reason), Color.yellow);
+        else
+            foreach (FightUISkillEffect effect in GetComponentsInChildren<FightUISkillEffect>(true)) effect.ShowEffect(skills[index - 1]);
     }
 
     // The carried pet's special skill, on request.

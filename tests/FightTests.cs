@@ -323,4 +323,17 @@ public class FightTests
             Assert.NotEqual(at, wolf.transform.position);
         }
     }
+
+    // Only the listed skill shows its effect on the fight UI; it slides in, then is hidden again.
+    [Fact]
+    public void Fight_SkillCastShowsItsUIEffectThenHidesIt()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            Assert.DoesNotContain("SkillEffect_Move", run.Do("click Skill2\nwait 0.3\nscreen"));
+            Assert.Contains("SkillEffect_Move: Image", run.Do("wait 1\nclick Skill1\nwait 0.3\nscreen"));
+            Assert.DoesNotContain("SkillEffect_Move", run.Do("wait 1\nscreen"));
+        }
+    }
 }
