@@ -11,7 +11,7 @@ public class SelectChar : MonoBehaviour
         sdGameLevel.Create(SceneName);
         sdUICharacter ui = sdUICharacter.Instance;
         if (ui.mBackType == BackRoleSelectUIType.EQUITMENT)
-            ui.ShowLTRoleAttrUI(RoleAttrBlock.Equip, BackUI.selectroleUI);
+            ui.ShowLTRoleAttrUI(RoleAttrBlock.Equip, BackUI.levelMapUI);
         else if (ui.mBackType == BackRoleSelectUIType.PARTNER)
             ui.ShowLTPartnerUI();
         else if (ui.IsFromGameScene)
