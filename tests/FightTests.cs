@@ -324,6 +324,23 @@ public class FightTests
         }
     }
 
+    // The stake's chain stretches to the wolf each frame and hides once the wolf is gone.
+    [Fact]
+    public void Fight_ChainStretchesToItsTargetAndHidesWhenItIsGone()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            Transform stake = GameObject.Find("Level_1_1/Stake").transform, wolf = GameObject.Find("Level_1_1/Wolf").transform;
+            Vector3[] v = stake.GetComponent<MeshFilter>().mesh.vertices;
+            Assert.True(Vector3.Distance(wolf.position - stake.position, v[1] - v[0]) < 0.01f);
+            Assert.True(stake.GetComponent<MeshRenderer>().enabled);
+            Object.Destroy(wolf.gameObject);
+            run.Do("wait 0.2");
+            Assert.False(stake.GetComponent<MeshRenderer>().enabled);
+        }
+    }
+
     // Only the listed skill shows its effect on the fight UI; it slides in, then is hidden again.
     [Fact]
     public void Fight_SkillCastShowsItsUIEffectThenHidesIt()
