@@ -2,12 +2,13 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Item card that fills icon, rarity frame, name and description colour from the item config table;
 /// any reference left unassigned in the inspector is looked up by child name in Awake.
 /// </summary>
-public class LTShowItemInfo : MonoBehaviour
+public class LTShowItemInfo : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
 	public virtual void Awake()
 	{
@@ -101,6 +102,23 @@ public class LTShowItemInfo : MonoBehaviour
 
 	public virtual void ShowItemAni()
 	{
+	}
+
+	// A long press shows the item's tip next to the item until the finger lifts.
+	public void OnPointerDown(PointerEventData eventData)
+	{
+		base.Invoke("ShowPressTip", 0.5f);
+	}
+
+	public void OnPointerUp(PointerEventData eventData)
+	{
+		base.CancelInvoke("ShowPressTip");
+		sdUICharacter.Instance.HideLTPressTipUI();
+	}
+
+	void ShowPressTip()
+	{
+		sdUICharacter.Instance.ShowLTPressTipUI(this.ItemID, base.transform.position);
 	}
 
 	public Image mClassIcon;

@@ -72,6 +72,8 @@ public class sdUICharacter : Singleton<sdUICharacter>
     // The long-press tip of an item, next to the pressed item (its anchored position).
     public void ShowLTPressTipUI(int itemId, Vector3 pos) { Show<LTPressTipUI>(p => p.RefreshUI(itemId, pos)); }
 
+    public void HideLTPressTipUI() { Hide<LTPressTipUI>(); }
+
     public void ShowLTPartnerUI() { Show<LTPartnerUI>(p => p.RefreshPets()); }
 
     public void HideLTPartnerUI() { Hide<LTPartnerUI>(); }

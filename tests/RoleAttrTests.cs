@@ -166,15 +166,21 @@ public class RoleAttrTests
     }
 
     [Fact]
-    public void PressTip_ShowsItemTextNextToItem()
+    public void LongPressOnItem_ShowsTipNextToItem_UntilReleased()
     {
         using var run = new GameRun();
-        sdUICharacter.Instance.ShowLTPressTipUI(1011102, new Vector3(100, 50, 0));
-        string s = run.Do("screen");
-        Assert.Contains("ItemName: Text \"精良头盔\"", s);
-        Assert.Contains("ItemDes: Text \"合成后的装备\"", s);
-        Assert.Contains("ItemClass: Image Equip_green", s);
-        Assert.Equal(new Vector2(70, 110), ((RectTransform)RPGPanelBase<LTPressTipUI>.instance.msg).anchoredPosition);
+        run.Do("click RoleAttr\nwait 0.5\nclick Equip_Advanced\nwait 0.5");
+        string s = run.Do("press NeedItem1\nscreen");
+        Assert.DoesNotContain("LTPressTipUI(Clone)", s);
+        s = run.Do("wait 0.5\nscreen");
+        string tip = s.Substring(s.IndexOf("LTPressTipUI(Clone)"));
+        Assert.Contains("ItemName: Text \"强化石\"", tip);
+        Assert.Contains("ItemDes: Text \"合成装备与升级武器的材料\"", tip);
+        Assert.Contains("ItemClass: Image Equip_", tip);
+        Vector3 item = GameObject.Find("NeedItem1").transform.position;
+        Assert.Equal(new Vector2(item.x - 30, item.y + 60), ((RectTransform)RPGPanelBase<LTPressTipUI>.instance.msg).anchoredPosition);
+        s = run.Do("release\nscreen");
+        Assert.DoesNotContain("LTPressTipUI(Clone)", s);
     }
 
     [Fact]

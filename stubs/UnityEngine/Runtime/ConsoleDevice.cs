@@ -1,5 +1,6 @@
 // Stands in for the player's screen and touch: console actions run between frames (DESIGN.md, 'The engine stand-in').
-// Beyond DESIGN's list: `tap` (a touch on no button), `drag NAME DX DY` (a swipe by DX,DY pixels on that object).
+// Beyond DESIGN's list: `tap` (a touch on no button), `drag NAME DX DY` (a swipe by DX,DY pixels on that object),
+// `press NAME` (the finger goes down on that object and stays) and `release` (it lifts there, a click as in Unity).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,6 +15,8 @@ namespace UnityEngine
 {
     public static class ConsoleDevice
     {
+        static GameObject held;
+
         public static int Run(TextReader input, TextWriter output, float step = 1f / 30f, bool quitAtEnd = true)
         {
             string line;
@@ -68,6 +71,19 @@ namespace UnityEngine
                             foreach (var h in d.GetComponents<IEndDragHandler>()) h.OnEndDrag(pe);
                             Engine.Tick(step);
                             break;
+                        case "press":
+                            held = Roots().SelectMany(Tree).FirstOrDefault(g => g.activeInHierarchy && Same(g.name, arg));
+                            if (held == null) { output.WriteLine("no object " + arg); break; }
+                            foreach (var h in held.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(null));
+                            Engine.Tick(step);
+                            break;
+                        case "release":
+                            if (held == null) { output.WriteLine("nothing pressed"); break; }
+                            foreach (var h in held.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(null));
+                            foreach (var h in held.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData(null));
+                            held = null;
+                            Engine.Tick(step);
+                            break;
                         case "type":
                             InputField f = Find<InputField>(arg, x => x.IsInteractable());
                             string text = w.Length > 2 ? w[2] : "";
@@ -75,7 +91,7 @@ namespace UnityEngine
                             if (f != null) { f.text = text; f.onEndEdit.Invoke(text); }
                             Engine.Tick(step);
                             break;
-                        default: output.WriteLine("unknown action " + w[0] + " (click, tap, drag, type, key, wait, screen, quit)"); break;
+                        default: output.WriteLine("unknown action " + w[0] + " (click, tap, drag, press, release, type, key, wait, screen, quit)"); break;
                     }
                 }
                 catch (Exception e) { output.WriteLine("! " + e); }
