@@ -21,11 +21,23 @@ public class sdBaseState
         mTime = 0f;
         mHit = false;
         _gameActor.PlayAnim(info, bPassive);
+        StopSides(true);
     }
 
     public virtual void Leave(sdGameActor _gameActor)
     {
+        StopSides(false);
         if (StateEvent != null) StateEvent(eStateEventType.eSET_leave);
+    }
+
+    // A skill action may hold sides of the fight still while it plays (SkillStopType flags of its StopType).
+    void StopSides(bool stop)
+    {
+        int type = stateData == null || stateData["StopType"] == null ? 0 : (int)stateData["StopType"];
+        TimeControlUtil clocks = TSingleton<TimeControlUtil>.GetSingleton();
+        if ((type & SkillStopType.SKILL_STOP_PLAYER) != 0) clocks.Player.Pause(stop);
+        if ((type & SkillStopType.SKILL_STOP_MONSTER) != 0) clocks.Monster.Pause(stop);
+        if ((type & SkillStopType.SKILL_STOP_PET) != 0) clocks.Pet.Pause(stop);
     }
 
     // A skill action hits once at HitTime and gives way to the passive states after Duration.

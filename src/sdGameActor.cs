@@ -17,6 +17,7 @@ public class sdGameActor : sdActorInterface
     protected sdBaseState idleState, walkState, deadState;
     protected float lastFightTime = -100f;
     Animation anim;
+    Chronos.Timeline timeline;
 
     public Vector3 TargetFaceDirection
     {
@@ -129,6 +130,12 @@ public class sdGameActor : sdActorInterface
         return null;
     }
 
+    // The actor's side of the fight (TimeControlUtil's Player, Pet or Monster clock) holds its animated model.
+    public void BindClock(TimeControlVO side)
+    {
+        timeline = side.AddTimeLine(AnimController != null ? AnimController.gameObject : gameObject);
+    }
+
     public void Inject(bool bForce) { injected = true; }
     public void UnInject(bool bForce) { injected = false; }
 
@@ -168,6 +175,8 @@ public class sdGameActor : sdActorInterface
 
     protected virtual void Update()
     {
+        // While its side's clock is paused (a skill stopping that side), the actor stands still.
+        if (timeline != null && timeline.timeScale == 0f) return;
         if (autoFight != null && !IsDead()) autoFight.Update();
         logicTSM.Update(this);
         sdBaseState cur = logicTSM.currentState;

@@ -84,6 +84,7 @@ public class sdGameLevel : MonoBehaviour
         af.SetActor(pet);
         pet.autoFight = af;
         pet.InitPassiveStates();
+        pet.BindClock(TSingleton<TimeControlUtil>.GetSingleton().Pet);
         go.SetActive(true);
         pet.ActiveHPUI();
         return pet;

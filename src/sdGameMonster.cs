@@ -47,6 +47,7 @@ public class sdGameMonster : sdGameActor
         autoFight = maf;
         behaviourState = sdBehaviourAdvancedState.Load(maf, templateID);
         InitPassiveStates();
+        BindClock(TSingleton<TimeControlUtil>.GetSingleton().Monster);
         // A static monster's model freezes it while off screen.
         StaticMonsterControl still = GetComponentInChildren<StaticMonsterControl>();
         if (still != null) still.Init();

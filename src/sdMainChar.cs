@@ -40,6 +40,7 @@ public class sdMainChar : sdGameActor
         fc.SetActor(this);
         autoFight = fc;
         TargetEffectTarget = TargetEffect.Create();
+        BindClock(TSingleton<TimeControlUtil>.GetSingleton().Player);
     }
 
     // Stats: the role record's base properties, the level's row of RoleProp, plus the equipped items.

@@ -258,6 +258,71 @@ public class FightTests
         }
     }
 
+    // A boss entrance scripted in PlayMaker, as a scene may have it: the fight is held until the FSM calls back.
+    [Fact]
+    public void Fight_PlayMakerBossEntranceHoldsTheFightUntilItsFsmCallsBack()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject sounds = new GameObject("Sounds");
+            sounds.SetActive(false);
+            sounds.AddComponent<SoundListForPlayMaker>().keyPathList.Add(new SoundListForPlayMaker.keyPath { key = "roar", path = "roar01" });
+            sounds.SetActive(true);
+            Transform area = GameObject.Find("Level_1_1").transform.Find("BossArea");
+            GameObject boss = area.Find("Boss").gameObject;
+            Object.DestroyImmediate(boss.GetComponent<sdMovieScene>());
+            boss.AddComponent<AudioSource>();
+            PlayMakerMovieScene movie = boss.AddComponent<PlayMakerMovieScene>();
+            movie.fsm = boss.AddComponent<PlayMakerFSM>();
+            Fsm fsm = movie.fsm.Fsm;
+            fsm.AddState("Roar");
+            var roar = fsm.AddAction<PlayAudioByClipPath>("Roar");
+            roar.ClipKey = "roar";
+            roar.finishedEvent = FsmEvent.GetFsmEvent("ROARED");
+            fsm.AddState("End", new SendMessage { functionName = "PlayMakerMovieComplete" });
+            fsm.AddTransition("Roar", "ROARED", "End");
+            area.GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            Assert.Null(fsm.ActiveStateName);
+            for (int i = 0; i < 40 && fsm.ActiveStateName == null; i++) run.Do("wait 0.1");
+            Assert.Equal("Roar", fsm.ActiveStateName);
+            Assert.DoesNotContain("sdFightUi", run.Do("screen"));
+            Assert.True(Hero.HasDebuffState(HeaderProto.ECreatureActionState.CREATURE_ACTION_STATE_IDLE));
+            Assert.Contains("HPText", run.Do("wait 2\nscreen"));
+            Assert.False(Hero.HasDebuffState(HeaderProto.ECreatureActionState.CREATURE_ACTION_STATE_IDLE));
+            Assert.True(Singleton<LevelScoreManager>.Instance.IsFight);
+            Assert.False(movie.fsm.enabled);
+        }
+    }
+
+    // The third pet's freeze holds the monsters' side still while it plays (their clock is paused), then lets it go.
+    [Fact]
+    public void Fight_PetFreezeHoldsTheMonstersStillWhileItPlays()
+    {
+        using (var run = new GameRun())
+        {
+            foreach (uint level in new uint[] { 11011, 11021, 11031, 11041 }) sdLevelInfo.EndLevel(level, new[] { 1, 1, 1 });
+            run.Do("click PetBtn\nwait 0.5\nclick Item2\nwait 0.5\ntype InputFieldid 1103\ntype InputFieldcout 30\nclick add\nclick synthetiseBtn\nwait 0.1\nclick CarryPetBtn\nclick LTPartnerUI(Clone)/BackBtn\nwait 1\n" + ToLevel);
+            sdGameMonster goblin = Monster("Area1/Goblin1");
+            sdGameActor pet = (sdGameActor)Hero.Retainer;
+            Hero.transform.position = goblin.transform.position - new Vector3(0f, 0f, 8f);
+            pet.transform.position = goblin.transform.position - new Vector3(0f, 0f, 3f);
+            goblin.OnHurt(Hero, 1, false);
+            // Its first freeze may already be under way: the next one, once it has cooled down.
+            for (int i = 0; i < 30 && pet.logicTSM.currentState.id == 9003; i++) run.Do("wait 0.1");
+            for (int i = 0; i < 150 && pet.logicTSM.currentState.id != 9003; i++) run.Do("wait 0.1");
+            Assert.Equal(9003, pet.logicTSM.currentState.id);
+            // The hero steps back and strikes: a goblin free to act would come after it.
+            Vector3 held = goblin.transform.position;
+            Hero.transform.position = held - new Vector3(0f, 0f, 5f);
+            goblin.OnHurt(Hero, 1, false);
+            run.Do("wait 1.2");
+            Assert.Equal(held, goblin.transform.position);
+            run.Do("wait 1.5");
+            Assert.NotEqual(held, goblin.transform.position);
+        }
+    }
+
     // The boss's behaviour tree: at half HP its rage part shows, it stops chasing and smashes whoever comes near.
     [Fact]
     public void Fight_BossAtHalfHealthTurnsToItsRagePhase()
