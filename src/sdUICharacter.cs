@@ -69,7 +69,7 @@ public class sdUICharacter : Singleton<sdUICharacter>
 
     public void ShowWeaponAwakeUI(int weaponTid) { Show<WeaponAwakeUI>(p => p.Refresh(weaponTid)); }
 
-    // The long-press tip of an item, next to the pressed item (its anchored position).
+    // The long-press tip of an item, next to the pressed item (its position).
     public void ShowLTPressTipUI(int itemId, Vector3 pos) { Show<LTPressTipUI>(p => p.RefreshUI(itemId, pos)); }
 
     public void HideLTPressTipUI() { Hide<LTPressTipUI>(); }
