@@ -16,6 +16,24 @@ public class FightTests
         return GameObject.Find("Level_1_1").transform.Find(name).GetComponent<sdGameMonster>();
     }
 
+    // The scene's sound list with the key "roar", as the PlayMaker audio action finds it.
+    static void AddRoarSound()
+    {
+        GameObject sounds = new GameObject("Sounds");
+        sounds.SetActive(false);
+        sounds.AddComponent<SoundListForPlayMaker>().keyPathList.Add(new SoundListForPlayMaker.keyPath { key = "roar", path = "roar01" });
+        sounds.SetActive(true);
+    }
+
+    // A first state that plays the roar and sends ROARED when it stops.
+    static void AddRoarState(Fsm fsm)
+    {
+        fsm.AddState("Roar");
+        var roar = fsm.AddAction<PlayAudioByClipPath>("Roar");
+        roar.ClipKey = "roar";
+        roar.finishedEvent = FsmEvent.GetFsmEvent("ROARED");
+    }
+
     [Fact]
     public void Fight_AutoHeroWalksToNearestGoblinAndHitsIt()
     {
@@ -194,10 +212,7 @@ public class FightTests
         using (var run = new GameRun())
         {
             run.Do(ToLevel);
-            GameObject sounds = new GameObject("Sounds");
-            sounds.SetActive(false);
-            sounds.AddComponent<SoundListForPlayMaker>().keyPathList.Add(new SoundListForPlayMaker.keyPath { key = "roar", path = "roar01" });
-            sounds.SetActive(true);
+            AddRoarSound();
             GameObject go = new GameObject("Statue"), a = new GameObject("A"), b = new GameObject("B");
             go.SetActive(false);
             a.transform.position = new Vector3(2f, 0f, 3f);
@@ -209,10 +224,7 @@ public class FightTests
             MonsterMoveComponent path = go.AddComponent<MonsterMoveComponent>();
             path.moveObstacleAttribute.points = new[] { a.transform, b.transform };
             var fsm = go.AddComponent<PlayMakerFSM>().Fsm;
-            fsm.AddState("Roar");
-            var roar = fsm.AddAction<PlayAudioByClipPath>("Roar");
-            roar.ClipKey = "roar";
-            roar.finishedEvent = FsmEvent.GetFsmEvent("ROARED");
+            AddRoarState(fsm);
             fsm.AddState("Walk", new MonsterMoveAction { movePath = new FsmObject { Value = path }, speedToward = 2f, moveFinishEvent = FsmEvent.GetFsmEvent("ARRIVED") });
             fsm.AddState("Watch", new CameraViewCheck { inViewEvent = FsmEvent.GetFsmEvent("SEEN"), everyFrame = true, onlyOnce = true });
             fsm.AddState("Wait", new AnimationChecker { aniClipName = "skill01", triggerEvent = FsmEvent.GetFsmEvent("STRUCK"), everyFrame = true, onlyOnce = true });
@@ -265,10 +277,7 @@ public class FightTests
         using (var run = new GameRun())
         {
             run.Do(ToLevel);
-            GameObject sounds = new GameObject("Sounds");
-            sounds.SetActive(false);
-            sounds.AddComponent<SoundListForPlayMaker>().keyPathList.Add(new SoundListForPlayMaker.keyPath { key = "roar", path = "roar01" });
-            sounds.SetActive(true);
+            AddRoarSound();
             Transform area = GameObject.Find("Level_1_1").transform.Find("BossArea");
             GameObject boss = area.Find("Boss").gameObject;
             Object.DestroyImmediate(boss.GetComponent<sdMovieScene>());
@@ -276,10 +285,7 @@ public class FightTests
             PlayMakerMovieScene movie = boss.AddComponent<PlayMakerMovieScene>();
             movie.fsm = boss.AddComponent<PlayMakerFSM>();
             Fsm fsm = movie.fsm.Fsm;
-            fsm.AddState("Roar");
-            var roar = fsm.AddAction<PlayAudioByClipPath>("Roar");
-            roar.ClipKey = "roar";
-            roar.finishedEvent = FsmEvent.GetFsmEvent("ROARED");
+            AddRoarState(fsm);
             fsm.AddState("End", new SendMessage { functionName = "PlayMakerMovieComplete" });
             fsm.AddTransition("Roar", "ROARED", "End");
             area.GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });

@@ -59,7 +59,7 @@ namespace UnityEngine
                             Engine.Tick(step);
                             break;
                         case "drag":
-                            GameObject d = Roots().SelectMany(Tree).FirstOrDefault(g => g.activeInHierarchy && Same(g.name, arg));
+                            GameObject d = Active(arg);
                             if (d == null) { output.WriteLine("no object " + arg); break; }
                             float[] by = (w.Length > 2 ? w[2] : "0 0").Split(' ').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
                             var pe = new PointerEventData(null) { position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
@@ -72,7 +72,7 @@ namespace UnityEngine
                             Engine.Tick(step);
                             break;
                         case "press":
-                            held = Roots().SelectMany(Tree).FirstOrDefault(g => g.activeInHierarchy && Same(g.name, arg));
+                            held = Active(arg);
                             if (held == null) { output.WriteLine("no object " + arg); break; }
                             foreach (var h in held.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(null));
                             Engine.Tick(step);
@@ -104,6 +104,9 @@ namespace UnityEngine
         }
 
         static List<GameObject> Roots() => Engine.Roots.ToList();
+
+        // The first active object so named (drag, press).
+        static GameObject Active(string name) => Roots().SelectMany(Tree).FirstOrDefault(g => g.activeInHierarchy && Same(g.name, name));
 
         // One OnGUI pass of every active behaviour that has one: drawn under "<object> (OnGUI)", or the tap / typing
         // given to the GUI control so named. True when a control took it.
