@@ -318,9 +318,10 @@ public class FightTests
             for (int i = 0; i < 30 && pet.logicTSM.currentState.id == 9003; i++) run.Do("wait 0.1");
             for (int i = 0; i < 150 && pet.logicTSM.currentState.id != 9003; i++) run.Do("wait 0.1");
             Assert.Equal(9003, pet.logicTSM.currentState.id);
-            // The hero steps back and strikes: a goblin free to act would come after it.
+            // The hero and the pet step back and the hero strikes: a goblin free to act would come after them.
             Vector3 held = goblin.transform.position;
             Hero.transform.position = held - new Vector3(0f, 0f, 5f);
+            pet.transform.position = Hero.transform.position;
             goblin.OnHurt(Hero, 1, false);
             run.Do("wait 1.2");
             Assert.Equal(held, goblin.transform.position);
