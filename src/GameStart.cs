@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The game's start, on the first scene's one object: config and panel config, the UI root canvas with its
-// "AniMask", the managers the scene holds, the SDK's hook into the game, the GM window (hidden) with its enter
-// button, then the select-role scene (the hub).
+// "AniMask" (full-screen, drawn above the panels), the managers the scene holds (its guide switch on), the SDK's
+// hook into the game, the GM window (hidden) with its enter button, then the select-role scene (the hub).
 public class GameStart : MonoBehaviour
 {
     void Awake()
@@ -14,8 +14,13 @@ public class GameStart : MonoBehaviour
         sdConfDataMgr.Instance().LoadAll();
         LoadPanelConfig();
         GameObject canvas = new GameObject("UICanvas", typeof(RectTransform), typeof(Canvas));
-        GameObject mask = new GameObject("AniMask", typeof(RectTransform), typeof(Image));
+        GameObject mask = new GameObject("AniMask", typeof(RectTransform), typeof(Image), typeof(Canvas));
         mask.transform.SetParent(canvas.transform, false);
+        RectTransform maskRect = (RectTransform)mask.transform;
+        maskRect.anchorMin = Vector2.zero;
+        maskRect.anchorMax = Vector2.one;
+        mask.GetComponent<Canvas>().overrideSorting = true;
+        mask.GetComponent<Canvas>().sortingOrder = 100;
         mask.SetActive(false);
         GameObject uiCamera = new GameObject("UICamera", typeof(Camera));
         uiCamera.transform.SetParent(canvas.transform, false);
@@ -24,7 +29,7 @@ public class GameStart : MonoBehaviour
         UIManagerExten.Init(canvas.GetComponent<Canvas>());
         DontDestroyOnLoad(gameObject);
         gameObject.AddComponent<GameInitLoggerStep1>();
-        gameObject.AddComponent<GameSwitchData>();
+        gameObject.AddComponent<GameSwitchData>().IsOpenGuide = true;
         gameObject.AddComponent<CancelButtonListener>();
         LSDKManager.Instance.sdkInf = new LSDKInf_Imply();
         Singleton<NewLevelManger>.Instance.InitLevelManager();

@@ -10,8 +10,12 @@ public sealed class GameRun : IDisposable
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-    public GameRun()
+    readonly bool guide;
+
+    // The guide is on for a new player; a test not about it switches it off, as the redeem code _OpenGuide0 does.
+    public GameRun(bool guide = false)
     {
+        this.guide = guide;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Start();
     }
@@ -23,7 +27,9 @@ public sealed class GameRun : IDisposable
         PlayerPrefs.Reload();
         LPayment.SetTestAnswerPaid(false);
         new GameObject("GameStart").AddComponent<GameStart>();
+        GameSwitchData.instance.IsOpenGuide = guide;
         Engine.Tick(1f / 30f);
+        Do("wait 1");
     }
 
     // Runs console actions (one a line) and returns what they printed; the run does not quit.
@@ -35,8 +41,15 @@ public sealed class GameRun : IDisposable
     }
 
     // Runs the built game in its own process on this data folder, as a player starts it, and returns its output.
+    // Without the guide, the process plays on as a player who has been through it.
     public string RunProcess(string actions)
     {
+        if (!guide)
+        {
+            LTRookieGuideManager g = Singleton<LTRookieGuideManager>.Instance;
+            g.ForceGuideGroupIndex = 4;
+            foreach (int id in g.mGuideTemplataInfo.Keys) g.SetShowGuideFlag(id);
+        }
         string dll = Path.Combine(AppContext.BaseDirectory, "Example.dll");
         var info = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + dll + "\"")
         {
@@ -45,7 +58,7 @@ public sealed class GameRun : IDisposable
         info.Environment["GAME_DATA_DIR"] = DataDir;
         using (var p = System.Diagnostics.Process.Start(info))
         {
-            p.StandardInput.Write(actions + "\nquit\n");
+            p.StandardInput.Write("wait 1\n" + actions + "\nquit\n");
             p.StandardInput.Close();
             var err = p.StandardError.ReadToEndAsync();
             string output = p.StandardOutput.ReadToEnd();

@@ -138,7 +138,8 @@ public class HubTests : IDisposable
         Hub();
         Assert.Contains("SDK mail normal", Log("click MailBtn"));
         Assert.Contains("LTVipUI(Clone)", run.Do("click vipBtn\nwait 1\nscreen"));
-        run.Do("click CloseBtn\nwait 1");
+        Assert.Contains("AniMask: Image", run.Do("click CloseBtn\nscreen"));
+        Assert.DoesNotContain("LTVipUI", run.Do("wait 1\nscreen"));
         string s = run.Do("click BackBtn\nwait 1\nscreen");
         Assert.Contains("MsgText: Text \"确定要退出游戏吗？\"", s);
         Assert.DoesNotContain("LTSelectRoleUI", s);
@@ -150,6 +151,7 @@ public class HubTests : IDisposable
     {
         Hub();
         Assert.Contains("AniMask: Image", run.Do("click RedeemCodeBtn\nscreen"));
+        Assert.Contains("tap on CloseBtn refused: AniMask covers it", run.Do("click CloseBtn"));
         string s = run.Do("key Escape\nwait 1\nscreen");
         Assert.Contains("LTRedeemCodeUI(Clone)", s);
         Assert.DoesNotContain("AniMask", s);

@@ -12,7 +12,11 @@ namespace UnityEngine
         Quaternion localRot = Quaternion.identity;
         Vector3 localScl = Vector3.one;
 
-        internal void CopyLocal(Transform t) { localPos = t.localPos; localRot = t.localRot; localScl = t.localScl; }
+        internal void CopyLocal(Transform t)
+        {
+            localPos = t.localPos; localRot = t.localRot; localScl = t.localScl;
+            if (this is RectTransform r && t is RectTransform s) { r.sizeDelta = s.sizeDelta; r.anchorMin = s.anchorMin; r.anchorMax = s.anchorMax; r.pivot = s.pivot; }
+        }
         internal void TakeChildren(Transform t)
         {
             parentT = t.parentT;

@@ -1,6 +1,9 @@
 // Stands in for the player's screen and touch: console actions run between frames (DESIGN.md, 'The engine stand-in').
 // Beyond DESIGN's list: `tap` (a touch on no button), `drag NAME DX DY` (a swipe by DX,DY pixels on that object),
 // `press NAME` (the finger goes down on that object and stays) and `release` (it lifts there, a click as in Unity).
+// As Unity's raycast, a `click` is refused when an active raycast-target graphic drawn after the button covers it;
+// only a full-screen graphic (anchors stretched from 0,0 to 1,1, such as a mask) is taken to cover. Drawing order:
+// the sorting order of the nearest root or override-sorting Canvas, then tree order.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +53,8 @@ namespace UnityEngine
                         case "click":
                             Selectable b = (Selectable)Find<Button>(arg, x => x.IsInteractable()) ?? Find<Toggle>(arg, x => x.IsInteractable());
                             if (b == null && !Gui(null, arg, null, null)) { output.WriteLine("no button " + arg); break; }
+                            Graphic cover = b == null ? null : Cover(b.gameObject);
+                            if (cover != null) { output.WriteLine("tap on " + arg + " refused: " + cover.name + " covers it"); break; }
                             Input.PressMouse(0);
                             (b as IPointerClickHandler)?.OnPointerClick(new PointerEventData(null));
                             Engine.Tick(step);
@@ -126,6 +131,30 @@ namespace UnityEngine
                     }
                 }
             return false;
+        }
+
+        // The topmost full-screen raycast target drawn after the object and outside it, if any.
+        static Graphic Cover(GameObject target)
+        {
+            var all = Roots().SelectMany(Tree).ToList();
+            (int, int) Order(GameObject g)
+            {
+                Canvas c = null;
+                for (Transform t = g.transform; t != null; t = t.parent)
+                {
+                    Canvas k = t.GetComponent<Canvas>();
+                    if (k == null || !k.enabled) continue;
+                    c = k;
+                    if (k.overrideSorting) break;
+                }
+                return (c != null ? c.sortingOrder : 0, all.IndexOf(g));
+            }
+            var at = Order(target);
+            return all.Where(g => g.activeInHierarchy && !g.transform.IsChildOf(target.transform))
+                .Select(g => g.GetComponent<Graphic>())
+                .Where(gr => gr != null && gr.enabled && gr.raycastTarget && gr.rectTransform.anchorMin == Vector2.zero && gr.rectTransform.anchorMax == Vector2.one
+                    && Order(gr.gameObject).CompareTo(at) > 0)
+                .LastOrDefault();
         }
 
         static IEnumerable<GameObject> Tree(GameObject go)
