@@ -86,8 +86,7 @@ public class LTPushManager : Singleton<LTPushManager>
     }
 
     /// <summary>
-    /// Picks a uniform random position in the pushable pets. If the pet there is not unlocked, it
-    /// returns -1 rather than trying another.
+    /// Picks a uniform random position in the pushable pets, which are all unlocked.
     /// </summary>
     public int RandomPushPet()
     {

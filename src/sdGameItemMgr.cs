@@ -265,12 +265,13 @@ public class sdGameItemMgr : Singleton<sdGameItemMgr>
         return list;
     }
 
-    // Pets not owned yet: template id string -> pet template row.
+    // Pets unlocked and not owned yet: template id string -> pet template row.
     public Dictionary<string, Hashtable> Push_GetPushablePets()
     {
         Dictionary<string, Hashtable> pets = new Dictionary<string, Hashtable>();
+        List<int> unlocked = Singleton<sdNewPetMgr>.Instance.unlockPetId;
         foreach (DictionaryEntry e in sdConfDataMgr.Instance().GetPetTemplateTable())
-            if (!Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(int.Parse(e.Key.ToString())))
+            if (unlocked.Contains(int.Parse(e.Key.ToString())) && !Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(int.Parse(e.Key.ToString())))
                 pets[e.Key.ToString()] = (Hashtable)e.Value;
         return pets;
     }

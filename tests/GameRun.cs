@@ -26,6 +26,13 @@ public sealed class GameRun : IDisposable
         Engine.Tick(1f / 30f);
     }
 
+    // Writes the server's parameters (serverparams.txt in the data folder, one `key value` a line) and starts again on them.
+    public void ServerParams(string lines)
+    {
+        File.WriteAllText(Path.Combine(DataDir, "serverparams.txt"), lines + "\n");
+        Start();
+    }
+
     // Runs console actions (one a line) and returns what they printed; the run does not quit.
     public string Do(string actions)
     {

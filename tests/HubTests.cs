@@ -41,20 +41,25 @@ public class HubTests : IDisposable
     {
         Hub();
         LPayment.SetTestAnswerPaid(true);
-        run.Do("click switch_stui_Right\nclick BuyRoleSuitBtn\nwait 1\nclick OkBtn\nwait 1");
+        string s = run.Do("click switch_stui_Right\nclick switch_stui_Right\nclick BuyRoleSuitBtn\nwait 1\nclick OkBtn\nwait 1\nscreen");
         LPayment.SetTestAnswerPaid(false);
-        // Left to the owned default, left again wraps to the last (unowned) outfit: the default stays current.
-        Assert.Contains("RoleName: Text \"大师套装\"", run.Do("click switch_stui_Left\nclick switch_stui_Left\nscreen"));
+        Assert.Contains("SuitWeapon: Text \"确定:<size=35>大师之刃</size>\"", s);
+        // Left past an unowned outfit to the owned default, left again wraps to the last (unowned) outfit: the default stays current.
+        Assert.Contains("RoleName: Text \"大师套装\"", run.Do("click switch_stui_Left\nclick switch_stui_Left\nclick switch_stui_Left\nscreen"));
         Assert.Equal(0, LTRoleSuitManager.Instance.CurRoleSuitIndex);
-        run.Do("click switch_stui_Right\nclick switch_stui_Right\nquit");
-        Assert.Contains("RoleName: Text \"星辰套装\"", run.RunProcess("wait 1\nscreen"));
+        run.Do("click switch_stui_Right\nclick switch_stui_Right\nclick switch_stui_Right\nquit");
+        s = run.RunProcess("wait 1\nscreen");
+        Assert.Contains("RoleName: Text \"烈焰套装\"", s);
+        Assert.Contains("roleSkillName: Text \"剑雨\"", s);
     }
 
     [Fact]
     public void BuyAndUpgrade_Unpaid_GrantNothing()
     {
         Hub();
-        string s = run.Do("click RoleUpgradeBtn\nclick RoleOneUpgradeBtn\nclick switch_stui_Right\nclick BuyRoleSuitBtn\nwait 1\nclick OkBtn\nscreen");
+        string s = run.Do("click RoleUpgradeBtn\nclick RoleOneUpgradeBtn\nclick switch_stui_Right\nclick BuyRoleSuitBtn\nwait 1\nscreen");
+        Assert.Contains("MsgText: Text \"确定花费12元购买1个星辰套装吗？\"", s);
+        s = run.Do("click OkBtn\nscreen");
         Assert.Contains("MsgLine: Text \"支付失败\"", s);
         Assert.Contains("BuyRoleSuitBtn: Button", s);
         Assert.Equal(0, sdConfDataMgr.Instance().GetRoleStarLevel(-1));
@@ -88,16 +93,19 @@ public class HubTests : IDisposable
         Assert.Contains("RoleName: Text \"默认装扮\"", s);
     }
 
+    // With pushes on, the hub starts on an unowned outfit that it offers (星辰套装 or 烈焰套装).
     [Theory]
-    [InlineData("switch_stui_Right", "LTSingleItemPushUI(Clone)")]
-    [InlineData("switch_stui_Left", "LTVipUI(Clone)")]
-    public void SkillsWithUnownedOutfit_OfferItWhenPushesAreOn(string switchBtn, string offer)
+    [InlineData("烈焰套装", "LTSingleItemPushUI(Clone)", "ConfirmBtn")]
+    [InlineData("大师套装", "LTVipUI(Clone)", "BuyVip")]
+    public void SkillsWithUnownedOutfit_OfferItWhenPushesAreOn(string outfit, string offer, string buy)
     {
+        run.ServerParams("GeneralControl 1");
         Hub();
-        Singleton<ServerDataManager>.Instance.GeneralControl = "1";
-        string s = run.Do("click " + switchBtn + "\nclick WeaponSkill\nwait 1\nscreen");
+        for (int i = 0; i < 4 && !run.Do("screen").Contains("RoleName: Text \"" + outfit + "\""); i++) run.Do("click switch_stui_Right");
+        string s = run.Do("click WeaponSkill\nwait 1\nscreen");
         Assert.Contains(offer, s);
         Assert.DoesNotContain("LTRoleAttrUI", s);
+        Assert.Contains("MsgLine: Text \"支付失败\"", run.Do("click " + buy + "\nwait 1\nscreen"));
     }
 
     [Fact]
@@ -180,13 +188,12 @@ public class HubTests : IDisposable
     [Fact]
     public void PanelWithPushId_OffersItsPackage()
     {
+        run.ServerParams("GeneralControl 1\nShowGiftsbox 702_3_100_5");
         Hub();
-        ServerDataManager server = Singleton<ServerDataManager>.Instance;
-        server.GeneralControl = "1";
-        server.p_ShowGiftsbox = "702_3_100_5";
-        string s = run.Do("click StartGameBtn\nwait 1\nscreen");
+        string s = run.Do("click StartGameBtn\nwait 1\nclick LTSingleItemPushUI/BackBtn\nwait 1\nscreen");
         Assert.Contains("ReadyWarUI(Clone)", s);
         Assert.Contains("PetGift: Text", s);
+        Assert.Contains("MsgLine: Text \"支付失败\"", run.Do("click BuyBtn\nwait 1\nscreen"));
     }
 
     [Fact]

@@ -23,10 +23,11 @@ public class LevelTests
     public void ReadyWar_ShowsOutfitPetUpsell_UpgradeUnpaid_StartOpensMap()
     {
         using var run = new GameRun();
-        sdPetMsg.msg_SC_PET_ADD_NTF_Offline(3);
         string s = run.Do("click StartGameBtn\nwait 1\nscreen");
         Assert.Contains("RoleNameTxt: Text \"默认装扮\"", s);
-        Assert.Matches("PetNameTxt: Text \"精灵[一二]\"", s);
+        // The unowned, unlocked pets are offered: 精灵三 is locked until map level 5.
+        for (int i = 0; i < 6; i++)
+            Assert.Matches("PetNameTxt: Text \"精灵[一二]\"\n *PetBtn: Button", run.Do("click ReadyWarUI/BackBtn\nwait 1\nclick StartGameBtn\nwait 1\nscreen"));
         Assert.Contains("WeaponUpgradeName: Text \"初始之剑0武器等级\"", s);
         s = run.Do("click onekeyWeaponUpgradeBtn\nclick RoleUpgradeBtn\nwait 1\nscreen");
         Assert.Contains("WeaponUpgradeName: Text \"初始之剑0武器等级\"", s);
@@ -35,6 +36,19 @@ public class LevelTests
         s = run.Do("click StartGame\nwait 1\nscreen");
         Assert.Contains("LTLevelMapUI", s);
         Assert.DoesNotContain("ReadyWarUI(Clone)", s);
+    }
+
+    [Fact]
+    public void ReadyWar_WhenTheServerAllows_RandomUpsellAnswersUnpaid()
+    {
+        using var run = new GameRun();
+        run.ServerParams("GeneralControl 1");
+        const string Open = "click StartGameBtn\nwait 1\nclick LTSingleItemPushUI/BackBtn\nwait 1\nscreen";
+        string s = run.Do(Open);
+        for (int i = 0; i < 10 && s.Contains("WeaponUpgradeGroup"); i++) s = run.Do("click ReadyWarUI/BackBtn\nwait 1\n" + Open);
+        Assert.True(s.Contains("SkillGroup") || s.Contains("WeaponAwakeGroup"));
+        s = run.Do("click " + (s.Contains("SkillGroup") ? "OneKeySkillBtn" : "OnekeyAwakeButton") + "\nwait 1\nscreen");
+        Assert.Contains("MsgLine: Text \"支付失败\"", s);
     }
 
     [Fact]
@@ -101,8 +115,8 @@ public class LevelTests
     public void LevelPanel_OfferWhenTheServerAllows_PricedAndUnpaid()
     {
         using var run = new GameRun();
-        ServerDataManager.Instance.GeneralControl = "1";
-        string s = run.Do(ToMap + "\nclick Level1\nwait 1\nscreen");
+        run.ServerParams("GeneralControl 1");
+        string s = run.Do("click StartGameBtn\nwait 1\nclick LTSingleItemPushUI/BackBtn\nwait 1\nclick StartGame\nwait 2\nclick Level1\nwait 1\nscreen");
         string p = Node(s, "PushGroup");
         Assert.Matches("RoleName: Text \"\\S+\"", p);
         Assert.Matches("payRmbCost: Text \"[0-9]+元\"", p);

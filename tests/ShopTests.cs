@@ -176,6 +176,7 @@ public class ShopTests
             string offer = run.Do(Map + "click RandomPush\nwait 1\nscreen");
             Assert.Equal(1000, Items.GetRoleCoinCount());
             Assert.True(offer.Contains("LTSingleItemPushUI") || offer.Contains("LTVipUI") || offer.Contains("LTItemPackageUI"));
+            Assert.DoesNotContain("ItemName: Text \"\"", offer);
         }
     }
 

@@ -1,5 +1,6 @@
 // Stands in for the publisher SDK's login, channel, server parameters, gift codes, mail and logs.
 using System;
+using System.IO;
 using UnityEngine;
 
 public enum LGameChannel { Default }
@@ -16,9 +17,17 @@ public static class LBaseData
 {
     public static LGameChannel gameChannel = LGameChannel.Default;
 
-    // The server holds no parameters, so the caller's default is the answer.
+    // The server's parameters are the lines `key value` of serverparams.txt in the data folder, read at each call;
+    // a key the file does not name answers the caller's default.
     public static string GetServerParamS(string key, string def)
     {
+        string path = Path.Combine(Application.persistentDataPath, "serverparams.txt");
+        if (File.Exists(path))
+            foreach (string line in File.ReadAllLines(path))
+            {
+                string[] f = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (f.Length == 2 && f[0] == key) return f[1].Trim();
+            }
         return def;
     }
 }
