@@ -297,9 +297,9 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
     #region 关卡获取掉落部分道具
     private LevelItem[] infos;
     /// <summary>
-    /// Searches backwards from the level before the current one for a level whose ";"-separated
-    /// Drop list holds pTid. The loop stops before index 0, and when nothing matches it falls back
-    /// to index 1.
+    /// Searches backwards from the newest open level for a level whose ";"-separated Drop list
+    /// holds pTid; pLevelIndex is its 1-based level number. When nothing matches it falls back to
+    /// the first level.
     /// </summary>
     public int GetLevelIDofItem(int pTid, out int pLevelIndex)
     {
@@ -312,7 +312,7 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
             Array.Sort<LevelItem>(infos);//关卡进行排序 按照关卡id进行排序 这样使得关卡的id与其对应起来
         }
         int curLevelIndex = Singleton<NewLevelManger>.Instance.LevelIndex - 1;
-        for (int i = curLevelIndex; i > 0; --i)
+        for (int i = curLevelIndex; i >= 0; --i)
         {
             // The current level index can exceed the sorted array, so out-of-range indices are
             // skipped.
@@ -325,14 +325,14 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
                 {
                     if (string.Equals(pTid.ToString(), dropItemIds[j]))
                     {
-                        pLevelIndex = i;
+                        pLevelIndex = i + 1;
                         return item.levelID;
                     }
                 }
             }
         }
         pLevelIndex = 1;
-        return infos[1].levelID;
+        return infos[0].levelID;
     }
     #endregion
     #region 人物装备部分its function

@@ -1333,6 +1333,7 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
                     if (RPGPanelBase<LTRoleAttrUI>.instance != null)
                     {
                         nowCombatValue = sdConfDataMgr.Instance().NewPlayerScore();
+                        InitCombatValueChangeAni(preCombatValue, nowCombatValue);
                         this.RefreshWeaponUI();
                     }
                     HideMask();

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class sdMainChar : sdGameActor
@@ -43,7 +44,8 @@ public class sdMainChar : sdGameActor
         BindClock(TSingleton<TimeControlUtil>.GetSingleton().Player);
     }
 
-    // Stats: the role record's base properties, the level's row of RoleProp, plus the equipped items.
+    // Stats: the role record's base properties, the level's row of RoleProp, plus the equipped items, the weapon
+    // in hand and the item its shared weapon level (weaponsharedlv) stands for.
     public void RefreshProp()
     {
         Hashtable baseProp = Singleton<sdGlobalDatabase>.Instance.globalData["MainCharBaseProp"] as Hashtable;
@@ -56,7 +58,9 @@ public class sdMainChar : sdGameActor
         Hashtable row = sdConfDataMgr.Instance().GetTable("RoleProp")[GetProp("Level")] as Hashtable;
         foreach (string k in keys) Property[k] = row == null ? 0 : row[k];
         if (row != null) Property["MoveSpeed"] = row["MoveSpeed"];
-        foreach (int tid in LTRoleAttrMgr.Instance.GetRoleCurEquipItemIDs())
+        int weapon = Singleton<WeaponTemplateManager>.Instance.GetWeaponItemTempIdByIndex(Singleton<WeaponTemplateManager>.Instance.CurWeaponIndex);
+        WeaponSharedLvEquipManager.WeaponSharedLvEquipItem shared = WeaponSharedLvEquipManager.getEquipItemByWeapon(weapon);
+        foreach (int tid in LTRoleAttrMgr.Instance.GetRoleCurEquipItemIDs().Concat(new[] { weapon, shared == null ? 0 : shared.TargetEquipTID }))
         {
             Hashtable item = tid == 0 ? null : sdConfDataMgr.Instance().GetItemById(tid.ToString());
             if (item == null) continue;

@@ -51,6 +51,25 @@ public class HubTests : IDisposable
     }
 
     [Fact]
+    public void OutfitShow_OnSwitchAndVip_PlaysShowClipAndScalesModelIn()
+    {
+        Hub();
+        run.Do("click switch_stui_Right\nwait 0.5");
+        Transform model = RPGPanelBase<LTSelectRoleUI>.instance.getPanelObject("roleModel");
+        Assert.True(model.GetComponentInChildren<Animation>().IsPlaying("xingchen_show"));
+        Assert.InRange(model.localScale.x, 0.01f, 0.99f);
+        run.Do("wait 1");
+        Assert.Equal(1f, model.localScale.x);
+
+        run.Do("click vipBtn\nwait 0.5");
+        model = RPGPanelBase<LTVipUI>.instance.getPanelObject("ModelParenrt");
+        Assert.True(model.GetComponentInChildren<Animation>().IsPlaying("master_show"));
+        Assert.InRange(model.localScale.x, 0.01f, 0.99f);
+        run.Do("wait 1.5");
+        Assert.Equal(1f, model.localScale.x);
+    }
+
+    [Fact]
     public void BuyAndUpgrade_Unpaid_GrantNothing()
     {
         Hub();

@@ -5,7 +5,8 @@
 // a setting. Lines that are blank or start with '#' are skipped. Settings: active=false, layer=N, tag=X, else the
 // first listed component (then the Transform) with a field or settable property of that name; values: numbers,
 // bools, enum names, "strings", Vector2/3/4 as 1,2,3, Color as #RRGGBB[AA], asset names (placeholders),
-// @Path/From/Root references, [a, b] lists, {field=value;...} serializable objects, null. Unset serialized reference fields take the nearest
+// @Path/From/Root references, [a, b] lists, {field=value;...} serializable objects, an AnimationCurve as its keys
+// [time:value, ...] (e.g. [0:0, 1:1]), null. Unset serialized reference fields take the nearest
 // descendant (breadth-first) named like the field. The whole view gets RectTransforms if any node has a UI component.
 using System;
 using System.Collections;
@@ -211,6 +212,9 @@ namespace UnityEngine
             if (t.IsEnum) return Enum.Parse(t, v, true);
             if (t.IsPrimitive) return System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
             if (t == typeof(Color)) return HexColor(v);
+            if (t == typeof(AnimationCurve))
+                return new AnimationCurve(Split(v.Trim('[', ']')).Select(k => k.Split(':').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray())
+                    .Select(k => new Keyframe(k[0], k[1])).ToArray());
             if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(Unquote(v), t);
             if (v.StartsWith("{"))
             {
