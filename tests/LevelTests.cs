@@ -62,18 +62,19 @@ public class LevelTests
     {
         using var run = new GameRun();
         sdLevelInfo.EndLevel(11011, new[] { 1, 1, 1 });
+        sdLevelInfo.EndLevel(11021, new[] { 1, 1, 1 });  // level 3 asks 90 attack, a new hero has 80
         run.Do(ToMap);
-        string s = run.Do("click Level2\nwait 0.5\nscreen");
+        string s = run.Do("click Level3\nwait 0.5\nscreen");
         Assert.Contains("MsgText: Text \"战斗力不足，先去提升一下吗？\"", s);
         s = run.Do("click OkBtn\nwait 0.5\nscreen");
         Assert.Contains("LTRoleAttrUI", s);
         Assert.False(RPGPanelBase<LTLevelMapUI>.instance.gameObject.activeSelf);
         sdUICharacter.Instance.ShowLTLevelMapUI();
-        s = run.Do("click Level2\nwait 0.5\nclick CancelBtn\nwait 0.5\nscreen");
-        Assert.Contains("Title: Text \"第2关\"", s);
-        s = run.Do("click LTLevelTargetUI/BackBtn\nclick Level2\nwait 0.5\nclick CancelBtn\nclick LTLevelTargetUI/BackBtn\nclick QuickStartBtn\nwait 0.5\nscreen");
+        s = run.Do("click Level3\nwait 0.5\nclick CancelBtn\nwait 0.5\nscreen");
+        Assert.Contains("Title: Text \"第3关\"", s);
+        s = run.Do("click LTLevelTargetUI/BackBtn\nwait 2\nclick Level3\nwait 0.5\nclick CancelBtn\nclick LTLevelTargetUI/BackBtn\nclick QuickStartBtn\nwait 0.5\nscreen");
         Assert.DoesNotContain("MsgText", s);
-        Assert.Contains("Title: Text \"第2关\"", s);
+        Assert.Contains("Title: Text \"第3关\"", s);
     }
 
     [Fact]

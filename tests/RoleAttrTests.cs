@@ -3,7 +3,8 @@ using Xunit;
 
 // The role attribute panel (equipment, skills, weapon), opened from the hub's RoleAttr / WeaponSkill / WeanponBtn.
 // A fresh role owns the weapon 1011001 and the five starter items (X01) in its bag; X01 + 3x201 + 1x205 -> X02,
-// X02 -> X03 on an advance, X03 + 5x201 + 1x211 -> X04 (last).
+// X02 -> X03 on an advance, X03 + 5x201 + 1x211 -> X04 (last). The hero's stats: RoleProp's level row (20 ~ 30), the
+// weapon in hand (1011001: 20 ~ 40) and the item of the shared weapon level (0: 1091100, +10 max attack).
 public class RoleAttrTests
 {
     const string Panel = "LTRoleAttrUI/";
@@ -48,7 +49,7 @@ public class RoleAttrTests
         string s = run.Do("click RoleAttr\nwait 0.5\nclick roleAttrSubuiBtn\nscreen");
         Assert.Contains("RoleLevel: Text \"1\"", s);
         Assert.Contains("LevelExpText: Text \"0 / 100\"", s);
-        Assert.Contains("roleAttackValue: Text \"20 ~ 30\"", s);
+        Assert.Contains("roleAttackValue: Text \"40 ~ 80\"", s);
         Assert.Contains("roleHpValue: Text \"500\"", s);
         s = run.Do("click CloseRoleAttrSubUIBtn\nscreen");
         Assert.DoesNotContain("CloseRoleAttrSubUIBtn: Button", s);
@@ -75,6 +76,21 @@ public class RoleAttrTests
         Assert.Equal(0, Items.GetItemCount(201));
         s = run.Do("wait 2\nclick Item_Helmet\nscreen");
         Assert.Contains("MsgLine: Text \"已装备该物品\"", s);
+    }
+
+    // The helmet's recipe lacks 205: the newest open level dropping it, under its number on the map, else the first.
+    [Theory]
+    [InlineData(0, "第1关", "森林里的哥布林首领")]
+    [InlineData(3, "第3关", "古树守卫")]
+    public void Recipe_GoGetItem_OpensLevelDroppingTheMissingMaterial(int cleared, string title, string monster)
+    {
+        using var run = new GameRun();
+        foreach (uint id in new uint[] { 11011, 11021, 11031 }[..cleared])
+            sdLevelInfo.EndLevel(id, new[] { 1, 1, 1 });
+        Items.AddItem(201, 3);
+        string s = run.Do("click RoleAttr\nwait 0.5\nclick Item_Helmet\nwait 1\nclick Item_Helmet\nwait 0.1\nclick GoGetItemBtn\nwait 1\nscreen");
+        Assert.Contains("Title: Text \"" + title + "\"", s);
+        Assert.Contains("MosterDes: Text \"" + monster + "\"", s);
     }
 
     [Fact]
@@ -130,6 +146,7 @@ public class RoleAttrTests
     {
         using var run = new GameRun();
         string s = run.Do("click WeanponBtn\nwait 0.5\nclick AwakeButton\nclick onekeyWeaponUpgradeBtn\nwait 0.1\nscreen");
+        Assert.Contains("CombatValue: Text \"265\"", s);
         Assert.Contains("WeaponNameCurr: Text \"初始之剑\"", s);
         Assert.Contains("WeaponNameNext: Text \"初始之剑·觉醒\"", s);
         Assert.Contains("ItemCount: Text \"0 / 2\"", s);
@@ -143,6 +160,10 @@ public class RoleAttrTests
         Assert.Equal(1091101, Items.getEquipItemByPos(3).templateID);
         Assert.Contains("ItemAttrTxt_2: Text \"1武器等级\"", s);
         Assert.Contains("ItemCount: Text \"3 / 4\"", s);
+        Assert.Contains("CombatValue: Text \"285\"", run.Do("wait 2\nscreen"));
+        s = run.RunProcess("wait 1\nscreen");
+        Assert.Contains("roleAttackValue: Text \"40 ~ 100\"", s);
+        Assert.Contains("roleCombatValue: Text \"285\"", s);
     }
 
     [Fact]
