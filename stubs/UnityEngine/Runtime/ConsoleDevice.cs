@@ -74,7 +74,7 @@ namespace UnityEngine
                         case "press":
                             held = Active(arg);
                             if (held == null) { output.WriteLine("no object " + arg); break; }
-                            foreach (var h in held.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(null));
+                            foreach (var h in held.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(null) { position = new Vector2(Screen.width / 2f, Screen.height / 2f) });
                             Engine.Tick(step);
                             break;
                         case "release":
@@ -175,7 +175,7 @@ namespace UnityEngine
             switch (c)
             {
                 case Text t: return "Text " + Quote(t.text);
-                case Image i: return i.overrideSprite != null ? "Image " + i.overrideSprite.name : "Image";
+                case Image i: return (i.overrideSprite != null ? "Image " + i.overrideSprite.name : "Image") + (i.fillAmount < 1f ? " fill " + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "");
                 case RawImage r: return r.texture != null ? "RawImage " + r.texture.name : "RawImage";
                 case Button bt: return bt.IsInteractable() ? "Button" : "Button (not interactable)";
                 case InputField f: return "InputField " + Quote(f.text);

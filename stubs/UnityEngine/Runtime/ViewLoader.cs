@@ -4,7 +4,7 @@
 // After it, tokens are split at spaces, except inside "quotes" (\" \n \\ escapes) and [lists]; a token with '=' is
 // a setting. Lines that are blank or start with '#' are skipped. Settings: active=false, layer=N, tag=X, else the
 // first listed component (then the Transform) with a field or settable property of that name; values: numbers,
-// bools, enum names, "strings", Vector2/3/4 as 1,2,3, Color as #RRGGBB[AA], asset names (placeholders),
+// bools, enum names, "strings", Vector2/3/4 as 1,2,3 (in a list as (1,2,3)), Color as #RRGGBB[AA], asset names (placeholders),
 // @Path/From/Root references, [a, b] lists, {field=value;...} serializable objects, null. Unset serialized reference fields take the nearest
 // descendant (breadth-first) named like the field. The whole view gets RectTransforms if any node has a UI component.
 using System;
@@ -222,7 +222,7 @@ namespace UnityEngine
                 }
                 return o;
             }
-            float[] f = v.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).Concat(new float[4]).ToArray();
+            float[] f = v.Trim('(', ')').Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).Concat(new float[4]).ToArray();
             if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
             if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f[2]);
             if (t == typeof(Vector4)) return new Vector4(f[0], f[1], f[2], f[3]);
@@ -241,11 +241,13 @@ namespace UnityEngine
         {
             var sb = new StringBuilder();
             bool quoted = false;
+            int group = 0;
             for (int i = 0; i < s.Length; i++)
             {
                 char c = s[i];
                 if (c == '"' && (i == 0 || s[i - 1] != '\\')) quoted = !quoted;
-                if (c == ',' && !quoted) { yield return sb.ToString(); sb.Clear(); }
+                if (!quoted) group += c == '(' ? 1 : c == ')' ? -1 : 0;
+                if (c == ',' && !quoted && group == 0) { yield return sb.ToString(); sb.Clear(); }
                 else sb.Append(c);
             }
             if (sb.ToString().Trim().Length > 0) yield return sb.ToString();
