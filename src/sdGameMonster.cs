@@ -14,6 +14,10 @@ public class sdGameMonster : sdGameActor
     public bool isBoss;
     bool noDrop;
     GameObject hpUI;
+    // The bar's drain: the shadow behind the fill runs down to it over HpAniTime.
+    HpReduceAni hpAni;
+    float hpAniTimer;
+    const float HpAniTime = 0.5f;
 
     // A monster placed in the scene reads its row of the Monster table; a pet is set up by PetSpawn.
     void Start()
@@ -80,8 +84,19 @@ public class sdGameMonster : sdGameActor
 
     void RefreshHPUI()
     {
-        Transform fill = hpUI == null ? null : hpUI.transform.Find("Fill");
-        if (fill != null) fill.GetComponent<Image>().fillAmount = MaxHP > 0 ? (float)HP / MaxHP : 0f;
+        if (hpUI == null) return;
+        if (hpAni == null)
+        {
+            hpAni = new HpReduceAni { shadowImg = hpUI.transform.Find("Shadow"), foregroundImg = hpUI.transform.Find("Fill"), toFillValue = 1f };
+            hpAni.SetImageDepth();
+        }
+        float fill = MaxHP > 0 ? (float)HP / MaxHP : 0f;
+        if (fill == hpAni.toFillValue) return;
+        hpAni.preFillValue = hpAni.shadowImg.GetComponent<Image>().fillAmount;
+        hpAni.toFillValue = fill;
+        hpAni.foregroundImg.GetComponent<Image>().fillAmount = hpAni.toFillValue;
+        hpAni.isAniStart = true;
+        hpAniTimer = HpAniTime;
     }
 
     public override void OnHurt(sdActorInterface attacker, int damage, bool critical)
@@ -113,14 +128,35 @@ public class sdGameMonster : sdGameActor
         if (!noDrop) DropMgr.Instance.AddDropInfo(this);
         Singleton<LevelScoreManager>.Instance.OnMonsterKilled(templateID);
         if (sdGameLevel.instance != null) sdGameLevel.instance.expGained += GetProp("Exp");
+        if (isBoss) StartCoroutine(DieInBulletTime());
+        else TellDeath();
+        Destroy(gameObject, 2f);
+    }
+
+    void TellDeath()
+    {
         foreach (sdTriggerReceiver r in deadReceivers)
             if (r != null) r.OnTriggerHitted(gameObject, new int[4]);
-        Destroy(gameObject, 2f);
+    }
+
+    // A boss dies in bullet time, for the level's default slow-motion time (WinAreaParam.BossDieTime); the level end
+    // it then tells brings the speed back.
+    IEnumerator DieInBulletTime()
+    {
+        Singleton<TimeScaleControl>.Instance.UpdateBulletTime(0.2f, 2f);
+        yield return new WaitForSecondsRealtime(FindObjectOfType<WinAreaParam>().BossDieTime);
+        TellDeath();
     }
 
     protected override void Update()
     {
         base.Update();
         if (behaviourState != null && !IsDead()) behaviourState.Update();
+        if (hpAni != null && hpAni.isAniStart)
+        {
+            hpAniTimer = Mathf.Max(0f, hpAniTimer - Time.deltaTime);
+            hpAni.shadowImg.GetComponent<Image>().fillAmount = hpAni.GetFillValue(hpAniTimer, HpAniTime);
+            hpAni.isAniStart = hpAniTimer > 0f;
+        }
     }
 }

@@ -1,4 +1,7 @@
 using System.Collections;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -10,6 +13,14 @@ public class FightTests
 {
     const string ToLevel = "click CloseBtn\nwait 1\nclick StartGameBtn\nwait 1\nclick StartGame\nwait 3\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 2\n";
     static sdMainChar Hero { get { return sdGameLevel.instance.mainChar; } }
+
+    // The fill the screen shows on the first image so named (1 when it shows none).
+    static float Fill(string screen, string name)
+    {
+        Match m = Regex.Match(screen, " " + name + @": Image[^\n]*?(?: fill ([\d.]+))?\n");
+        Assert.True(m.Success);
+        return m.Groups[1].Success ? float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) : 1f;
+    }
 
     static sdGameMonster Monster(string name)
     {
@@ -45,6 +56,14 @@ public class FightTests
             Assert.Contains("On: Image", fight);
             for (int i = 0; i < 20 && !fight.Contains("Digit1: Image num_"); i++) fight = run.Do("wait 0.2\nscreen");
             Assert.Contains("Digit1: Image num_", fight);
+            // The goblin's HP bar: the fill drops at once, the shadow behind it drains down to it.
+            string bar = run.Do("wait 0.2\nscreen");
+            Assert.InRange(Fill(bar, "Shadow"), Fill(bar, "Fill") + 0.01f, 0.99f);
+            Assert.Equal(Fill(bar, "Fill"), Fill(run.Do("wait 0.4\nscreen"), "Shadow"));
+            // The hero's own hurt shows every digit.
+            int hp = Hero.HP;
+            for (int i = 0; i < 30 && Hero.HP == hp; i++) fight = run.Do("wait 0.1\nscreen");
+            Assert.Matches(string.Join(@"\n\s*", (hp - Hero.HP).ToString().Select((d, i) => "Digit" + (i + 1) + ": Image num_Self_" + d)), fight);
             run.Do("wait 2");
             Assert.True(goblin.HP < goblin.MaxHP);
             // The far goblins don't see the hero: it walks to them.
@@ -77,7 +96,18 @@ public class FightTests
         {
             run.Do(ToLevel + "click Auto");
             string screen = "";
-            for (int i = 0; i < 90 && !screen.Contains("Victory"); i++) screen = run.Do("wait 1\nscreen");
+            bool slowed = false, chest = false;
+            for (int i = 0; i < 180 && !screen.Contains("Victory"); i++)
+            {
+                screen = run.Do("wait 0.5\nscreen");
+                // Bullet time at the boss kill, until the level end resets it; then the chest falls by the hero.
+                slowed |= Time.timeScale < 1f;
+                GameObject box = GameObject.Find("baoxiang(Clone)");
+                chest |= box != null && Vector3.Distance(box.transform.position, Hero.transform.position) <= 3.5f;
+            }
+            Assert.True(slowed);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(chest);
             Assert.Contains("Title: Text \"胜利\"", screen);
             Assert.Contains("ItemICon: Image Item_205", screen);
             Assert.Contains("mStar: Image zdsl_xing", screen);
@@ -91,11 +121,7 @@ public class FightTests
     {
         using (var run = new GameRun())
         {
-            run.Do(ToLevel);
-            JoyAreaPointerDown area = RPGPanelBase<sdFightUi>.instance.getPanelObject("JoyArea").GetComponent<JoyAreaPointerDown>();
-            area.OnPointerDown(new PointerEventData(null) { position = new Vector2(100f, 100f) });
-            area.OnDrag(new PointerEventData(null) { position = new Vector2(100f, 0f) });
-            run.Do("wait 1");
+            run.Do(ToLevel + "press JoyArea\ndrag JoyArea 0 -400\nwait 1");
             Assert.True(Hero.transform.position.z < -3f);
             string screen = run.Do("wait 4\nscreen");
             Assert.Contains("Title: Text \"失败\"", screen);
@@ -396,6 +422,26 @@ public class FightTests
         }
     }
 
+    // Off the path, once seen: the thief runs through its escape points and is gone without its loot; the sentry
+    // walks its round.
+    [Fact]
+    public void Fight_ThiefFleesThroughItsPointsAndTheSentryWalksItsRound()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            sdGameMonster thief = Monster("Thief"), sentry = Monster("Sentry");
+            Hero.transform.position = new Vector3(52f, 0f, 0f);
+            run.Do("wait 2");
+            Assert.True(sentry.transform.position.x > 54.5f);
+            run.Do("wait 2");
+            Assert.True(sentry.transform.position.x < 54f);
+            Assert.True(thief.IsDead());
+            Assert.True(thief.transform.position.z > 8f);
+            Assert.Equal(0, SDGlobal.tmpBag.money);
+        }
+    }
+
     // The stake's chain stretches to the wolf each frame and hides once the wolf is gone.
     [Fact]
     public void Fight_ChainStretchesToItsTargetAndHidesWhenItIsGone()
@@ -421,6 +467,7 @@ public class FightTests
         {
             run.Do(ToLevel);
             Assert.DoesNotContain("SkillEffect_Move", run.Do("click Skill2\nwait 0.3\nscreen"));
+            Assert.Contains("MsgLine: Text \"当前状态无法使用\"", run.Do("click Skill1\nwait 0.1\nscreen"));
             Assert.Contains("SkillEffect_Move: Image", run.Do("wait 1\nclick Skill1\nwait 0.3\nscreen"));
             Assert.DoesNotContain("SkillEffect_Move", run.Do("wait 1\nscreen"));
         }
