@@ -19,8 +19,9 @@ public class GameStart : MonoBehaviour
         RectTransform maskRect = (RectTransform)mask.transform;
         maskRect.anchorMin = Vector2.zero;
         maskRect.anchorMax = Vector2.one;
-        mask.GetComponent<Canvas>().overrideSorting = true;
-        mask.GetComponent<Canvas>().sortingOrder = 100;
+        Canvas maskCanvas = mask.GetComponent<Canvas>();
+        maskCanvas.overrideSorting = true;
+        maskCanvas.sortingOrder = 100;
         mask.SetActive(false);
         GameObject uiCamera = new GameObject("UICamera", typeof(Camera));
         uiCamera.transform.SetParent(canvas.transform, false);

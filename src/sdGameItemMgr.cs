@@ -271,8 +271,11 @@ public class sdGameItemMgr : Singleton<sdGameItemMgr>
         Dictionary<string, Hashtable> pets = new Dictionary<string, Hashtable>();
         List<int> unlocked = Singleton<sdNewPetMgr>.Instance.unlockPetId;
         foreach (DictionaryEntry e in sdConfDataMgr.Instance().GetPetTemplateTable())
-            if (unlocked.Contains(int.Parse(e.Key.ToString())) && !Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(int.Parse(e.Key.ToString())))
+        {
+            int id = int.Parse(e.Key.ToString());
+            if (unlocked.Contains(id) && !Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(id))
                 pets[e.Key.ToString()] = (Hashtable)e.Value;
+        }
         return pets;
     }
 
