@@ -14,6 +14,7 @@ public class GameStart : MonoBehaviour
         sdConfDataMgr.Instance().LoadAll();
         LoadPanelConfig();
         GameObject canvas = new GameObject("UICanvas", typeof(RectTransform), typeof(Canvas));
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
         GameObject mask = new GameObject("AniMask", typeof(RectTransform), typeof(Image), typeof(Canvas));
         mask.transform.SetParent(canvas.transform, false);
         RectTransform maskRect = (RectTransform)mask.transform;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 // The level camera: keeps BaseCameraRelativeDistance from the hero, turned to BaseCameraRotation.
@@ -36,9 +37,22 @@ public class sdGameCamera : MonoBehaviour
         return cam;
     }
 
-    public void SetCameraRotation(float x, float y, float z)
+    // Turns the camera to (x, y) over time seconds.
+    public void SetCameraRotation(float x, float y, float time)
     {
-        BaseCameraRotation = new Vector3(x, y, z);
+        StopAllCoroutines();
+        StartCoroutine(Turn(Quaternion.Euler(x, y, 0f), time));
+    }
+
+    IEnumerator Turn(Quaternion to, float time)
+    {
+        Quaternion from = baseRotation;
+        for (float t = 0f; t < time; t += Time.deltaTime)
+        {
+            baseRotation = Quaternion.Lerp(from, to, t / time);
+            yield return null;
+        }
+        baseRotation = to;
     }
 
     void LateUpdate()

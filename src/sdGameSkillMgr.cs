@@ -9,7 +9,6 @@ public class sdGameSkillMgr : Singleton<sdGameSkillMgr>
 {
     const string LevelsKey = "sdGameSkillMgr_Levels";
     Hashtable m_Levels;
-    int m_SkillPoint;
 
     Hashtable Levels
     {
@@ -93,8 +92,9 @@ public class sdGameSkillMgr : Singleton<sdGameSkillMgr>
         return (int)sdConfDataMgr.Instance().GetTable("rollskill")[actor.GetProp("Job")];
     }
 
+    // The role's skill points, as the role's base properties show them.
     public void SetSkillPoint(int point)
     {
-        m_SkillPoint = point;
+        (Singleton<sdGlobalDatabase>.Instance.globalData["MainCharBaseProp"] as Hashtable)[LocalRecordKey.SkillPoint] = point;
     }
 }

@@ -8,16 +8,16 @@ using UnityEngine;
 public static class sdLevelInfo
 {
     static LevelItem[] s_Infos;
-    static string s_LoadedFrom;
+    static Hashtable s_LoadedFrom;
     static int s_CurLevelId;
 
     public static LevelItem[] levelInfos
     {
         get
         {
-            if (s_Infos == null || s_LoadedFrom != Application.persistentDataPath)
+            if (s_Infos == null || s_LoadedFrom != RoleRecordData.GetTable(LocalRecordKey.LevelInfo))
             {
-                s_LoadedFrom = Application.persistentDataPath;
+                s_LoadedFrom = RoleRecordData.GetTable(LocalRecordKey.LevelInfo);
                 List<LevelItem> list = new List<LevelItem>();
                 foreach (DictionaryEntry e in sdConfDataMgr.Instance().GetTable("level"))
                     list.Add(new LevelItem { levelID = (int)e.Key, levelProp = (Hashtable)e.Value });

@@ -141,6 +141,7 @@ public class LevelTests
         Assert.Contains("sandangjuanCount: Text \"2\"", s);
         s = run.Do("click SweepBtn\nscreen");
         Assert.Contains("MsgLine: Text \"今日扫荡次数已用完\"", s);
+        Assert.Contains("MsgLine: Text \"今日剩余扫荡次数不足\"", run.Do("wait 3\nclick SweepBtnMult\nscreen"));
         Assert.Equal(2, Count(299));
         run.Start();
         Assert.Equal(5, QuickEndManager.Instance.getTodayQuickEndTime(11011));
@@ -286,6 +287,7 @@ public class LevelTests
         Assert.Equal(30, Levels.LevelIndex);
         LPlayerUtils.Save("LT_LevelIndex", 6);
         run.Do(ToMap + "\nwait 1");
-        Assert.True(((RectTransform)RPGPanelBase<LTLevelMapUI>.instance.getPanelObject("LevelContent")).anchoredPosition.x < 0);
+        // Level6 at x 1500 is centred on the 1280 wide screen.
+        Assert.Equal(-860f, ((RectTransform)RPGPanelBase<LTLevelMapUI>.instance.getPanelObject("LevelContent")).anchoredPosition.x, 1);
     }
 }

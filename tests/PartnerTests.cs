@@ -31,7 +31,8 @@ public class PartnerTests
         string s = run.Do(Open + "screen");
         Assert.Contains("Item0: Image pet_icon_1", s);
         Assert.Contains("Item2: Image pet_icon_3", s);
-        Assert.DoesNotContain("Item3", s);
+        Assert.Contains("Item3: Image pet_icon_4", s);
+        Assert.DoesNotContain("Item4", s);
         Assert.Contains("PetNameImg: Image pet_img_2", s);
         Assert.Contains("skillDes: Text \"雷击\"", s);
         Assert.Contains("FragmentCost: Text \"0/20\"", s);

@@ -46,11 +46,16 @@ public class TestWndTests
     }
 
     [Fact]
-    public void GetPet_GivesPet934_ShownAsCarriedPet()
+    public void GetPet_GivesPet934_CarriedListedByThePetPanelAndFightsInALevel()
     {
         using var run = new GameRun();
         string s = run.Do("key I\nclick GetPet\nclick MainCharBaseProp\nclick 显示宠物属性\nscreen");
         Assert.Contains("\"UInt32 m_uiTemplateID\"  \"934\"", s);
+        s = run.Do("click Close\nclick PetBtn\nwait 2\nscreen");
+        Assert.Contains("PetNameImg: Image pet_img_4", s);
+        s = run.Do("click LTPartnerUI/BackBtn\nwait 1\nclick StartGameBtn\nwait 1\nclick StartGame\nwait 3\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 2\nscreen");
+        Assert.Contains("PetSkill: Button", s);
+        Assert.Equal(934, GameObject.Find("Pet").GetComponent<sdGameMonster>().templateID);
     }
 
     [Fact]
@@ -92,8 +97,25 @@ public class TestWndTests
         Assert.DoesNotContain("11009:", learned);
         Assert.DoesNotContain("21001:", learned);
         Assert.Equal(200, HashTableUtils.GetInt(RoleRecordData.GetTable(LocalRecordKey.Prop), LocalRecordKey.SkillPoint, "0"));
+        Assert.Contains("\"SkillPoint\"  \"200\"", run.Do("click MainCharBaseProp\nclick 显示角色属性\nscreen"));
         run.Do("click Unlock\nclick deleteRoledata");
         Assert.Equal(0, RoleRecordData.GetTable(LocalRecordKey.Prop).Count + RoleRecordData.GetTable(LocalRecordKey.LevelInfo).Count);
+        Assert.Equal(1, Count(run.Do(LevelMap), "UnLockGO: Image levelmap_open"));
+    }
+
+    [Fact]
+    public void CameraTurn_TurnsTheLevelCameraToXYOverTheTime()
+    {
+        using var run = new GameRun();
+        run.Do("click CloseBtn\nwait 1\nclick StartGameBtn\nwait 1\nclick StartGame\nwait 3\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 2");
+        run.Do("key I\nclick Log\ntype x值 30\ntype y值 90\ntype 时间 1\nclick 开始旋转\nwait 0.5");
+        Vector3 half = sdGameLevel.instance.mainCamera.transform.eulerAngles;
+        Assert.InRange(half.y, 20f, 70f);
+        run.Do("wait 0.6");
+        Vector3 end = sdGameLevel.instance.mainCamera.transform.eulerAngles;
+        Assert.Equal(30f, end.x, 2);
+        Assert.Equal(90f, end.y, 2);
+        Assert.Equal(0f, end.z, 2);
     }
 
     [Fact]

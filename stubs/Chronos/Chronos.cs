@@ -19,7 +19,7 @@ namespace Chronos
         public float timeScale { get { return paused ? 0f : localTimeScale * (parent != null ? parent.timeScale : 1f); } }
     }
 
-    // One per scene; the game reaches it through its Singleton<Timekeeper> (see the report).
+    // One per scene; the game reaches it through its Singleton<Timekeeper>.
     public class Timekeeper : MonoBehaviour
     {
         internal static Timekeeper current;
