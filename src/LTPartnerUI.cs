@@ -506,7 +506,8 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     if (Singleton<LTRookieGuideManager>.Instance.IsGuidePetSkillPlayBtn())
     {
       LTGuideTrigger componentInChildren = base.GetComponentInChildren<LTGuideTrigger>();
-      Singleton<LTRookieGuideManager>.Instance.ShowGuideByManualControl(componentInChildren);
+      if (componentInChildren != null)
+        Singleton<LTRookieGuideManager>.Instance.ShowGuideByManualControl(componentInChildren);
     }
   }
 

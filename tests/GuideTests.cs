@@ -85,7 +85,8 @@ public class GuideTests
             Assert.Contains("PetNameImg: Image pet_img_1", run.Do("click ConfirmBtn\nwait 1\nclick Item0\nwait 1\nscreen"));
             Assert.True(Guide.GetShowGuideFlag(LTGuideID.PET_UPGRADE));
 
-            s = run.Do("click LTPartnerUI/BackBtn\nwait 1\nclick WeaponSkill\nwait 2\nscreen");
+            s = run.Do("click LTPartnerUI/BackBtn\nwait 1\nclick PetBtn\nwait 2\nclick LTPartnerUI/BackBtn\nwait 1\nclick WeaponSkill\nwait 2\nscreen");
+            Assert.DoesNotContain("Exception", s);
             Assert.Contains("GuideDes: Text \"升级技能可以提升战斗力\"", s);
             Assert.DoesNotContain("LTRookieGuideUI", run.Do("click SkillItem0/SkillUpgradeBtn\nwait 1\nscreen"));
             s = run.Do("click LTRoleAttrUI/BackBtn\nwait 1\nclick WeanponBtn\nwait 2\nscreen");
