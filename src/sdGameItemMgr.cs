@@ -5,6 +5,7 @@ using UnityEngine;
 
 // The role's items (bag and equipment), coins, diamonds and shown weapon. Equipped items live in the role
 // record's Equip table (uid -> {tid, pos}); the bag ("uid,tid,count;..."), money and weapon in PlayerPrefs.
+// The SDK's items 2 (coins) and 1 (diamonds) are kept in step with the money, as the SDK pays coin and diamond prices from them.
 public class sdGameItemMgr : Singleton<sdGameItemMgr>
 {
     const string BagKey = "sdGameItemMgr_Bag", CoinKey = "sdGameItemMgr_Coin", DiamondKey = "sdGameItemMgr_Diamond", WeaponKey = "sdGameItemMgr_Weapon";
@@ -166,12 +167,14 @@ public class sdGameItemMgr : Singleton<sdGameItemMgr>
     public void SetCoin(int count)
     {
         PlayerPrefs.SetInt(CoinKey, Mathf.Max(0, count));
+        LItemManager.Instance.GetItem(2).Count = GetRoleCoinCount();
         PlayerPrefs.Save();
     }
 
     public void SetDiamond(int count)
     {
         PlayerPrefs.SetInt(DiamondKey, Mathf.Max(0, count));
+        LItemManager.Instance.GetItem(1).Count = PlayerPrefs.GetInt(DiamondKey);
         PlayerPrefs.Save();
     }
 

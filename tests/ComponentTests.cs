@@ -14,7 +14,7 @@ public class ComponentTests
     {
         using (var run = new GameRun())
         {
-            LPayment.SetTestAnswerPaid(true);
+            sdGameItemMgr.Instance.SetCoin(10000);
             Assert.Contains("RoleUpgrade(Clone): Image", run.Do(Hub + "click RoleUpgradeBtn\nwait 1.5\nscreen"));
             EffectItem flash = Object.FindObjectOfType<EffectItem>();
             Assert.DoesNotContain("RoleUpgrade(Clone)", run.Do("wait 1\nscreen"));

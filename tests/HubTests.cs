@@ -76,6 +76,7 @@ public class HubTests : IDisposable
     public void BuyAndUpgrade_Unpaid_GrantNothing()
     {
         Hub();
+        sdGameItemMgr.Instance.SetCoin(4999);
         string s = run.Do("click RoleUpgradeBtn\nclick RoleOneUpgradeBtn\nclick switch_stui_Right\nclick BuyRoleSuitBtn\nwait 1\nscreen");
         Assert.Contains("MsgText: Text \"确定花费12元购买1个星辰套装吗？\"", s);
         s = run.Do("click OkBtn\nscreen");
@@ -83,16 +84,18 @@ public class HubTests : IDisposable
         Assert.Contains("BuyRoleSuitBtn: Button", s);
         Assert.Equal(0, sdConfDataMgr.Instance().GetRoleStarLevel(-1));
         Assert.Equal(0, LTRoleSuitManager.Instance.CurRoleSuitIndex);
+        Assert.Equal(4999, sdGameItemMgr.Instance.GetRoleCoinCount());
     }
 
     [Theory]
     [InlineData("RoleUpgradeBtn", 1, "升星成功！")]
     [InlineData("RoleOneUpgradeBtn", 5, "已达最高星级")]
-    public void Upgrade_Paid_RaisesStars(string button, int stars, string tip)
+    public void Upgrade_PaidFromCoins_RaisesStars(string button, int stars, string tip)
     {
         Hub();
-        LPayment.SetTestAnswerPaid(true);
-        string s = run.Do("click " + button + "\nscreen");
+        string s = run.Do("key I\nclick PayTest\ntype ItemID: 2\ntype 数量: 6000\nclick 物品数量变化接口\nkey I\nclick " + button + "\nscreen");
+        Assert.Contains("\"金币:\"  \"1000\"", s);
+        Assert.Equal(1000, sdGameItemMgr.Instance.GetRoleCoinCount());
         Assert.Contains(tip, s);
         Assert.Equal(stars, sdConfDataMgr.Instance().GetRoleStarLevel(-1));
         Assert.Equal(stars, Regex.Matches(s, @"Star\d: Image").Count);

@@ -157,7 +157,7 @@ public class LevelTests
         sdLevelInfo.EndLevel(11011, new[] { 1, 1, 1 });
         LTVipManager.Instance.VipLevel = vip ? 1 : 0;
         LTVipManager.Instance.IsGetTodayReward = true;
-        LPayment.SetTestAnswerPaid(paid);
+        Singleton<sdGameItemMgr>.Instance.SetDiamond(paid ? 10 : 9);
         string s = run.Do(ToMap + "\nclick Level1\nwait 1\nclick SweepBtn\nwait 0.5\nscreen");
         Assert.Equal(!vip, s.Contains("LTVipUI"));
         if (!vip) return;
@@ -166,6 +166,7 @@ public class LevelTests
         Assert.Equal(paid ? 1 : 0, QuickEndManager.Instance.getTodayQuickEndTime(11011));
         Assert.Equal(paid, Count(201) > 0);
         Assert.Equal(0, Count(299));
+        Assert.Equal(paid ? 0 : 9, PlayerPrefs.GetInt("sdGameItemMgr_Diamond"));
     }
 
     [Fact]

@@ -122,7 +122,7 @@ public class RoleAttrTests
         Assert.Contains("MsgLine: Text \"支付失败\"", s);
         Assert.Equal(1, Singleton<sdGameSkillMgr>.Instance.GetSkillLevel(11001));
 
-        LPayment.SetTestAnswerPaid(true);
+        Items.SetDiamond(100);
         s = run.Do("click OneKeyBtn\nwait 3\nscreen");
         Assert.Equal(5, Singleton<sdGameSkillMgr>.Instance.GetSkillLevel(11001));
         Assert.Contains("maxLevel: Text \"技能已满级\"", s);
@@ -167,6 +167,21 @@ public class RoleAttrTests
     }
 
     [Fact]
+    public void Weapon_OneKeyLevelPaidFromCoins_ScalesTheAttackText()
+    {
+        using var run = new GameRun();
+        Items.SetCoin(3000);
+        run.Do("click WeanponBtn\nwait 0.5\nclick onekeyWeaponUpgradeBtn");
+        Transform text = RPGPanelBase<LTRoleAttrUI>.instance.getPanelObject("WeaponAtkText");
+        float largest = 0;
+        for (int i = 0; i < 60; i++, run.Do("wait 0.05")) largest = Mathf.Max(largest, text.localScale.x);
+        Assert.InRange(largest, 1.1f, 1.5f);
+        Assert.Equal(1f, text.localScale.x);
+        Assert.Equal(1, WeaponSharedLvEquipManager.curUpgradeLv);
+        Assert.Equal(0, Items.GetRoleCoinCount());
+    }
+
+    [Fact]
     public void AwakenPanel_ShowsCurrentAndNext_MaxShowsTip()
     {
         using var run = new GameRun();
@@ -177,7 +192,7 @@ public class RoleAttrTests
         Assert.Contains("MsgLine: Text \"支付失败\"", s);
         Assert.DoesNotContain("MaxLvTip", s);
 
-        LPayment.SetTestAnswerPaid(true);
+        Items.SetCoin(2000);
         s = run.Do("click WeaponAwakeUI/OnekeyAwakeButton\nwait 2.5\nscreen");
         Assert.Equal(1, Items.GetItemCount(1011003));
         Assert.Contains("MaxLvTip: Text", s);

@@ -1,4 +1,5 @@
-// Stands in for the publisher SDK's payment (billing answers unpaid unless a test sets it to paid).
+// Stands in for the publisher SDK's payment (billing answers unpaid unless a test sets it to paid; coin and
+// diamond prices are paid from the player's balance).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -197,9 +198,14 @@ public static class LPayLogicManager
             Finish(Bill(item), item, itemId, count, callback, grant);
     }
 
+    // Real money is billing, unpaid unless a test says paid; a price in diamonds or coins is paid when the
+    // player's balance (the SDK's item 1 or 2) covers it, and Finish takes it off.
     static PayResultCode Bill(LPayItem item)
     {
-        return item != null && LPayment.AnswersPaid ? PayResultCode.Success : PayResultCode.Failed;
+        bool paid = item != null && (item.priceInRMB != -1 ? LPayment.AnswersPaid
+            : item.priceInDiamond != -1 ? LItemManager.Instance.GetItem(1).Count >= item.priceInDiamond
+            : item.priceInCoin != -1 && LItemManager.Instance.GetItem(2).Count >= item.priceInCoin);
+        return paid ? PayResultCode.Success : PayResultCode.Failed;
     }
 
     // The game's callback runs before the grant, so a grant that the game makes itself is not made twice.
