@@ -299,6 +299,8 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
   {
     // The free-get button hides at once. The guide mask flag blocks further clicks until
     // RefreshPets clears it. The skill block appears after 0.5 s, when the UI mask is lifted.
+    // The preselected pet is given first, as a bought one is.
+    sdPetMsg.Send_CS_PET_BUY(this.SelectedTemplateID);
     this.mFreeGetBtn.SetActive(false);
     Singleton<LTRookieGuideManager>.Instance.IsShowGuideUIMask = true;
     this.ShowUIMask();

@@ -115,6 +115,7 @@ public class SevenDayRewardManager : MonoBehaviour
             UIManagerExten.LoadPanel<LTSevenDayRewardUI>(null);
         }
         RPGPanelBase<LTSevenDayRewardUI>.instance.Init(day, isGet);
+        RPGPanelBase<LTSevenDayRewardUI>.instance.transform.SetAsLastSibling();
         RPGPanelBase<LTSevenDayRewardUI>.instance.gameObject.SetActive(true);
     }
 }

@@ -82,7 +82,8 @@ public class GuideTests
             Assert.Contains("FreeGetBtn: Button\n      GuideFinger", s.Replace("\r", ""));
             Assert.Contains("tap on LTPartnerUI/BackBtn refused: bg covers it", s);
             Assert.Contains("GuideDes: Text \"升级精灵技能可以提升精灵战斗力\"", run.Do("click FreeGetBtn\nwait 1\nscreen"));
-            Assert.Contains("PetNameImg: Image pet_img_1", run.Do("click ConfirmBtn\nwait 1\nclick Item0\nwait 1\nscreen"));
+            Assert.Contains("PetNameImg: Image pet_img_1", run.Do("click ConfirmBtn\nwait 1\nclick upgradeBtn\nclick Item0\nwait 1\nscreen"));
+            Assert.Equal(2, Singleton<sdNewPetMgr>.Instance.GetPetInfoByTemplateID(2).m_iLevel);
             Assert.True(Guide.GetShowGuideFlag(LTGuideID.PET_UPGRADE));
 
             s = run.Do("click LTPartnerUI/BackBtn\nwait 1\nclick PetBtn\nwait 2\nclick LTPartnerUI/BackBtn\nwait 1\nclick WeaponSkill\nwait 2\nscreen");

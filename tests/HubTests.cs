@@ -246,6 +246,16 @@ public class HubTests : IDisposable
     }
 
     [Fact]
+    public void SevenDayReward_ReofferedOnTheWayBackShowsAboveTheHub()
+    {
+        string s = run.Do("wait 1\nclick CloseBtn\nwait 1\nclick RoleAttr\nwait 2\nclick LTRoleAttrUI/BackBtn\nwait 1\nscreen");
+        Assert.True(s.IndexOf("LTSevenDayRewardUI(Clone)") > s.IndexOf("LTSelectRoleUI(Clone)"));
+        s = run.Do("key Escape\nwait 1\nscreen");
+        Assert.DoesNotContain("LTSevenDayRewardUI", s);
+        Assert.Contains("LTSelectRoleUI(Clone)", s);
+    }
+
+    [Fact]
     public void SevenDayReward_NotOfferedOnceAllSevenAreClaimed()
     {
         PlayerPrefs.SetString("loginDay", DateTime.Today.AddDays(-1).ToShortDateString() + "_7_1");

@@ -159,9 +159,12 @@ public class PartnerTests
         s = run.Do("click FreeGetBtn\nwait 0.6\nscreen");
         Assert.DoesNotContain("FreeGetBtn: Button", s);
         Assert.Contains("PetskillBlock", s);
+        Assert.Contains("AlreadyCarry: Button", s);
         run.Start();
-        Assert.Contains("petSkillDisplay: RawImage", run.Do(Open + "click skillMovieButton\nwait 0.1\nscreen"));
-        Assert.Contains("FragmentCost: Text \"7/20\"", run.Do(AddFragments(1102, 7) + "screen"));
+        s = run.Do(Open + "click skillMovieButton\nwait 0.1\nscreen");
+        Assert.Contains("petSkillDisplay: RawImage", s);
+        Assert.Contains("AlreadyCarry: Button", s);
+        Assert.Contains("FragmentCost: Text \"7/10\"", run.Do("click Item0\nwait 0.5\n" + AddFragments(1101, 7) + "screen"));
         s = run.Do("click LTPartnerUI/BackBtn\nwait 0.5\nscreen");
         Assert.DoesNotContain("LTPartnerUI(Clone)", s);
         Assert.Contains("PetBtn: Button", s);
