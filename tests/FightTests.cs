@@ -169,6 +169,20 @@ public class FightTests
         }
     }
 
+    // A goblin that gives up its chase idles out of the fight, its idle insert clip in turn.
+    [Fact]
+    public void Fight_GoblinGivingUpItsChasePlaysItsIdleInsertClip()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel + "press JoyArea\ndrag JoyArea 400 0\nwait 6\nrelease");
+            sdGameMonster goblin = Monster("Area1/Goblin1");
+            Assert.Null(goblin.autoFight.GetAttackTarget());
+            for (int i = 0; i < 30 && !goblin.AnimController.IsPlaying("idle03"); i++) run.Do("wait 0.1");
+            Assert.True(goblin.AnimController.IsPlaying("idle03"));
+        }
+    }
+
     [Theory]
     [InlineData(0f, 2.8f, true, true)]
     [InlineData(0f, 2.8f, false, false)]
