@@ -139,12 +139,14 @@ public class sdGameMonster : sdGameActor
             if (r != null) r.OnTriggerHitted(gameObject, new int[4]);
     }
 
-    // A boss dies in bullet time, for the level's default slow-motion time (WinAreaParam.BossDieTime); the level end
-    // it then tells brings the speed back.
+    // A boss dies in bullet time, for the level's default slow-motion time (WinAreaParam.BossDieTime); the same control
+    // then ramps the speed back to 1, and the boss tells the level end.
     IEnumerator DieInBulletTime()
     {
         Singleton<TimeScaleControl>.Instance.UpdateBulletTime(0.2f, 2f);
         yield return new WaitForSecondsRealtime(FindObjectOfType<WinAreaParam>().BossDieTime);
+        Singleton<TimeScaleControl>.Instance.UpdateBulletTime(1f, 2f);
+        while (Time.timeScale < 1f) yield return null;
         TellDeath();
     }
 

@@ -115,6 +115,9 @@ public class FightTests
             Assert.Contains("mStar: Image zdsl_xing", screen);
             Assert.Equal(new int[] { 1, 1, 1 }, sdLevelInfo.levelInfos[0].StarList);
             Assert.True(sdLevelInfo.levelInfos[1].valid);
+            // The bullet time is over: a pause in the next level resumes at full speed.
+            run.Do("wait 3\nclick GoRoleSelectBtn\nwait 2\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 2\nclick PauseBtn\nwait 0.5\nclick ResumeBtn\nwait 0.5");
+            Assert.Equal(1f, Time.timeScale);
         }
     }
 
