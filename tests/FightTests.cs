@@ -315,6 +315,24 @@ public class FightTests
         }
     }
 
+    // Quitting from the pause panel while the boss banner shows: the map, and nothing thrown as the banner goes.
+    [Fact]
+    public void Fight_QuitWhileTheBossBannerShowsGoesBackToTheMap()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            Assert.Contains("bossName: Text \"哥布林首领\"", run.Do("wait 1\nscreen"));
+            var err = new System.IO.StringWriter();
+            System.IO.TextWriter old = System.Console.Error;
+            System.Console.SetError(err);
+            try { Assert.Contains("LTLevelMapUI(Clone)", run.Do("click PauseBtn\nwait 1\nclick QuitBtn\nwait 1\nscreen")); }
+            finally { System.Console.SetError(old); }
+            Assert.DoesNotContain("Exception", err.ToString());
+        }
+    }
+
     // A boss entrance scripted in PlayMaker, as a scene may have it: the fight is held until the FSM calls back.
     [Fact]
     public void Fight_PlayMakerBossEntranceHoldsTheFightUntilItsFsmCallsBack()

@@ -36,6 +36,8 @@ namespace UnityEngine
 
         public static void Tick(float dt)
         {
+            // Destroys asked for between frames (a tap's) complete as at the end of the tap's frame, before the scene it asked for.
+            FlushDestroy();
             if (pendingScene != null) SceneManager.Switch();
             Time.Advance(dt);
             foreach (var c in LiveComponents())
