@@ -115,6 +115,9 @@ public class FightTests
             Assert.Contains("mStar: Image zdsl_xing", screen);
             Assert.Equal(new int[] { 1, 1, 1 }, sdLevelInfo.levelInfos[0].StarList);
             Assert.True(sdLevelInfo.levelInfos[1].valid);
+            // The bullet time is over: a pause in the next level resumes at full speed.
+            run.Do("wait 3\nclick GoRoleSelectBtn\nwait 2\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 2\nclick PauseBtn\nwait 0.5\nclick ResumeBtn\nwait 0.5");
+            Assert.Equal(1f, Time.timeScale);
         }
     }
 
@@ -166,6 +169,20 @@ public class FightTests
             Assert.True(go.transform.position.z > -29f);
             run.Do("wait 3");
             Assert.Null(m.autoFight.GetAttackTarget());
+        }
+    }
+
+    // A goblin that gives up its chase idles out of the fight, its idle insert clip in turn.
+    [Fact]
+    public void Fight_GoblinGivingUpItsChasePlaysItsIdleInsertClip()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel + "press JoyArea\ndrag JoyArea 400 0\nwait 6\nrelease");
+            sdGameMonster goblin = Monster("Area1/Goblin1");
+            Assert.Null(goblin.autoFight.GetAttackTarget());
+            for (int i = 0; i < 30 && !goblin.AnimController.IsPlaying("idle03"); i++) run.Do("wait 0.1");
+            Assert.True(goblin.AnimController.IsPlaying("idle03"));
         }
     }
 
@@ -295,6 +312,24 @@ public class FightTests
             Assert.Contains("HPText", run.Do("wait 2\nscreen"));
             Assert.False(Hero.HasDebuffState(HeaderProto.ECreatureActionState.CREATURE_ACTION_STATE_IDLE));
             Assert.True(Singleton<LevelScoreManager>.Instance.IsFight);
+        }
+    }
+
+    // Quitting from the pause panel while the boss banner shows: the map, and nothing thrown as the banner goes.
+    [Fact]
+    public void Fight_QuitWhileTheBossBannerShowsGoesBackToTheMap()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            Assert.Contains("bossName: Text \"哥布林首领\"", run.Do("wait 1\nscreen"));
+            var err = new System.IO.StringWriter();
+            System.IO.TextWriter old = System.Console.Error;
+            System.Console.SetError(err);
+            try { Assert.Contains("LTLevelMapUI(Clone)", run.Do("click PauseBtn\nwait 1\nclick QuitBtn\nwait 1\nscreen")); }
+            finally { System.Console.SetError(old); }
+            Assert.DoesNotContain("Exception", err.ToString());
         }
     }
 
