@@ -324,12 +324,8 @@ public class FightTests
             run.Do(ToLevel);
             GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
             Assert.Contains("bossName: Text \"哥布林首领\"", run.Do("wait 1\nscreen"));
-            var err = new System.IO.StringWriter();
-            System.IO.TextWriter old = System.Console.Error;
-            System.Console.SetError(err);
-            try { Assert.Contains("LTLevelMapUI(Clone)", run.Do("click PauseBtn\nwait 1\nclick QuitBtn\nwait 1\nscreen")); }
-            finally { System.Console.SetError(old); }
-            Assert.DoesNotContain("Exception", err.ToString());
+            Assert.DoesNotContain("Exception", run.Log("click PauseBtn\nwait 1\nclick QuitBtn\nwait 1"));
+            Assert.Contains("LTLevelMapUI(Clone)", run.Do("screen"));
         }
     }
 

@@ -47,6 +47,16 @@ public sealed class GameRun : IDisposable
         return output.ToString();
     }
 
+    // Runs console actions and returns what they wrote to the error log.
+    public string Log(string actions)
+    {
+        var err = new StringWriter();
+        TextWriter old = Console.Error;
+        Console.SetError(err);
+        try { Do(actions); } finally { Console.SetError(old); }
+        return err.ToString();
+    }
+
     // Runs the built game in its own process on this data folder, as a player starts it, and returns its output.
     // Without the guide, the process plays on as a player who has been through it.
     public string RunProcess(string actions)

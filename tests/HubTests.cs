@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -15,15 +14,6 @@ public class HubTests : IDisposable
     void Hub() { run.Do("wait 1\nclick CloseBtn\nwait 1"); }
 
     static int Count(string s, string part) { return Regex.Matches(s, Regex.Escape(part)).Count; }
-
-    string Log(string actions)
-    {
-        var err = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(err);
-        try { run.Do(actions); } finally { Console.SetError(old); }
-        return err.ToString();
-    }
 
     [Fact]
     public void Start_ShowsCurrentOutfitAndVipCountdown()
@@ -146,7 +136,7 @@ public class HubTests : IDisposable
         Assert.Contains("请输入兑换码", run.Do("click RedeemCodeBtn\nwait 1\nclick ContinueGameBtn\nscreen"));
         Assert.Contains("兑换码无效", run.Do("type InputField _OpenGuide1\nclick ContinueGameBtn\nscreen"));
         Assert.True(GameSwitchData.instance.IsOpenGuide);
-        Assert.Contains("SDK gift code refused: GIFT2024", Log("type InputField GIFT2024\nclick ContinueGameBtn\nwait 1"));
+        Assert.Contains("SDK gift code refused: GIFT2024", run.Log("type InputField GIFT2024\nclick ContinueGameBtn\nwait 1"));
         Assert.DoesNotContain("LTRedeemCodeUI", run.Do("screen"));
         Assert.DoesNotContain("LTRedeemCodeUI", run.Do("click RedeemCodeBtn\nwait 1\nclick CloseBtn\nwait 1\nscreen"));
     }
@@ -166,7 +156,7 @@ public class HubTests : IDisposable
     public void MailVipAndBack()
     {
         Hub();
-        Assert.Contains("SDK mail normal", Log("click MailBtn"));
+        Assert.Contains("SDK mail normal", run.Log("click MailBtn"));
         Assert.Contains("LTVipUI(Clone)", run.Do("click vipBtn\nwait 1\nscreen"));
         Assert.Contains("AniMask: Image", run.Do("click CloseBtn\nscreen"));
         Assert.DoesNotContain("LTVipUI", run.Do("wait 1\nscreen"));
@@ -224,7 +214,7 @@ public class HubTests : IDisposable
     public void PageClickLog_OneLineWithPageAndLevel()
     {
         Hub();
-        string log = Log("click StartGameBtn\nwait 1");
+        string log = run.Log("click StartGameBtn\nwait 1");
         Assert.Equal(1, Count(log, "SDK page log:"));
         Assert.Contains("SDK page log: 主界面 StartGameBtn 0_-1", log);
     }
