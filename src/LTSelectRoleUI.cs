@@ -135,7 +135,10 @@ public class LTSelectRoleUI : RPGPanelBase<LTSelectRoleUI>
         mSuitCount = temp + 1;
   
 
-		sdGameLevel.instance.mainChar.RefreshAvatar();
+        if (sdGameLevel.instance.mainChar != null)
+        {
+            sdGameLevel.instance.mainChar.RefreshAvatar();
+        }
 
         LAldenia.Instance.SetMailCountListener(count =>
         {
@@ -565,7 +568,7 @@ public class LTSelectRoleUI : RPGPanelBase<LTSelectRoleUI>
                 {
                     if(Singleton<LTRoleSuitManager>.Instance.IsCurWeaponMathWithCurSuit())
                     {
-                        if (suitData.IsPerspectiveEffect)
+                        if (suitData != null && suitData.IsPerspectiveEffect)
                         {
                             if (ani != null)
                             {

@@ -44,8 +44,8 @@ public class LTShopItem : MonoBehaviour
 
     public void OnEnable()
     {
-        // The flag is set only by RefreshSmallPackage, so only gift pack entries recheck their
-        // state each time they are shown again.
+        // The flag is set by RefreshSmallPackage and cleared by a paid refresh, so only gift pack
+        // entries recheck their state each time they are shown again.
         if (isRefreshSmallPackage)
         {
             RefreshSmallPackage();
@@ -133,6 +133,7 @@ public class LTShopItem : MonoBehaviour
     
         if (string.IsNullOrEmpty(mData.noBuyName))
         {
+            isRefreshSmallPackage = false;
             mBuyBtn.gameObject.SetActive(true);
             hasBuyObj.SetActive(false);
             noBuyTxt.text = string.Empty;

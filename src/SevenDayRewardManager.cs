@@ -92,7 +92,7 @@ public class SevenDayRewardManager : MonoBehaviour
             }
             else if (itemclass == 0 && item.itemID / 100000 == 10)
             {
-                if (!Singleton<LTPushManager>.Instance.isHaveWeapon(PayIDCustom.WeaponTIDtoItemID(PayIDCustom.WeaponTIDtoItemID(item.itemID))))
+                if (!Singleton<LTPushManager>.Instance.isHaveWeapon(PayIDCustom.WeaponTIDtoItemID(item.itemID)))
                 {
                     sdItemMsg.msg_SCID_ROLE_BAG_SINGLE_ENTER_NTF_Offline(0, item.itemID, item.Count);
                 }

@@ -96,6 +96,29 @@ public class HubTests : IDisposable
         Assert.Equal(Math.Min(stars, aura.childCount), glows);
     }
 
+    // Slot 0 shown while an owned outfit with its weapon is worn: the default model is built, no exception.
+    [Fact]
+    public void SlotZeroModel_WithMatchedOutfitWorn_ShowsDefault()
+    {
+        Hub();
+        sdGameItemMgr.Instance.CurWeaponTID = 1012001;
+        LTRoleSuitManager.Instance.CurRoleSuitIndex = 2;
+        RPGPanelBase<LTSelectRoleUI>.instance.RefreshModel(sdGameLevel.instance.mainChar.avatarNode);
+        Assert.Contains("RoleName: Text \"默认装扮\"", run.Do("screen"));
+    }
+
+    // A hub started before the main character exists still finishes its Start.
+    [Fact]
+    public void Start_WithoutMainCharacter_Completes()
+    {
+        Hub();
+        UnityEngine.Object.Destroy(RPGPanelBase<LTSelectRoleUI>.instance.gameObject);
+        run.Do("wait 0.1");
+        sdGameLevel.instance.mainChar = null;
+        UIManagerExten.LoadPanel<LTSelectRoleUI>(null);
+        Assert.DoesNotContain("Exception", run.Log("wait 0.1"));
+    }
+
     [Fact]
     public void PetBtn_WithUnownedOutfit_FallsBackToOwnedOneAndOpensPets()
     {
@@ -246,6 +269,14 @@ public class HubTests : IDisposable
         s = run.Do("key Escape\nwait 1\nscreen");
         Assert.DoesNotContain("LTSevenDayRewardUI", s);
         Assert.Contains("LTSelectRoleUI(Clone)", s);
+    }
+
+    [Fact]
+    public void SevenDayReward_WeaponAlreadyOwnedIsNotGrantedAgain()
+    {
+        SevenDayRewardManager.onGetSevenDayReward(1, new LTPushManager.ItemCount(1012001, 1));
+        SevenDayRewardManager.onGetSevenDayReward(2, new LTPushManager.ItemCount(1012001, 1));
+        Assert.Equal(1, sdGameItemMgr.Instance.GetItemCount(1012001));
     }
 
     [Fact]

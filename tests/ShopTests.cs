@@ -35,6 +35,23 @@ public class ShopTests
         }
     }
 
+    // An entry refreshed from a gift pack to a paid item keeps its price when shown again.
+    [Fact]
+    public void Shop_EntryRefreshedFromPackToPaidItemKeepsPriceOnReshow()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(Hub + "click ShopBtn\nwait 1");
+            var shop = Singleton<LTShopManager>.Instance;
+            LTShopItem entry = GameObject.Find("ShopItem_1").GetComponent<LTShopItem>();
+            entry.RefreshItem(shop.shopItemDate[3]);
+            entry.RefreshItem(shop.shopItemDate[1]);
+            entry.gameObject.SetActive(false);
+            entry.gameObject.SetActive(true);
+            Assert.Contains("payRmbCost: Text \"10元\"", run.Do("screen"));
+        }
+    }
+
     [Fact]
     public void Shop_PagesHoldEightEntries()
     {
