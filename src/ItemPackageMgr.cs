@@ -201,6 +201,8 @@ public class ItemPackageMgr : Singleton<ItemPackageMgr>
         }
 
         ItemPackageData data = getItemPackageConfig(packageID);
+        if(data == null)
+            return false;
         if(data.itemTIDs != null)
         {
             for (int i = 0; i < data.itemTIDs.Length; i++)

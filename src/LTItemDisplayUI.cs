@@ -154,6 +154,7 @@ public class LTItemDisplayUI : RPGPanelBase<LTItemDisplayUI>
         {
             return;
         }
+        DestroyPetModel();
         mItemModel = Instantiate(obj) as GameObject;
         mItemModel.name = "PetPropModel";
 
@@ -193,6 +194,7 @@ public class LTItemDisplayUI : RPGPanelBase<LTItemDisplayUI>
     {
         if (obj != null)
         {
+            DestroyPetModel();
             mItemModel = Instantiate(obj) as GameObject;
             mItemModel.transform.SetParent(itemModelParent.transform);
 

@@ -154,6 +154,7 @@ public class LTSingleItemPushUI : RPGPanelBase<LTSingleItemPushUI>
         {
             return;
         }
+        DestroyModel();
         mItemModel = Instantiate(obj) as GameObject;
         mItemModel.name = "PetPropModel";
         mItemModel.transform.parent = itemModelParent.transform;
@@ -188,6 +189,7 @@ public class LTSingleItemPushUI : RPGPanelBase<LTSingleItemPushUI>
     {
         if (obj != null)
         {
+            DestroyModel();
             mItemModel = Instantiate(obj);
             itemModelParent.transform.localScale = Vector3.one;
             itemModelParent.transform.localPosition = Vector3.zero;
