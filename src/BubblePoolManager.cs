@@ -41,8 +41,8 @@ public class BubblePoolManager : Singleton<BubblePoolManager>
             Canvas mBubbleParentCanvas = tBubbleParent.AddComponent<Canvas>();
             mBubbleParentCanvas.overrideSorting = true;
             mBubbleParentCanvas.sortingOrder = 1;
-            bubbleParent = tBubbleParent;
         }
+        bubbleParent = tBubbleParent;
 
         if (bubbleParent == null)
         {

@@ -235,7 +235,7 @@ public class DropCollectionShow : MonoBehaviour
 		if(DropItemTempList.ContainsKey(param.userdata2.ToString()))
 		{
 			List<GameObject> DropItems = DropItemTempList[param.userdata2.ToString()];
-			if(DropItems[0] != null)
+			if(DropItems.Count > 0 && DropItems[0] != null)
 			{
 				bool findInactive = false;
                 for(int i=0;i<DropItems.Count;i++)
@@ -257,7 +257,7 @@ public class DropCollectionShow : MonoBehaviour
 			}
 			else
 			{
-				// A pool whose first object was destroyed is emptied and the model reloaded.
+				// A pool whose first object was destroyed, or still loading, is emptied and the model reloaded.
 				DropItemTempList[param.userdata2.ToString()] = new List<GameObject>();
 				ResourceMgr.Instance.LoadModel("Model/drop/" + dropBaseName, OnLoadDropItem, param);
 			}

@@ -204,7 +204,7 @@ public class DropMgr : Singleton<DropMgr>
 		if(DropItemTempList.ContainsKey(param.userdata5.ToString()))
 		{
 			List<GameObject> DropItems = DropItemTempList[param.userdata5.ToString()];
-			if(DropItems[0] != null)
+			if(DropItems.Count > 0 && DropItems[0] != null)
 			{
 				bool findInactive = false;
                 for(int i=0;i<DropItems.Count;i++)

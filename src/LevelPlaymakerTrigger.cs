@@ -45,13 +45,13 @@ public class LevelPlaymakerTrigger : LevelLeaveTrigger
             PlayMakerComplete();
         }
 
-        if (gameControl != null)
+        if (fsm != null && gameControl != null)
         {
             gameControl.MovieSceneEnable(true);
             gameControl.MainCameraEnable(false);
         }
 
-        if (sdGameLevel.instance != null)
+        if (fsm != null && sdGameLevel.instance != null)
         {
             sdGameLevel.instance.sceneMovie = true;
         }

@@ -51,14 +51,14 @@ public class LevelPlaymakerTrigger_LevelEnd : LevelLeaveTrigger
         // Restores normal speed in case a slow-motion effect was active at the boss kill.
         Singleton<TimeScaleControl>.Instance.SetGlobalTimeScale(1.0f);
 
-        if (gameControl != null)
+        if (fsm != null && gameControl != null)
         {
             gameControl.MovieSceneEnable(true);
             RPGPanelBase<sdFightUi>.instance.gameObject.SetActive(false);
             gameControl.MainCameraEnable(false);
         }
 
-        if (sdGameLevel.instance != null)
+        if (fsm != null && sdGameLevel.instance != null)
         {
             sdGameLevel.instance.sceneMovie = true;
         }

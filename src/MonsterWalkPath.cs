@@ -149,18 +149,18 @@ public class MonsterWalkPath : MonoBehaviour
     private void PingPongPointLoop()
     {
         // Example with 3 points: 0→1→2, then 3 bounces to 1, down to 0, then -1 bounces to 1. Each
-        // bounce ends a round.
+        // bounce ends a round; with one point the target stays 0.
         toPointId = PingPongDirection ? toPointId + 1 : toPointId - 1;
         if (toPointId >= pointData.Length)
         {
             PingPongDirection = false;
-            toPointId -= 2;
+            toPointId = Mathf.Max(toPointId - 2, 0);
             RoundEnd();
         }
         else if (toPointId <= -1)
         {
             PingPongDirection = true;
-            toPointId += 2;
+            toPointId = Mathf.Min(toPointId + 2, pointData.Length - 1);
             RoundEnd();
         }
     }

@@ -32,7 +32,7 @@ public class TimeScaleControl : Singleton<TimeScaleControl> {
 		}
 		else
 		{
-			// Resume at the last scale reached, or 1 if no ramp has run yet.
+			// Resume at the last scale reached or set, or 1 if no ramp has run yet.
 			Time.timeScale = (preScale == -1f) ? 1f : preScale;
 
 			if (needUpdate)
@@ -46,13 +46,16 @@ public class TimeScaleControl : Singleton<TimeScaleControl> {
 	{
 		isStopAll = true;
 		Time.timeScale = timeScale;
+		preScale = timeScale;
 	}
 
 	public void ResetTimeScale()
 	{
 		isStopAll = false;
 		Time.timeScale = 1f;
+		preScale = 1f;
 		isUpdate = false;
+		needUpdate = false;
 	}
 	
 	public void Update()

@@ -93,6 +93,7 @@ public abstract class UIDropPushItem : MonoBehaviour
         randomMoveDir = Random.Range(-100, 100) * 0.01f;
         stage = 0;
         time = 0;
+        gameObject.SetActive(true);
     }
 
     void Update()

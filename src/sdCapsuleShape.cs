@@ -142,9 +142,9 @@ public class sdCapsuleShape
         {
             CapsuleCollider capsule = (CapsuleCollider)collider;
 
-            // Half the height, centred: height 2 gives length 1, from center+0.5 to center-0.5 on
-            // the axis.
-            length = capsule.height * 0.5f;
+            // Distance between hemisphere centres, centred: height 3 and radius 0.5 give length 2,
+            // from center+1 to center-1 on the axis; a capsule no taller than its width is a sphere.
+            length = Mathf.Max(capsule.height - capsule.radius * 2, 0f);
             radius = capsule.radius;
             point = capsule.transform.TransformPoint(capsule.center);
 

@@ -71,7 +71,7 @@ public class sdChainRender : MonoBehaviour {
 
 		Vector3 center = v * 0.5f;
 
-		v = new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.z), Mathf.Abs(v.z)) * 0.5f;
+		v = new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
 
 		mf.mesh.bounds = new Bounds(center, v);
 	}

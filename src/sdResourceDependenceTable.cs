@@ -68,11 +68,11 @@ public class sdResourceDependenceTable : TSingleton<sdResourceDependenceTable>
         XmlNodeList nodeList = root.ChildNodes;
         foreach (XmlNode node in nodeList)
         {
-            // Every child node here and in the inner loops is cast to XmlElement, so comment or
-            // text nodes fail the cast.
-            XmlElement element = (XmlElement)node;
+            // Only element children are read, here and in the inner loops; comment or text nodes
+            // are skipped.
+            XmlElement element = node as XmlElement;
             Hashtable table = new Hashtable();
-            if (element.Name.Equals("Drop"))
+            if (element != null && element.Name.Equals("Drop"))
             {
                 for (int i = 0; i < DropAttri.Length; i++)
                 {
@@ -89,8 +89,8 @@ public class sdResourceDependenceTable : TSingleton<sdResourceDependenceTable>
                 table.Add("DropGroup", dropGroupList);
                 foreach (XmlNode groupNode in dropGroupNodeList)
                 {
-                    XmlElement groupElement = (XmlElement)groupNode;
-                    if (groupElement.Name.Equals("DropGroup"))
+                    XmlElement groupElement = groupNode as XmlElement;
+                    if (groupElement != null && groupElement.Name.Equals("DropGroup"))
                     {
                         Hashtable dropGroupTable = new Hashtable();
                         List<Hashtable> dropItemList = new List<Hashtable>();
@@ -103,8 +103,8 @@ public class sdResourceDependenceTable : TSingleton<sdResourceDependenceTable>
                         XmlNodeList dropItemNodeList = groupElement.ChildNodes;
                         foreach (XmlNode itemNode in dropItemNodeList)
                         {
-                            XmlElement itemElement = (XmlElement)itemNode;
-                            if (itemElement.Name.Equals("DropItem"))
+                            XmlElement itemElement = itemNode as XmlElement;
+                            if (itemElement != null && itemElement.Name.Equals("DropItem"))
                             {
                                 Hashtable dropItemTable = new Hashtable();
                                 for (int i = 0; i < ItemAttri.Length; i++)
@@ -218,11 +218,11 @@ public class sdResourceDependenceTable : TSingleton<sdResourceDependenceTable>
 			//掉落信息中加入物品ID
 			infoPack.Add ("ItemID", randomHash ["ItemID"] as string);
 			int minCount = int.Parse (randomHash ["ItemMinCount"] as string);
-			// The integer Random.Range excludes the max: min 1 and max 3 give 1 or 2. When min >=
-			// max, the count is max.
+			// The integer Random.Range excludes its upper end, so max + 1: min 1 and max 3 give 1, 2
+			// or 3. When min >= max, the count is max.
 			int maxCount = int.Parse (randomHash ["ItemMaxCount"] as string);
 			//掉落信息中加入物品数量
-			infoPack.Add ("Count", ((minCount >= maxCount) ? maxCount : UnityEngine.Random.Range (minCount, maxCount)).ToString());
+			infoPack.Add ("Count", ((minCount >= maxCount) ? maxCount : UnityEngine.Random.Range (minCount, maxCount + 1)).ToString());
 			return infoPack;
     }
 	

@@ -109,7 +109,7 @@ public class ComponentTests
     {
         var table = TSingleton<sdResourceDependenceTable>.GetSingleton();
         table.LoadLevelDropsTable("Config/leveldrops", false);
-        var counts = new Hashtable { { "201", new[] { "1", "2" } }, { "205", new[] { "1", "2" } }, { "211", new[] { "5" } } };
+        var counts = new Hashtable { { "201", new[] { "1", "2", "3" } }, { "205", new[] { "1", "2" } }, { "211", new[] { "5" } } };
         for (int i = 0; i < 30; i++)
         {
             var drops = table.GetDropItems(1001, 0);

@@ -75,6 +75,19 @@ public class FightTests
         }
     }
 
+    // A UI canvas that already holds the bubbles' parent (as a scene's canvas may): the hits still show their numbers.
+    [Fact]
+    public void Fight_HitNumbersShowUnderABubbleParentTheCanvasAlreadyHolds()
+    {
+        using (var run = new GameRun())
+        {
+            new GameObject("BubbleParent").transform.SetParent(UIManagerExten.UiCanvas.transform);
+            string fight = run.Do(ToLevel + "click Auto\nscreen");
+            for (int i = 0; i < 40 && !fight.Contains("Digit1: Image num_"); i++) fight = run.Do("wait 0.1\nscreen");
+            Assert.Contains("Digit1: Image num_", fight);
+        }
+    }
+
     [Fact]
     public void Fight_KilledGoblinsDropLootIntoTheLevelBagAndCallTheBoss()
     {
@@ -89,6 +102,20 @@ public class FightTests
             Assert.Equal(50, SDGlobal.tmpBag.money);
             Assert.Equal(5, Singleton<LevelScoreManager>.Instance.getKilledMonsterCount(20001));
         }
+    }
+
+    // An item's drop count runs from its least to its most, both ends included.
+    [Fact]
+    public void Fight_DropRollReachesTheItemsMaximumCount()
+    {
+        var table = TSingleton<sdResourceDependenceTable>.GetSingleton();
+        table.LoadLevelDropsTable("Config/leveldrops", false);
+        UnityEngine.Random.InitState(1);
+        var counts = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 100; i++)
+            foreach (Hashtable d in table.GetDropItems(1001, 0))
+                if ((string)d["ItemID"] == "201") counts.Add((string)d["Count"]);
+        Assert.Equal(new[] { "1", "2", "3" }, counts.OrderBy(c => c));
     }
 
     [Fact]
@@ -117,6 +144,24 @@ public class FightTests
             Assert.True(sdLevelInfo.levelInfos[1].valid);
             // The bullet time is over: a pause in the next level resumes at full speed.
             run.Do("wait 3\nclick GoRoleSelectBtn\nwait 2\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 2\nclick PauseBtn\nwait 0.5\nclick ResumeBtn\nwait 0.5");
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+
+    // Quitting in the boss's slow motion: a pause in the next level resumes at full speed, not in the old slow motion.
+    [Fact]
+    public void Fight_QuitInTheBossSlowMotionThenPauseResumesTheNextLevelAtFullSpeed()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            run.Do("wait 6");
+            sdGameMonster boss = Monster("BossArea/Boss");
+            boss.OnHurt(Hero, boss.MaxHP, false);
+            run.Do("wait 0.5");
+            Assert.True(Time.timeScale < 1f);
+            run.Do("click PauseBtn\nwait 0.1\nclick QuitBtn\nwait 1\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 2\nclick PauseBtn\nwait 0.5\nclick ResumeBtn\nwait 0.5");
             Assert.Equal(1f, Time.timeScale);
         }
     }
@@ -191,14 +236,16 @@ public class FightTests
     [InlineData(0f, 2.8f, false, false)]
     [InlineData(0f, 3.2f, true, false)]
     [InlineData(180f, 2f, true, false)]
-    public void Fight_StrikeHitsBodiesItsSphereTouchesAhead(float bearing, float distance, bool capsule, bool hit)
+    [InlineData(0f, 2.8f, true, true, 6f)]
+    public void Fight_StrikeHitsBodiesItsSphereTouchesAhead(float bearing, float distance, bool capsule, bool hit, float height = 2f)
     {
         using (var run = new GameRun())
         {
             run.Do(ToLevel);
             GameObject go = new GameObject("Target");
             go.transform.position = Quaternion.Euler(0f, bearing, 0f) * Vector3.forward * distance;
-            if (capsule) go.AddComponent<CapsuleCollider>();
+            // A body stands on the ground, its capsule height tall.
+            if (capsule) { CapsuleCollider c = go.AddComponent<CapsuleCollider>(); c.height = height; c.center = new Vector3(0f, height * 0.5f, 0f); }
             sdGameMonster m = go.AddComponent<sdGameMonster>();
             m.templateID = 20001;
             run.Do("wait 0.1");
@@ -360,6 +407,27 @@ public class FightTests
         }
     }
 
+    // A PlayMaker trigger with no FSM has nothing to play: it completes at once and leaves no movie mode behind.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void Fight_PlayMakerTriggerWithoutAnFsmLeavesNoMovieMode(bool levelEnd)
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            GameObject go = new GameObject("Cutscene");
+            go.AddComponent<PlaymakerGameControl>();
+            LevelLeaveTrigger t = levelEnd ? go.AddComponent<LevelPlaymakerTrigger_LevelEnd>() : go.AddComponent<LevelPlaymakerTrigger>();
+            t.leaveReceivers = new sdTriggerReceiver[0];
+            t.OnTriggerHitted(null, new int[4]);
+            string screen = run.Do("wait 0.5\nscreen");
+            Assert.False(sdGameLevel.instance.sceneMovie);
+            Assert.True(sdGameLevel.instance.mainCamera.CameraCom.enabled);
+            Assert.Equal(!levelEnd, screen.Contains("HPText"));
+        }
+    }
+
     // The third pet's freeze holds the monsters' side still while it plays (their clock is paused), then lets it go.
     [Fact]
     public void Fight_PetFreezeHoldsTheMonstersStillWhileItPlays()
@@ -475,6 +543,24 @@ public class FightTests
         }
     }
 
+    // A sentry walking to and fro on a path of one point goes to it and stays there.
+    [Fact]
+    public void Fight_SentryPingPongingOnOnePointStaysOnIt()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            sdGameMonster sentry = Monster("Sentry");
+            Hero.transform.position = new Vector3(52f, 0f, 0f);
+            run.Do("wait 0.5");
+            MonsterWalkPath walk = sentry.GetComponent<MonsterWalkPath>();
+            walk.pointData = new[] { new Vector3(53f, 0f, -4f) };
+            walk.DoEnterState(new sdPathWalkBehaviourState.PathWalkVO { pathWalkType = sdPathWalkBehaviourState.PathWalkType.Pingpong });
+            Assert.DoesNotContain("Exception", run.Log("wait 3"));
+            Assert.True(Vector3.Distance(walk.pointData[0], sentry.transform.position) <= 1.5f);
+        }
+    }
+
     // The stake's chain stretches to the wolf each frame and hides once the wolf is gone.
     [Fact]
     public void Fight_ChainStretchesToItsTargetAndHidesWhenItIsGone()
@@ -486,9 +572,36 @@ public class FightTests
             Vector3[] v = stake.GetComponent<MeshFilter>().mesh.vertices;
             Assert.True(Vector3.Distance(wolf.position - stake.position, v[1] - v[0]) < 0.01f);
             Assert.True(stake.GetComponent<MeshRenderer>().enabled);
+            // Raised above the stake, the chain still lies inside its mesh's bounds, end to end.
+            wolf.position = stake.position + new Vector3(1f, 4f, 0f);
+            run.Do("wait 0.1");
+            Bounds b = stake.GetComponent<MeshFilter>().mesh.bounds;
+            Assert.True(b.Contains(Vector3.zero) && b.Contains(wolf.position - stake.position));
             Object.Destroy(wolf.gameObject);
             run.Do("wait 0.2");
             Assert.False(stake.GetComponent<MeshRenderer>().enabled);
+        }
+    }
+
+    // The diamond gift drop shows as it starts its flight and flies to the drop bag.
+    [Fact]
+    public void Fight_DiamondGiftDropShowsAndFliesToTheBag()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(ToLevel);
+            RectTransform bag = (RectTransform)RPGPanelBase<sdFightUi>.instance.getPanelObject("DropTarget");
+            GameObject go = new GameObject("DiamondGift");
+            go.transform.SetParent(bag.parent);
+            go.AddComponent<RectTransform>();
+            go.AddComponent<UnityEngine.UI.Button>();
+            UIDropPushItem gift = go.AddComponent<UIDropItem_DiamondGiftEntrence>();
+            gift.TargetPoint = bag;
+            UnityEngine.Random.InitState(1);
+            gift.DoDropAni(Hero.transform.position);
+            Assert.Contains("DiamondGift: Button", run.Do("wait 0.3\nscreen"));
+            Assert.Contains("DiamondGift: Button", run.Do("wait 1.5\nscreen"));
+            Assert.True(Vector2.Distance(bag.anchoredPosition + bag.sizeDelta.y * 0.5f * Vector2.up, ((RectTransform)go.transform).anchoredPosition) < 50f);
         }
     }
 
