@@ -76,7 +76,7 @@ public class AlphaTrigger : MonoBehaviour
             return;
         }
 
-        if (mainChar == null)
+        if (mainChar == null && sdGameLevel.instance.mainChar != null)
         {
             mainChar = sdGameLevel.instance.mainChar.transform;
         }

@@ -12,7 +12,7 @@ public class BossWarningAni : MonoBehaviour {
         if (_tween == null)
         {
             // Relative incremental loops shift anchorMin by -1 in x every 10 seconds without end;
-            // the tween is made once and only paused or resumed afterwards.
+            // the tween is made once, paused or resumed afterwards and killed with the object.
             _tween = DOTween.To(() => rectT.anchorMin, x => rectT.anchorMin = x, Vector2.left, 10)
                 .SetRelative()
                 .SetLoops(-1, LoopType.Incremental)
@@ -29,6 +29,12 @@ public class BossWarningAni : MonoBehaviour {
         if (_tween != null)
         {
             _tween.Pause();
+        }
+    }
+    void OnDestroy() {
+        if (_tween != null)
+        {
+            _tween.Kill();
         }
     }
 }

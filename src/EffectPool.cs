@@ -61,7 +61,8 @@ public class EffectPool : Singleton<EffectPool>
         }
         else
         {
-            GameObject temp = GameObject.Instantiate(ResourceMgr.Instance.LoadEffect(path)) as GameObject;
+            GameObject effectSource = ResourceMgr.Instance.LoadEffect(path);
+            GameObject temp = effectSource == null ? null : GameObject.Instantiate(effectSource) as GameObject;
             if (temp == null)
             {
                 HowinLog.Error("特效加载出错", path);
@@ -98,8 +99,8 @@ public class EffectPool : Singleton<EffectPool>
         if (control == null||poolDic==null)
             return;
 
-        // The path's list must already exist; Show and PreLoad create it.
-        List<EffectControl> listControl = poolDic[control.EffectPath];
+        // The path's list is made again if Clear dropped it while the effect showed.
+        List<EffectControl> listControl = GetControlList(control.EffectPath);
         listControl.Add(control);
 
         // Detaching means destroying the former parent does not destroy the pooled object.

@@ -18,13 +18,14 @@ public class FightUISkillEffect : MonoBehaviour
 
     void SetAni()
     {
+        if (mAni != null)
+            return;
         switch (mEffectType)
         {
             case UISkillEffectType.SkillNone:
                 break;
             case UISkillEffectType.SkillDuangShake:
-                // A new animation object on each show, so an older sequence is not killed by the
-                // next one.
+                // Made once and kept, so the next show kills a sequence still running.
                 mAni = new UISkillDuangShakeUIEffect();
                 break;
             case UISkillEffectType.SkillMove:

@@ -159,7 +159,7 @@ public class MPJoystick : MonoBehaviour
         if (stickAxis.magnitude >= JoyStickRadius)
         {
             stickAxis = stickAxis.normalized * JoyStickRadius;
-            selfTransform.anchoredPosition = stickAxis;
+            selfTransform.anchoredPosition = originPosition + stickAxis;
         }
         return stickAxis;
     }}

@@ -97,6 +97,7 @@ public class NewBubbleItem : MonoBehaviour {
     {
         CriticalLightBlock.SetActive(false);
         NumberBlock.SetActive(true);
+        ((RectTransform)NumberBlock.transform).anchoredPosition = Vector2.zero;
         numberPrefab.SetActive(true);
 
         int len = pstr.Length;

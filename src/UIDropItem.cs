@@ -7,13 +7,14 @@ public class UIDropItem : MonoBehaviour
 {
     /// <summary>
     /// Resolved lazily from the fight panel. A null cache means the panel object was replaced, so
-    /// the pulse sequence built against the old bag is dropped as well.
+    /// the pulse sequence built against the old bag is killed and dropped as well.
     /// </summary>
     private static RectTransform TargetPoint {
         get {
             if (_TargetPoint == null) {
                 _TargetPoint = (RectTransform)RPGPanelBase<sdFightUi>.instance.getPanelObject("DropTarget");
                 // 每次开打都重新生成
+                if (tween != null) tween.Kill();
                 tween = null;
             }
             return _TargetPoint;
@@ -73,7 +74,7 @@ public class UIDropItem : MonoBehaviour
         // TargetPoint.anchoredPosition in the same parent rect.
         thisRectt.SetParent(TargetPoint.transform.parent);
         thisRectt.transform.localScale = Vector3.one;
-        thisRectt.rotation = Quaternion.Euler(Random.Range(0, 360), Random.Range(0, 360), Random.Range(0, 360));
+        if (RandomRotation) thisRectt.rotation = Quaternion.Euler(Random.Range(0, 360), Random.Range(0, 360), Random.Range(0, 360));
     }
 
     /// <summary>

@@ -31,8 +31,8 @@ public class sdSkillEffect
         }
 
         // Range(0, 10000) yields 0..9999, so dwProbability is in hundredths of a percent; 5000
-        // passes about half the time, 0 still passes on a roll of 0.
-        if ( Random.Range(0, 10000) > effect.dwProbability )
+        // passes half the time, 0 never and 10000 always.
+        if ( Random.Range(0, 10000) >= effect.dwProbability )
             return false;
 
         sdEffectOperation.OpParameter parameter = new sdEffectOperation.OpParameter();
