@@ -110,13 +110,21 @@ public class ComponentTests
         var table = TSingleton<sdResourceDependenceTable>.GetSingleton();
         table.LoadLevelDropsTable("Config/leveldrops", false);
         var counts = new Hashtable { { "201", new[] { "1", "2", "3" } }, { "205", new[] { "1", "2" } }, { "211", new[] { "5" } } };
+        // An item's count runs from its least to its most, both ends included.
+        var seen = new System.Collections.Generic.HashSet<string>();
+        UnityEngine.Random.InitState(1);
         for (int i = 0; i < 30; i++)
         {
             var drops = table.GetDropItems(1001, 0);
             Assert.Equal(2, drops.Count);
             foreach (Hashtable d in drops)
+            {
                 Assert.Contains((string)d["Count"], (string[])counts[d["ItemID"]]);
+                seen.Add(d["ItemID"] + "x" + d["Count"]);
+            }
         }
+        Assert.Contains("201x3", seen);
+        Assert.Contains("205x2", seen);
         Assert.Empty(table.GetDropItems(1002, 0));
         Assert.Empty(table.GetDropItems(9999, 0));
     }

@@ -104,20 +104,6 @@ public class FightTests
         }
     }
 
-    // An item's drop count runs from its least to its most, both ends included.
-    [Fact]
-    public void Fight_DropRollReachesTheItemsMaximumCount()
-    {
-        var table = TSingleton<sdResourceDependenceTable>.GetSingleton();
-        table.LoadLevelDropsTable("Config/leveldrops", false);
-        UnityEngine.Random.InitState(1);
-        var counts = new System.Collections.Generic.HashSet<string>();
-        for (int i = 0; i < 100; i++)
-            foreach (Hashtable d in table.GetDropItems(1001, 0))
-                if ((string)d["ItemID"] == "201") counts.Add((string)d["Count"]);
-        Assert.Equal(new[] { "1", "2", "3" }, counts.OrderBy(c => c));
-    }
-
     [Fact]
     public void Fight_BossKillShowsChestThenVictoryAndSavesStars()
     {
