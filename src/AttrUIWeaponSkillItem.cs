@@ -382,9 +382,9 @@ public class AttrUIWeaponSkillItem : MonoBehaviour
             int Level = pLevel % 10;
             int backLevel = 10 - Level;
             // An exact multiple of ten shows the finished band full rather than the next band
-            // empty. Level 20 shows band 1 at fill 1. This step indexes Band - 1, so it needs
-            // pLevel of at least 10.
-            if (Level == 0)
+            // empty. Level 20 shows band 1 at fill 1. Level 0 has no finished band and shows band
+            // 0 empty below.
+            if (Level == 0 && Band > 0)
             {
                 upgradeEffectImgIndex = Band - 1;
                 levelForeProgress.SetSpriteByName("PanelAtlas/RoleAttrAtlas", LTRoleAttrMgr.SkillLevelProgressSpriteName[Band - 1]);

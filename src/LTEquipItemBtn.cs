@@ -158,8 +158,8 @@ public class LTEquipItemBtn : LTButtonItem
             case EquipBtnState.Valid:
                 sdGameItem item = Singleton<sdGameItemMgr>.Instance.getItem(Singleton<sdGameItemMgr>.Instance.getItemUIDByTID(mItemId));
                 // If the slot is already filled, the item is merged instead of being equipped
-                // again.
-                if (Singleton<LTRoleAttrMgr>.Instance.HasEquipedByPos(item.equipPos))
+                // again; so is an item not held, which is Valid only because it can be merged.
+                if (item == null || Singleton<LTRoleAttrMgr>.Instance.HasEquipedByPos(item.equipPos))
                 {
                     DoMergeEquip();  //同类已经装备直接自动合成
                 }
@@ -230,7 +230,7 @@ public class LTEquipItemBtn : LTButtonItem
         else if (mEA == EquipAdvanced.Advance_1 && mBtnState == EquipBtnState.Valid)
         {
             sdGameItem item = Singleton<sdGameItemMgr>.Instance.getItem(Singleton<sdGameItemMgr>.Instance.getItemUIDByTID(mItemId));
-            if (Singleton<LTRoleAttrMgr>.Instance.HasEquipedByPos(item.equipPos))
+            if (item == null || Singleton<LTRoleAttrMgr>.Instance.HasEquipedByPos(item.equipPos))
             {
                 DoMergeEquip();  //同类已经装备直接自动合成
             }

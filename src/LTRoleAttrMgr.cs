@@ -475,9 +475,11 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
             {
                 continue;
             }
-            // The config item is dereferenced without the null check IsSkillBtnFlag uses; a
-            // priceInCoin of -1 means the level cannot be bought with coins.
+            // A level with no config item is skipped, as in IsSkillBtnFlag; a priceInCoin of -1
+            // means the level cannot be bought with coins.
             LPayItem item = LPaymentConfigManager.GetPayConfigItem(skillId, curSkillLevel + 1, DealPayReason.Coin);
+            if (item == null)
+                continue;
             if (item.priceInCoin != -1 && item.priceInCoin <= curCoinNum)
             {
                 Singleton<sdUICharacter>.Instance.mOpenBlock = RoleAttrBlock.Skill;

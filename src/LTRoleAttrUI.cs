@@ -488,13 +488,14 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
         Transform pParent = EquiAvdvancedStateImg.transform;
         for (int i = 0; i < equipItemList.Count; i++)
         {
-            Sequence bb = DOTween.Sequence();
+            mSeq = DOTween.Sequence();
             Tweener tween = null;
             tween = equipItemList[i].transform.DOLocalMove(pParent.localPosition, 0.2f, false);
             mSeq.Append(tween);
             tween = equipItemList[i].transform.DOScale(0.2f, 0.2f);
             mSeq.Join(tween);
-            mSeq.OnComplete(() => { equipItemList[i].ResetLocalPos(); });
+            LTEquipItemBtn item = equipItemList[i];
+            mSeq.OnComplete(() => { item.ResetLocalPos(); });
         }
     }
 
@@ -1544,11 +1545,12 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
     {
         if (obj != null)
         {
+            // The old model goes before the new one is parented, so that only the old one is destroyed.
+            DestroyChild(skillWeaponModelParent);
             GameObject go = GameObject.Instantiate(obj) as GameObject;
             go.transform.SetParent(skillWeaponModelParent);
             go.transform.localPosition = Vector3.zero;
             go.SetLayer(LayerMask.NameToLayer("UI"));
-            DestroyChild(skillWeaponModelParent);
             UIDepth depth = skillWeaponModelParent.GetComponent<UIDepth>();
             if (depth != null)
             {

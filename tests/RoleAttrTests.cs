@@ -78,6 +78,31 @@ public class RoleAttrTests
         Assert.Contains("MsgLine: Text \"已装备该物品\"", s);
     }
 
+    // A slot whose starter item is gone from the bag but whose recipe is held shows Valid: a tap, and the paid one-key
+    // advance, merge it (X02) instead of looking up the missing starter.
+    [Fact]
+    public void EquipSlot_StarterGoneButMergeable_MergesOnTapAndOnOneKeyAdvance()
+    {
+        using var run = new GameRun();
+        Items.RemoveCount(1011201, 1);
+        Items.AddItem(201, 3);
+        Items.AddItem(205, 1);
+        run.Do("click RoleAttr\nwait 0.5\nclick Item_Clothing\nwait 0.5");
+        Assert.Equal(1011202, Items.getEquipItemByPos(2).templateID);
+        Assert.Equal(0, Items.GetItemCount(201));
+
+        // The helmet (X03, lacking 211) stops the one-key advance's round of taps before the ring; paid, every slot merges.
+        sdItemMsg.notifyEquipItem(Items.AddItem(1011103, 1).instanceID.ToString(), 1);
+        Items.RemoveCount(1011401, 1);
+        Items.AddItem(201, 3);
+        Items.AddItem(205, 1);
+        Items.SetCoin(2000);
+        run.Do("click " + Panel + "BackBtn\nwait 0.5\nclick RoleAttr\nwait 0.5\nclick EquipOnekeyAdv\nwait 0.5");
+        Assert.Equal(1011104, Items.getEquipItemByPos(1).templateID);
+        Assert.Equal(1011402, Items.getEquipItemByPos(5).templateID);
+        Assert.Equal(1011501, Items.getEquipItemByPos(4).templateID);
+    }
+
     // The helmet's recipe lacks 205: the newest open level dropping it, under its number on the map, else the first.
     [Theory]
     [InlineData(0, "第1关", "森林里的哥布林首领")]
@@ -112,6 +137,22 @@ public class RoleAttrTests
         Assert.Contains("AdvLevelIcon: Image Equip_adv_Lv.2", run.RunProcess("click RoleAttr\nwait 0.5\nscreen"));
     }
 
+    // The advance animation flies every slot onto the level icon, shrinking it.
+    [Fact]
+    public void EquipAdvanceAni_MovesEverySlotOntoTheLevelIcon()
+    {
+        using var run = new GameRun();
+        run.Do("click RoleAttr\nwait 0.5");
+        LTRoleAttrUI ui = RPGPanelBase<LTRoleAttrUI>.instance;
+        ui.DoEquipAdvanceAni();
+        run.Do("wait 0.5");
+        foreach (string slot in new[] { "Item_Helmet", "Item_Clothing", "Item_Ring", "Item_Cloak", "Item_Shoes" })
+        {
+            Assert.Equal(ui.getPanelObject("EquipLevelIcon").localPosition, ui.getPanelObject(slot).localPosition);
+            Assert.Equal(0.2f, ui.getPanelObject(slot).localScale.x, 3);
+        }
+    }
+
     [Fact]
     public void Skills_ShowInfo_UpgradeAnswersUnpaid_PaidRaisesLevel()
     {
@@ -139,6 +180,32 @@ public class RoleAttrTests
         Assert.Contains("skillName: Text \"大师斩\"", s);
         Assert.DoesNotContain("支付失败", s);  // no payment: the offer of the outfit (LTSingleItemPushUI) instead
         Assert.Equal(1, Singleton<sdGameSkillMgr>.Instance.GetSkillLevel(12001));
+    }
+
+    // A skill at level 0 (not learned) shows the first band's bar empty.
+    [Fact]
+    public void SkillItem_LevelZero_ShowsEmptyBar()
+    {
+        using var run = new GameRun();
+        run.Do("click WeaponSkill\nwait 0.5");
+        AttrUIWeaponSkillItem item = GameObject.Find("SkillItem0").GetComponent<AttrUIWeaponSkillItem>();
+        item.RefreshLevelProgress(0);
+        Assert.Equal(0f, item.levelForeProgress.fillAmount);
+        Assert.Equal(0f, item.levelBackProgress.fillAmount);
+    }
+
+    // A loaded skill weapon model replaces the one shown before it.
+    [Fact]
+    public void SkillWeaponModel_LoadedModelReplacesTheOldOne()
+    {
+        using var run = new GameRun();
+        run.Do("click WeaponSkill\nwait 0.5");
+        LTRoleAttrUI ui = RPGPanelBase<LTRoleAttrUI>.instance;
+        GameObject model = Resources.Load<GameObject>("Model/Weapon/Sword01");
+        ui.OnLoadSkillUIWeapopnModel(new ResLoadParams(), model);
+        ui.OnLoadSkillUIWeapopnModel(new ResLoadParams(), model);
+        run.Do("wait 0.1");
+        Assert.Equal(1, ui.getPanelObject("skill_weaponModel").childCount);
     }
 
     [Fact]
@@ -249,5 +316,59 @@ public class RoleAttrTests
         Assert.Equal(state, LTRoleAttrMgr.Instance.GetEquipBtnState(1011101));
         Assert.Equal(EquipBtnState.Equiped, LTRoleAttrMgr.Instance.GetEquipBtnState(1011201));
         Assert.Equal(enough ? 0 : 201, LTRoleAttrMgr.Instance.GetMergeItemLackItemId(1011101));
+    }
+
+    class AvatarHost : ILTAvtar
+    {
+        public void RefreshAvatar() { }
+        public void NotifySkinnedMeshChanged(SkinnedMeshRenderer renderer) { }
+        public void NotifyStaticMeshChanged(MeshRenderer renderer) { }
+    }
+
+    // A suite holding one part: skinned on bones[0] (its root) and the others under it, or a static mesh.
+    static GameObject Suite(string part, params string[] bones)
+    {
+        GameObject suite = new GameObject("Suite");
+        GameObject go = new GameObject(part);
+        go.transform.parent = suite.transform;
+        if (bones.Length == 0)
+        {
+            go.AddComponent<MeshRenderer>();
+            return suite;
+        }
+        Transform[] t = new Transform[bones.Length];
+        for (int i = 0; i < bones.Length; i++)
+        {
+            t[i] = new GameObject(bones[i]).transform;
+            t[i].parent = i == 0 ? suite.transform : t[0];
+        }
+        SkinnedMeshRenderer skin = go.AddComponent<SkinnedMeshRenderer>();
+        skin.bones = t;
+        skin.rootBone = t[0];
+        return suite;
+    }
+
+    // LT.LTAvtarHelper swaps parts onto a host: a skinned part onto the host's bones (the ones it lacks made), a static
+    // mesh onto a bind node; a part it cannot place is not given back.
+    [Fact]
+    public void AvatarHelper_AttachesPartsOnlyWhereTheHostHasTheirNodes()
+    {
+        GameObject host = new GameObject("Host");
+        Transform hip = new GameObject("Bip01").transform;
+        hip.parent = host.transform;
+        new GameObject("Spine").transform.parent = hip;
+        var helper = new LT.LTAvtarHelper();
+        helper.Init(host, new AvatarHost());
+        helper.AddBindNode("Hand", hip.Find("Spine").gameObject);
+
+        GameObject body = helper.ChangeAvatarInteral(Suite("Body", "Bip01", "Spine", "Tail"), "Suite", "Body", "");
+        Transform[] bones = body.GetComponent<SkinnedMeshRenderer>().bones;
+        Assert.Equal(new[] { "Bip01", "Spine", "Tail" }, System.Array.ConvertAll(bones, b => b.name));
+        Assert.Same(hip, bones[2].parent);
+        Assert.Same(host.transform, body.transform.parent);
+
+        Assert.Null(helper.ChangeAvatarInteral(Suite("Cape", "Root2"), "Suite", "Cape", ""));
+        Assert.Null(helper.ChangeAvatarInteral(Suite("Sword"), "Suite", "Sword", "Back"));
+        Assert.Same(hip.Find("Spine"), helper.ChangeAvatarInteral(Suite("Sword"), "Suite", "Sword", "Hand").transform.parent);
     }
 }

@@ -110,17 +110,22 @@ namespace LT
 				
 				// A suite with no children is itself the part and is kept. Otherwise the first
 				// child named partName is used, and ChangeModel reparents it away from the clone
-				// before the clone is destroyed.
+				// before the clone is destroyed. A part ChangeModel could not attach keeps its old
+				// parent: it is destroyed with the clone and null is returned.
 				if (newAvatarWidget.name == partName && childCount == 0) {
-					RenderObj = newAvatarWidget;
 					ChangeModel (newAvatarWidget.transform, anchorName);
-					isDestroyNewAvatarWidget = false;
+					if (newAvatarWidget.transform.parent != null) {
+						RenderObj = newAvatarWidget;
+						isDestroyNewAvatarWidget = false;
+					}
 				} else {
 					for (int i = 0; i < childCount; i++) {
 						Transform childTrans = newAvatarWidget.transform.GetChild (i);
 						if (childTrans.name == partName) {
-							RenderObj = childTrans.gameObject;
 							ChangeModel (childTrans, anchorName);
+							if (childTrans.parent != newAvatarWidget.transform) {
+								RenderObj = childTrans.gameObject;
+							}
 							// Pushing i to the end stops the loop after the first match.
 							i = childCount;
 						}
@@ -157,8 +162,12 @@ namespace LT
 					
 					if (oldRootBone != null) {
 						AddNewBone (rootBone, oldRootBone);
+						// The bones AddNewBone made join the table, so the lookup below keeps them.
+						gatherRenderNodesInfo (oldRootBone.gameObject);
 					} else {
+						// Without its root on the host the part cannot be skinned there; it is left unattached.
 						Debug.LogError ("Cant Find Root Bone From Old Skeleton!");
+						return;
 					}
 					
 					// Each bone is swapped for the host node of the same name in
