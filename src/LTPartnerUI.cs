@@ -759,6 +759,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       this.mPetModel.SetActive(true);
       Debug.Log("LoadPetModel");
       sdConfDataMgr.Instance().OnModelPlayIdleAnm(this.mPetModel);
+      this.RefreshPetModelEffect(pPetTemplateID);
       this.HideUIMask();
     }
     else
@@ -811,6 +812,8 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     {
       this.mPetModelList.Add(num, this.mPetModel);
     }
+    // The skill effect goes onto the model only once it is there.
+    this.RefreshPetModelEffect(num);
     this.HideAniMaks();
   }
 
@@ -959,12 +962,10 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     this.RefreshPetUI(pPetTemplateID);
     this.DestroySkillShowRes(true);
     this.petSkillShowStart.SetActive(true);
-    // The skill info reads skill level and score before the model loads. RefreshPetModelEffect
-    // needs mPetModel, which is the cached model or the previous one while an async load is still
-    // running.
+    // The skill info reads skill level and score before the model loads. The model's skill
+    // effect is set when the model is shown: at once if cached, else when its load ends.
     this.RefreshPetSkillLevelInfo(pPetTemplateID);
     this.LoadPetModel(pPetTemplateID);
-    this.RefreshPetModelEffect(pPetTemplateID);
   }
 
   public void OnBuyPetCallback()

@@ -129,12 +129,15 @@ public class WeaponAwakeUI : RPGPanelBase<WeaponAwakeUI>
     }
     void DoAwakeAni(int newTID)
     { 
-        // Each slot shrinks for one second, Refresh swaps in the new data while it is invisible,
-        // then it grows back over the next second; the flag clears when the grow ends.
+        // Each slot shrinks for one second, Refresh (once, on slot 0's shrink: it rebuilds both)
+        // swaps in the new data while they are invisible, then they grow back over the next
+        // second; the flag clears when the grow ends.
         isPlayingAni = true;
         for (int i = 0; i < 2; i++)
         {
-            getPanelObject("ScaleParent_" + i).DOScale(0.0f, 1f).OnComplete(() => { Refresh(newTID); });
+            Tweener shrink = getPanelObject("ScaleParent_" + i).DOScale(0.0f, 1f);
+            if (i == 0)
+                shrink.OnComplete(() => { Refresh(newTID); });
             getPanelObject("ScaleParent_" + i).DOScale(1.0f, 1f).SetDelay(1.0f).OnComplete(() => { isPlayingAni = false; });
         }
         Hashtable formulaData = sdConfDataMgr.Instance().GetFormula(newTID.ToString());

@@ -102,11 +102,13 @@ public class WeaponSharedLvEquipManager
     public static void updateCurSharedLvEquip(int WeaponTID)
     {
         Hashtable Itemtable = sdConfDataMgr.Instance().GetItemById(WeaponTID.ToString());
-		// Does nothing when the item has no config or no BaseId.
+		// Does nothing when the item has no config or no BaseId, or the shared level no row for it.
 		if( Itemtable != null &&  Itemtable.ContainsKey("BaseId"))
         {
             int BaseWeaponTID = int.Parse(Itemtable["BaseId"].ToString());
             WeaponSharedLvEquipItem data = getEquipItemByBaseWeapon(BaseWeaponTID, curUpgradeLv);
+            if (data == null)
+                return;
             //先删除原先的装备
             sdGameItem item = Singleton<sdGameItemMgr>.Instance.getEquipItemByPos((int)sdItemMsgConfig.Equipment.Type.Weapon);
             if (item != null)
@@ -165,7 +167,8 @@ public class WeaponSharedLvEquipManager
             // -999 means there is no next level.
             return -999;
         }
-        int curTargetAtk = int.Parse(sdConfDataMgr.Instance().GetItemById(curData.TargetEquipTID.ToString())["AtkDmgMax"].ToString());
+        // A current level with no row has no target item, so it adds nothing.
+        int curTargetAtk = curData == null ? 0 : int.Parse(sdConfDataMgr.Instance().GetItemById(curData.TargetEquipTID.ToString())["AtkDmgMax"].ToString());
         int nextTargetAtk = int.Parse(sdConfDataMgr.Instance().GetItemById(nextData.TargetEquipTID.ToString())["AtkDmgMax"].ToString());
         // Difference of AtkDmgMax between the two target items; e.g. 120 now and 150 next give 30.
         return nextTargetAtk-curTargetAtk;
