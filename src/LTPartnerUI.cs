@@ -910,7 +910,9 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       this.SkillShowResGo.transform.localPosition = param.pos;
       this.SkillShowResGo.transform.localScale = Vector3.one;
       UnityEngine.Camera component = this.SkillShowResGo.transform.FindChild("Camera").GetComponent<UnityEngine.Camera>();
-      // A new texture is created on every load, and the previous one is not released here.
+      // A new texture is created on every load, and the previous one is released here.
+      if (showPetskillTex != null)
+        UnityEngine.Object.Destroy(showPetskillTex);
       showPetskillTex = new RenderTexture(1280, 982, 1, RenderTextureFormat.Default, RenderTextureReadWrite.Linear);
 
       component.targetTexture = showPetskillTex;

@@ -54,11 +54,11 @@ public class LTShowNeedItemInfo : LTShowItemInfo
 
 	public Tween DoMoveAni(Vector3 pDesPos)
 	{
-		// Killing without completing skips the previous OnComplete, so clones from an interrupted
-		// run are not destroyed.
+		// Killing with completion runs the previous OnComplete, so clones from an interrupted run
+		// are destroyed.
 		if (this.mSeq != null)
 		{
-			this.mSeq.Kill(false);
+			this.mSeq.Kill(true);
 			this.mSeq = null;
 		}
 		this.mSeq = DOTween.Sequence();

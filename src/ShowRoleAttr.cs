@@ -11,11 +11,11 @@ public class ShowRoleAttr : MonoBehaviour
 	}
 
     public void OnEnable() {
-        // mText is set on the first enable, so the attribute value is written only once.
+        // mText is found on the first enable; the attribute value is written on every enable.
         if (mText == null)
         {
             mText = GetComponent<Text>();
-            mText.text = Singleton<LTRoleAttrMgr>.Instance.GetRoleAttr(property.ToString()).ToString();
         }
+        mText.text = Singleton<LTRoleAttrMgr>.Instance.GetRoleAttr(property.ToString()).ToString();
     }
 }
