@@ -53,7 +53,8 @@ public class LTPressTipUI : RPGPanelBase<LTPressTipUI> {
         }
 		// The tip box sits 30 units left and 60 up from tipPos; the default tipPos puts it at
 		// (-30, 60).
-		msg.rectTransform().anchoredPosition = tipPos+ new Vector3(-30f,60f,0f);
+		mTipPos = tipPos+ new Vector3(-30f,60f,0f);
+		msg.rectTransform().anchoredPosition = mTipPos;
     }
 	/// <summary>
 	/// 重置提示框大小
@@ -72,8 +73,7 @@ public class LTPressTipUI : RPGPanelBase<LTPressTipUI> {
 		//设定文本下方到底部的距离
 		itemDes.transform.localPosition = new Vector3(-des.sizeDelta.x/2f,des.sizeDelta.y,0f);
 
-		// mTipPos is never assigned in this class, so this resets the box to its default value
-		// rather than the position RefreshUI set.
+		// Keeps the box at the position RefreshUI set.
 		msg.transform.rectTransform ().anchoredPosition = mTipPos;
 		msg.GetComponent<CanvasGroup>().alpha = 1.0f;
        

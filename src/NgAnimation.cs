@@ -9,7 +9,7 @@ public class NgAnimation
 	public static AnimationClip SetAnimation(Animation tarAnimation, int tarIndex, AnimationClip srcClip)
 	{
 		int nIndex=0;
-		AnimationClip[] arrAnimClip=new AnimationClip[tarAnimation.GetClipCount()-tarIndex+1];
+		AnimationClip[] arrAnimClip=new AnimationClip[tarAnimation.GetClipCount()-tarIndex-1];
 
 		foreach (AnimationState state in tarAnimation) 
 		{
@@ -22,7 +22,7 @@ public class NgAnimation
 				arrAnimClip[nIndex-tarIndex-1]=state.clip;
 				tarAnimation.RemoveClip(state.clip); 
 			}
-			
+			nIndex++;
 		}
 		
 		tarAnimation.AddClip(srcClip, srcClip.name);

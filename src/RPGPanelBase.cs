@@ -18,6 +18,7 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
     /// </summary>
     public static T instance;
     public bool isPlayingAni;
+    private bool isWaitingStartAni;
 
     [HowinInspectorButton("开始动画", "PlayDoozyuiStartAni")]
     public bool t1;
@@ -153,8 +154,10 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
             isPlayingAni = true;
             SetPanelVisable(false);
             // 为了让DOTween能正常启动 需要先等待几帧
+            isWaitingStartAni = true;
             yield return null;
             yield return null;
+            isWaitingStartAni = false;
             SetPanelVisable(true);
         }
         UIElement[] ie = getPanelUIElement();
@@ -199,6 +202,15 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
     {
         RemoveFromCancelList();
         StopAllLoopAnimations();
+        // Disabling stops the start animation's coroutine; if it was still waiting its frames, its
+        // mask count and busy flag are given back here, as its callback would have done.
+        if (isWaitingStartAni)
+        {
+            isWaitingStartAni = false;
+            isPlayingAni = false;
+            curShowMaskCount--;
+            HideUIMask();
+        }
     }
 
     public void StopAllLoopAnimations()
@@ -551,7 +563,8 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
 
     public string getCurPage()
     {
-        return getPanelConfigData().PanelName_CN;
+        // A panel without config data logs an empty page name.
+        return getPanelConfigData() != null ? getPanelConfigData().PanelName_CN : string.Empty;
     }
 
     /// <summary>
@@ -564,7 +577,7 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
 
         // When the config asks for it, the previous logged page is appended, e.g. "3_abc" plus
         // "Shop" gives "3_abc_Shop".
-        if (getPanelConfigData().isSendPrepanelLogPage)
+        if (getPanelConfigData() != null && getPanelConfigData().isSendPrepanelLogPage)
         {
             lastPage = UIManagerExten.getTopLogPage().PanelName_CN;
         }

@@ -159,6 +159,55 @@ public class ComponentTests
     }
 
     [Fact]
+    public void Widgets_PressTipKeepsItsPlaceWhenItsBoxIsResized()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do("click RoleAttr\nwait 0.5\nclick Equip_Advanced\nwait 0.5\npress NeedItem1\nwait 0.5");
+            LTPressTipUI tip = RPGPanelBase<LTPressTipUI>.instance;
+            Vector2 at = ((RectTransform)tip.msg).anchoredPosition;
+            tip.ResetRecttrans();
+            Assert.Equal(at, ((RectTransform)tip.msg).anchoredPosition);
+        }
+    }
+
+    [Fact]
+    public void Panels_ClosedWhileTheirOpenAnimationWaitsOpenAgainWithoutTheMask()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do(Hub + "click RedeemCodeBtn");
+            Singleton<sdUICharacter>.Instance.HideLTRedeemCodeUI();
+            string s = run.Do("wait 1\nclick RedeemCodeBtn\nwait 1\nscreen");
+            Assert.Contains("LTRedeemCodeUI(Clone)", s);
+            Assert.DoesNotContain("AniMask", s);
+            Assert.Null(RPGPanelBase<LTRedeemCodeUI>.instance.GetComponent<CanvasGroup>());
+        }
+    }
+
+    [Fact]
+    public void Panels_APageWithoutConfigLogsItsClicksUnderAnEmptyName()
+    {
+        using (var run = new GameRun())
+        {
+            PanelConfigDataManager.panelConfigDatas.Remove("LTSelectRoleUI");
+            Assert.Contains("SDK page log:  StartGameBtn 0_-1", run.Log(Hub + "click StartGameBtn\nwait 1"));
+        }
+    }
+
+    [Fact]
+    public void World_SetAnimationPutsTheClipAtItsIndexAndKeepsTheOthersInOrder()
+    {
+        Animation anim = new GameObject("Model").AddComponent<Animation>();
+        foreach (string name in new[] { "idle", "run", "attack" })
+            anim.AddClip(new AnimationClip { name = name }, name);
+        AnimationClip hit = new AnimationClip { name = "hit" };
+        Assert.Same(hit, NgAnimation.SetAnimation(anim, 1, hit));
+        Assert.Equal(new[] { "idle", "hit", "attack" }, System.Array.ConvertAll(new[] { 0, 1, 2 }, i => NgAnimation.GetAnimationByIndex(anim, i).name));
+        Assert.Null(NgAnimation.GetAnimationByIndex(anim, 3));
+    }
+
+    [Fact]
     public void World_RoleAttrShowsTheHeroModelIdlingOnTheUILayer()
     {
         using (var run = new GameRun())
