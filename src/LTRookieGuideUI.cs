@@ -106,10 +106,11 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
         Singleton<LTRookieGuideManager>.Instance.IsShowGuideUIMask = true;
         isDoFingerEvent = false;
         Singleton<LTRookieGuideManager>.Instance.isBtnClickInFingerGuide = false;
-        // The block counter goes up only when the guide id changes, so refreshing the same step
-        // twice does not add a second increment. OnBtnClickEvent always decrements it once.
-        if (mGuideInfo != null && mGuideInfo.mGuideId != pInfo.mGuideId)
+        // The block counter goes up only when this panel does not hold it yet, so refreshing a
+        // step that still shows does not add a second increment. OnBtnClickEvent gives it back once.
+        if (!isBlockBakc)
         {
+            isBlockBakc = true;
             UIManagerExten.BlockClickCancle++;
         }
         //临时存储选中的新手教学引导
@@ -252,8 +253,9 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
 		//获得选择的按钮
 		mGuideBtn = mGuideInfo.mClickBtn;
 		// The button is lifted above the mask with its own canvas at sorting order 200. An
-		// existing canvas keeps its order in btnCanOrder so it can be restored. An added canvas
-		// also needs a GraphicRaycaster, or clicks on it would not register.
+		// existing canvas keeps its order and override in btnCanOrder and btnCanOverride so they
+		// can be restored. An added canvas also needs a GraphicRaycaster, or clicks on it would
+		// not register.
 		mGuideBtnCan = mGuideBtn.gameObject.GetComponent<Canvas> ();
 		// The button stays disabled until the fade and the 0.4 s pause have finished, so an early
 		// tap cannot skip the step.
@@ -261,6 +263,7 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
 		//获取选择按钮的canvas orderin和设置的一样(DetailBtn)
 		if (mGuideBtnCan != null) {
 			btnCanOrder = mGuideBtnCan.sortingOrder;
+			btnCanOverride = mGuideBtnCan.overrideSorting;
 		} else {
 			isDeleteBtnCan = true;
 			mGuideBtnCan = mGuideBtn.gameObject.AddComponent<Canvas> ();
@@ -330,6 +333,7 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
 
 		if (mGuideBtnCan != null) {
 			btnCanOrder = mGuideBtnCan.sortingOrder;
+			btnCanOverride = mGuideBtnCan.overrideSorting;
 		} else {
 			isDeleteBtnCan = true;
 			mGuideBtnCan = mGuideBtn.gameObject.AddComponent<Canvas> ();
@@ -382,8 +386,12 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
         Singleton<LTRookieGuideManager>.Instance.IsShowGuideUIMask = false;
 
 
-        // Pairs with the increment in RefreshUI when the step changed.
-        UIManagerExten.BlockClickCancle--;
+        // Pairs with the increment in RefreshUI.
+        if (isBlockBakc)
+        {
+            isBlockBakc = false;
+            UIManagerExten.BlockClickCancle--;
+        }
 		switch(mGuideInfo.GetGuideType())
 		{
         case LTGuideType.Force:
@@ -394,12 +402,13 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
             if (isDeleteBtnCan)
             {
                 // An added canvas is not removed, only stops overriding sorting. A canvas that
-                // already existed gets its saved order back.
+                // already existed gets its saved order and override back.
                 mGuideBtnCan.overrideSorting = false;
             }
             else
             {
                 mGuideBtnCan.sortingOrder = btnCanOrder;
+                mGuideBtnCan.overrideSorting = btnCanOverride;
             }
             break;
         case LTGuideType.ShowMessage:
@@ -417,6 +426,7 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
             else
             {
                 mGuideBtnCan.sortingOrder = btnCanOrder;
+                mGuideBtnCan.overrideSorting = btnCanOverride;
             }
             break;
         case LTGuideType.FingerHintGuide:
@@ -431,6 +441,7 @@ public class LTRookieGuideUI : RPGPanelBase<LTRookieGuideUI>
     }
 
     private int btnCanOrder = 0;
+    private bool btnCanOverride = false;
 
     #region 开启2D手指
 

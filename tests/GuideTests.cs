@@ -121,6 +121,26 @@ public class GuideTests
     }
 
     [Fact]
+    public void Guide_ForceStepShownTwiceOnAButtonPutsItBackUnderTheUIAndLeavesEscapeWorking()
+    {
+        using (var run = new GameRun())
+        {
+            run.Do("click LTSevenDayRewardUI/CloseBtn\nwait 1");
+            UnityEngine.UI.Button redeem = GameObject.Find("RedeemCodeBtn").GetComponent<UnityEngine.UI.Button>();
+            var step = new LTRookieGuideInfo { mGuideId = 10004, mClickBtn = redeem };
+            for (int i = 0; i < 2; i++)
+            {
+                Guide.CurRookieInfo = step;
+                Singleton<sdUICharacter>.Instance.ShowLTRookieGuideUI(step);
+                Assert.Contains("LTRedeemCodeUI(Clone)", run.Do("wait 1\nclick RedeemCodeBtn\nwait 1\nscreen"));
+                run.Do("click LTRedeemCodeUI/CloseBtn\nwait 1");
+            }
+            Assert.False(redeem.GetComponent<Canvas>().overrideSorting);
+            Assert.DoesNotContain("LTRedeemCodeUI", run.Do("click RedeemCodeBtn\nwait 1\nkey Escape\nwait 1\nscreen"));
+        }
+    }
+
+    [Fact]
     public void Guide_SwitchedOffShowsNoStepAndQueriesAnswerOff()
     {
         using (var run = new GameRun())
