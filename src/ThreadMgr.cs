@@ -13,6 +13,9 @@ public class ThreadMgr
     private int count1 = 0;
     private int count2 = 0;
     private int count3 = 0;
+    // Guards the three queues, their counts and ind: actions are added on one thread while pool
+    // workers take them on others.
+    private readonly object queueLock = new object();
     public static ThreadMgr Instance
     {
         get
@@ -46,22 +49,25 @@ public class ThreadMgr
     /// </summary>
     public void AddThread(Action action)
     {
-        if (ind == 0)
+        lock (queueLock)
         {
-            threadList1.Enqueue(action);
-        }
-        else if (ind == 1)
-        {
-            threadList2.Enqueue(action);
-        }
-        else if (ind == 2)
-        {
-            threadList3.Enqueue(action);
-        }
-        ind++;
-        if (ind >= 3)
-        {
-            ind = 0;
+            if (ind == 0)
+            {
+                threadList1.Enqueue(action);
+            }
+            else if (ind == 1)
+            {
+                threadList2.Enqueue(action);
+            }
+            else if (ind == 2)
+            {
+                threadList3.Enqueue(action);
+            }
+            ind++;
+            if (ind >= 3)
+            {
+                ind = 0;
+            }
         }
     }
 
@@ -70,9 +76,12 @@ public class ThreadMgr
         // Stops the clone loop first; a running loop exits on its next check.
         StartCloneHashTable(false);
         // Counts are taken before the workers start, so CountCurr reflects queued work at once.
-        count1 = threadList1.Count;
-        count2 = threadList2.Count;
-        count3 = threadList3.Count;
+        lock (queueLock)
+        {
+            count1 = threadList1.Count;
+            count2 = threadList2.Count;
+            count3 = threadList3.Count;
+        }
         ThreadPool.QueueUserWorkItem(OnRunThread1);
         ThreadPool.QueueUserWorkItem(OnRunThread2);
         ThreadPool.QueueUserWorkItem(OnRunThread3);
@@ -82,12 +91,22 @@ public class ThreadMgr
     private void OnRunThread1(object obj)
     {
         // Destroy stops workers only between actions; anything left stays queued.
-        while (threadList1.Count > 0 && !isDestroy)
+        while (!isDestroy)
         {
-            Action action = threadList1.Dequeue();
-            // Count drops when an action is taken, not when it finishes, so CountCurr can be zero
-            // while the last action still runs.
-            count1 = threadList1.Count;
+            Action action;
+            // The check and the take are one step, since a second StartThread can run another
+            // worker on the same queue.
+            lock (queueLock)
+            {
+                if (threadList1.Count == 0)
+                {
+                    break;
+                }
+                action = threadList1.Dequeue();
+                // Count drops when an action is taken, not when it finishes, so CountCurr can be
+                // zero while the last action still runs.
+                count1 = threadList1.Count;
+            }
             // Null actions are skipped.
             if (action != null)
             {
@@ -98,10 +117,18 @@ public class ThreadMgr
 
     private void OnRunThread2(object obj)
     {
-        while (threadList2.Count > 0 && !isDestroy)
+        while (!isDestroy)
         {
-            Action action = threadList2.Dequeue();
-            count2 = threadList2.Count;
+            Action action;
+            lock (queueLock)
+            {
+                if (threadList2.Count == 0)
+                {
+                    break;
+                }
+                action = threadList2.Dequeue();
+                count2 = threadList2.Count;
+            }
             if (action != null)
             {
                 action.Invoke();
@@ -111,10 +138,18 @@ public class ThreadMgr
 
     private void OnRunThread3(object obj)
     {
-        while (threadList3.Count > 0 && !isDestroy)
+        while (!isDestroy)
         {
-            Action action = threadList3.Dequeue();
-            count3 = threadList3.Count;
+            Action action;
+            lock (queueLock)
+            {
+                if (threadList3.Count == 0)
+                {
+                    break;
+                }
+                action = threadList3.Dequeue();
+                count3 = threadList3.Count;
+            }
             if (action != null)
             {
                 action.Invoke();
