@@ -43,4 +43,13 @@ public class DragFingerAni : MonoBehaviour
         seq.SetLoops(-1);
         seq.Play();
     }
+
+    // The endless sequence is killed with the finger, so it runs no callbacks on a destroyed image.
+    public void OnDestroy()
+    {
+        if (seq != null)
+        {
+            seq.Kill();
+        }
+    }
 }

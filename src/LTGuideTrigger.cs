@@ -111,13 +111,16 @@ public class LTGuideTrigger : MonoBehaviour
 
     IEnumerator DelayShowGuideUI()
     {
-        
+        // This trigger's guide is kept over the wait, since another trigger may set the shared
+        // current guide meanwhile.
+        LTRookieGuideInfo info = Singleton<LTRookieGuideManager>.Instance.CurRookieInfo;
         yield return new WaitForSeconds(DelayTime);
-        if (Singleton<LTRookieGuideManager>.Instance.CurRookieInfo.mClickBtn != null)
+        Singleton<LTRookieGuideManager>.Instance.CurRookieInfo = info;
+        if (info.mClickBtn != null)
         {
-			Singleton<LTRookieGuideManager>.Instance.CurRookieInfo.mClickBtn.interactable = true;
+			info.mClickBtn.interactable = true;
         }
-        Singleton<sdUICharacter>.Instance.ShowLTRookieGuideUI(Singleton<LTRookieGuideManager>.Instance.CurRookieInfo);
+        Singleton<sdUICharacter>.Instance.ShowLTRookieGuideUI(info);
     }
 
     public bool IsShowGuideUI()

@@ -41,6 +41,11 @@ public class LtScaleAni : MonoBehaviour
 		// Waits one frame before tweening; the target is always 1, ignoring endScale.
 		CoroutineHelper.StartYieldWaitFramesCallback(1f, delegate
 		{
+			// The previous tween is not auto-killed, so it is killed before it is replaced.
+			if (this.twn != null)
+			{
+				this.twn.Kill(false);
+			}
 			this.twn = base.transform.DOScale(1f, this.duration).SetEase(this.mCurve).SetAutoKill(false).OnComplete(delegate()
 			{
 				if (this.IsHideGo)
@@ -59,6 +64,11 @@ public class LtScaleAni : MonoBehaviour
 		// startScale during the delay.
 		CoroutineHelper.StartYieldWaitFramesCallback(1f, delegate
 		{
+			// The previous tween is not auto-killed, so it is killed before it is replaced.
+			if (this.twn != null)
+			{
+				this.twn.Kill(false);
+			}
 			this.twn = base.transform.DOScale(1f, this.duration).SetEase(this.mCurve).SetDelay(delay).SetAutoKill(false).OnStart(delegate
 			{
 				base.transform.gameObject.SetActive(true);

@@ -76,6 +76,15 @@ public class PanelOpenAni : MonoBehaviour {
         StartCoroutine(ShowAni(mOpenType));
     }
 
+    // The tween is not auto-killed, so it is killed with the panel.
+    public void OnDestroy()
+    {
+        if (mTwn != null)
+        {
+            mTwn.Kill(false);
+        }
+    }
+
     private void DoScaleAni()
     {
         if (mTwn != null)

@@ -16,6 +16,7 @@ public class TestWnd : RPGPanelBase<TestWnd>
 
     private string E_rotatex = string.Empty;
     private string E_rotatey = string.Empty;
+    private string E_rotatet = string.Empty;
 
     private string id = string.Empty;
     private string count = string.Empty;
@@ -23,6 +24,7 @@ public class TestWnd : RPGPanelBase<TestWnd>
     private Vector2 scroll;
     private Vector2 mainch_pro;
     private Vector2 p_pro;
+    private Vector2 l_pro;
     private Vector2 s_pro;
 
     private bool showCHp;
@@ -33,7 +35,7 @@ public class TestWnd : RPGPanelBase<TestWnd>
 
     public void Update()
     {
-        if (Input.GetKeyDown(KeyCode.I) || Input.touchCount >= 5)
+        if (Input.GetKeyDown(KeyCode.I) || (Input.touchCount >= 5 && Input.GetTouch(4).phase == TouchPhase.Began))
         {
             transform.GetChild(0).gameObject.SetActive(!transform.GetChild(0).gameObject.activeInHierarchy);
         }
@@ -310,12 +312,10 @@ public class TestWnd : RPGPanelBase<TestWnd>
             GUILayout.Label("y值");
             E_rotatey = GUILayout.TextField(E_rotatey);
             GUILayout.Label("时间");
-            // Shares the value field with the dress section, so the rotation time and the dress id
-            // overwrite each other.
-            value = GUILayout.TextField(value);
+            E_rotatet = GUILayout.TextField(E_rotatet);
             if (GUILayout.Button("开始旋转"))
             {
-                sdGameLevel.instance.mainCamera.SetCameraRotation(float.Parse(E_rotatex), float.Parse(E_rotatey), float.Parse(value));
+                sdGameLevel.instance.mainCamera.SetCameraRotation(float.Parse(E_rotatex), float.Parse(E_rotatey), float.Parse(E_rotatet));
             }
         }
         if (getPanelObject<Toggle>("PayTest").isOn)
@@ -499,8 +499,7 @@ public class TestWnd : RPGPanelBase<TestWnd>
             showLTp = GUILayout.Toggle(showLTp, "显示关卡属性");
             if (showLTp)
             {
-                // Shares the pet section's scroll position, so both views scroll together.
-                p_pro = GUILayout.BeginScrollView(p_pro, GUILayout.Width(500));
+                l_pro = GUILayout.BeginScrollView(l_pro, GUILayout.Width(500));
                 LevelItem[] levelList = sdLevelInfo.levelInfos;
                 for (int i = 0; i < levelList.Length; i++)
                 {
