@@ -167,10 +167,11 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                     petStartLevelAni = true;
                     startLevelAni = false;
                     // The last step can overshoot the gain; addexp is the overshoot, subtracted so
-                    // the final text shows the exact total. E.g. gain 250, step 2: nowexp ends at
-                    // 250 with no overshoot, but gain 251 ends at 252 and addexp is 1.
+                    // the level-up below and the final text use the exact total. E.g. gain 250, step 2:
+                    // nowexp ends at 250 with no overshoot, but gain 251 ends at 252 and addexp is 1.
                     int addexp = (int)nowexp - exp;
-                    levelValueDesCharVic.GetComponent<Text>().text = curExp - addexp + "/" + lvup;
+                    curExp -= addexp;
+                    levelValueDesCharVic.GetComponent<Text>().text = curExp + "/" + lvup;
                 }
                 expValue.text = "+" + nowexp.ToString();
                 // Reaching the cap stops the count and replaces the numbers with the full-level
@@ -182,7 +183,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                     levelValueDesCharVic.GetComponent<Text>().text = LanguageManager.GetString("LevelFull");
                     expValue.text = string.Empty;
                 }
-                if (lvPic != null && !expStop)
+                if (lvPic != null)
                 {
                     if (lvup == 0)
                     {
@@ -210,9 +211,10 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                             }
                         }
                         // lvup was just reloaded for the new level; if that level is capped it is
-                        // 0 and this divides by zero before the next frame catches lvMax.
-                        lvPic.GetComponent<Image>().fillAmount = ((float)curExp / (float)lvup);
-                        levelValueDesCharVic.GetComponent<Text>().text = curExp + "/" + lvup;
+                        // 0 and shows full at once, as lvMax would on a next frame that the last
+                        // step does not have.
+                        lvPic.GetComponent<Image>().fillAmount = lvup == 0 ? 1.0f : ((float)curExp / (float)lvup);
+                        levelValueDesCharVic.GetComponent<Text>().text = lvup == 0 ? LanguageManager.GetString("LevelFull") : curExp + "/" + lvup;
 
                     }
                 }
@@ -248,10 +250,11 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                 {
                     petStartLevelAni = false;
                     petExpStop = true;
-                    // Overshoot of the final step, taken off so the closing text shows the exact
-                    // total.
+                    // Overshoot of the final step, taken off so the level-up below and the closing
+                    // text use the exact total.
                     int addpetexp = (int)petNowexp - petExp;
-                    LevelValueDesPetVic.GetComponent<Text>().text = (int)petCurExp - addpetexp + "/" + petLvup;
+                    petCurExp -= (ulong)addpetexp;
+                    LevelValueDesPetVic.GetComponent<Text>().text = petCurExp + "/" + petLvup;
                 }
                 petExpValue.text = "+" + petNowexp.ToString();
                 if (petLvup == 0)
@@ -261,7 +264,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                     petExpValue.text = string.Empty;
                     petlvPic.GetComponent<Image>().fillAmount = 1.0f;
                 }
-                if (petlvPic != null && !petExpStop)
+                if (petlvPic != null)
                 {
                     if (petLvup == 0)
                     {
@@ -286,8 +289,9 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                             }
                         }
 
-                        petlvPic.GetComponent<Image>().fillAmount = ((float)petCurExp / (float)petLvup);
-                        LevelValueDesPetVic.GetComponent<Text>().text = petCurExp + "/" + petLvup;
+                        // A capped new level (need 0) shows full at once, as for the player.
+                        petlvPic.GetComponent<Image>().fillAmount = petLvup == 0 ? 1.0f : ((float)petCurExp / (float)petLvup);
+                        LevelValueDesPetVic.GetComponent<Text>().text = petLvup == 0 ? LanguageManager.GetString("LevelFull") : petCurExp + "/" + petLvup;
                     }
                 }
             }
@@ -319,6 +323,10 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
         exp = (int)result.m_Experience;
         // The pet gains the same amount as the player.
         petExp = exp;
+        // The panel is kept for the next victory, so the counts and the delay start afresh.
+        nowexp = 0;
+        petNowexp = 0;
+        delayTimer = 0;
         expStop = false;
         petExpStop = false;
 
@@ -482,6 +490,11 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                     LTShowItemInfo lt = item.GetComponent<LTShowItemInfo>();
                     lt.RefreshItem(tID);
                 }
+            }
+            // Slots cached from an earlier victory with more rewards are hidden.
+            for (int i = count; rewardItems.ContainsKey(i); i++)
+            {
+                rewardItems[i].SetActive(false);
             }
             // The prefab is a scene object; it is hidden once the copies are made.
             rewardItemPrefab.SetActive(false);
