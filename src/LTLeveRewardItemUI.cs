@@ -132,6 +132,7 @@ public class LTLeveRewardItemUI : RPGPanelBase<LTLeveRewardItemUI>
 
     public bool IsPlayingShowAni()
     {
-        return rewardItems[itemIndex - 1].isPlayingShowAni;
+        // A reward of nothing, or no refresh yet, fills no slot and has nothing playing.
+        return itemIndex > 0 && rewardItems[itemIndex - 1].isPlayingShowAni;
     }
 }

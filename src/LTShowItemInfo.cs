@@ -62,10 +62,11 @@ public class LTShowItemInfo : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 	{
 		this.ItemID = pItemID;
 		Hashtable itemById = sdConfDataMgr.Instance().GetItemById(pItemID.ToString());
-		// A class of -1 means take the rarity from the item's "Quility" field.
+		// A class of -1 means take the rarity from the item's "Quility" field, or the lowest (1) for
+		// an item with no config entry.
 		if (pClass == -1)
 		{
-			pClass = int.Parse(itemById["Quility"].ToString());
+			pClass = itemById != null ? int.Parse(itemById["Quility"].ToString()) : 1;
 		}
 		this.mItemClass = pClass;
 		// Class is 1-based; class 1 maps to index 0 of classSpriteName and classColor, so 0 or a

@@ -124,10 +124,11 @@ public class LTShowRewardItemUI : RPGPanelBase<LTShowRewardItemUI> {
     }
 
     /// <summary>
-    /// Reads the last filled slot, whose pop-in has the longest delay.
+    /// Reads the last filled slot, whose pop-in has the longest delay; with no slot filled
+    /// (nothing won, or no refresh yet) nothing plays.
     /// </summary>
     public bool IsPlayingShowAni()
     {
-        return rewardItems[itemIndex - 1].isPlayingShowAni;
+        return itemIndex > 0 && rewardItems[itemIndex - 1].isPlayingShowAni;
     }
 }

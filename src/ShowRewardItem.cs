@@ -26,13 +26,14 @@ public class ShowRewardItem : LTShowItemInfo
     }
 
     /// <summary>
-    /// pClass is ignored as passed. It is replaced by the item's Quility from the table.
+    /// pClass is ignored as passed. It is replaced by the item's Quility from the table, or by 1
+    /// for an item with no row there, shown as an empty card.
     /// </summary>
     public virtual void RefreshItem(int pItemID, int pClass, int pCount)
     {
         ItemID = pItemID;
         var tbl = sdConfDataMgr.Instance().GetItemById(pItemID.ToString());
-        pClass = int.Parse(tbl["Quility"].ToString());
+        pClass = tbl != null ? int.Parse(tbl["Quility"].ToString()) : 1;
         // Quility 1 maps to index 0 of classSpriteName and classColor, so Quility must be at least
         // 1.
         string classIcon = "Equip_" + LTRoleAttrMgr.classSpriteName[pClass - 1];
