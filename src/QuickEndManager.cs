@@ -106,7 +106,9 @@ public class QuickEndManager : Singleton<QuickEndManager>
     public QuickEndResultData startQuickEnd(int levelid, int pCount = 1, bool isFree = false)
     {
         //为了防止发到server的快速通关次数被造假，这里需要将时间缓存以及奖励更新的处理提到扣除扫荡劵之上。并在within段落增加超出范围返回null
-        if (getTodayQuickEndMaxTime(levelid) - getTodayQuickEndTime(levelid) < pCount)
+        // A paid sweep is refused too when the tickets held don't cover every run.
+        if (getTodayQuickEndMaxTime(levelid) - getTodayQuickEndTime(levelid) < pCount
+            || !isFree && sdGameItemMgr.Instance.GetItemCount(299) < pCount)
         {
             return null;
         }
@@ -116,7 +118,7 @@ public class QuickEndManager : Singleton<QuickEndManager>
         {
             int SaodangJuan = sdGameItemMgr.Instance.GetItemCount(299);
             // The deduction is capped at the number of item 299 held, so that count does not go
-            // below zero.
+            // below zero; the check above already refuses a sweep that the tickets don't cover.
             if (SaodangJuan < pCount)
             {
                 pCount = SaodangJuan;
