@@ -160,11 +160,16 @@ using System.Text;
 
         /// <summary>
         /// Levels are unlocked by saving empty records for indices after the current count, up to
-        /// and including targetLevelCount.
+        /// and including targetLevelCount. A role with no level record table, as in GetGameLevel,
+        /// has nothing to save them in, so nothing opens.
         /// </summary>
         void LSDKInf.OpenLevel(int levelCount, LOpenLevelType type)
         {
             Hashtable levelinfo = RoleRecordData.GetTable(LocalRecordKey.LevelInfo);
+            if (levelinfo == null)
+            {
+                return;
+            }
             int normalLevelCount = 0;
             IDictionaryEnumerator em = levelinfo.GetEnumerator();
             while (em.MoveNext())

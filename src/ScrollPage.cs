@@ -257,7 +257,7 @@ public class ScrollPage : MonoBehaviour,UnityEngine.EventSystems.IEventSystemHan
     public void ResetPosAuto()
     {
         // On the last page the carousel fades to half alpha, then jumps straight to page 0 instead
-        // of scrolling back. isShowAni is not cleared on this path.
+        // of scrolling back; the page change lets page 0's gift animation play again.
         if (currentPageIndex == itemCount - 1)
         {
             //直接优化第一个可能会有一个碰撞过后的回弹抖动
@@ -265,6 +265,7 @@ public class ScrollPage : MonoBehaviour,UnityEngine.EventSystems.IEventSystemHan
             mCanGroup.DOFade(0.5f,0.3f).OnComplete(()=>{
                 isLockDrag = false;
                 currentPageIndex = 0;
+                isShowAni = false;
                 targethorizontal = pages[0];
                 if (OnPageChanged != null)
                 {
