@@ -147,6 +147,19 @@ public class LevelTests
         Assert.Equal(5, QuickEndManager.Instance.getTodayQuickEndTime(11011));
     }
 
+    // A paid sweep of more runs than the tickets held is refused whole: nothing is granted, taken or counted.
+    [Fact]
+    public void Sweep_PaidBeyondTheTicketsHeld_Refused()
+    {
+        using var run = new GameRun();
+        sdLevelInfo.EndLevel(11011, new[] { 1, 1, 1 });
+        Give(299, 2);
+        Assert.Null(QuickEndManager.Instance.startQuickEnd(11011, 5));
+        Assert.Equal(2, Count(299));
+        Assert.Equal(0, Singleton<sdGameItemMgr>.Instance.GetRoleCoinCount());
+        Assert.Equal(0, QuickEndManager.Instance.getTodayQuickEndTime(11011));
+    }
+
     [Theory]
     [InlineData(false, false)]
     [InlineData(true, false)]
@@ -213,6 +226,56 @@ public class LevelTests
         s = run.Do("wait 3\nscreen");
         Assert.DoesNotContain("LTLeveRewardItemUI(Clone)", s);
         Assert.Null(sdUICharacter.Instance.tBag);
+    }
+
+    // The gain reaches the next level on the animation's last step, the role's (0 + 100 of 100) and the pet's
+    // (50 + 100 of 150). The panel refreshed again for a victory with fewer rewards counts afresh and shows only those.
+    [Fact]
+    public void Victory_LastStepLevelsUp_RefreshedAgainCountsAfreshWithItsOwnRewards()
+    {
+        using var run = new GameRun();
+        sdPetMsg.msg_SC_PET_ADD_NTF_Offline(1);
+        Singleton<sdNewPetMgr>.Instance.AddCarriedPetExp(110);
+        run.Do(ToMap + "\nclick Level1\nwait 1\nclick ChallengeBtn\nwait 1");
+        SDGlobal.tmpBag.AddItem(201, 1);
+        SDGlobal.tmpBag.AddItem(205, 1);
+        sdGameLevel.instance.expGained = 100;
+        sdGameLevel.instance.EndLevel(true);
+        void Check(bool first)
+        {
+            string v = Node(run.Do("wait 12\nscreen"), "Victory");
+            Assert.Contains("Mainexp: Text \"+100\"", v);
+            Assert.Contains("MainLevel: Text \"2\"", v);
+            Assert.Contains("LevelValuDes: Text \"0/250\"", v);
+            Assert.Contains("petLevel: Text \"等级 3\"", v);
+            Assert.Contains("petLevelValuDes: Text \"0/300\"", v);
+            Assert.Equal(first, v.Contains("ItemName: Text \"精炼石\""));
+        }
+        Check(true);
+        var ntf = new CliProto.SC_TREASURE_CHEST_NTF { m_LevelID = 11011, m_Experience = 100 };
+        ntf.m_Items.m_Items = new[] { new HeaderProto.SXITEM { m_TID = 211, m_CT = 1 } };
+        ntf.m_Items.m_ItemCount = 1;
+        RPGPanelBase<LTLevelResultUI>.instance.RefreshVicInfo(ntf);
+        Check(false);
+    }
+
+    // A reward of nothing (no coins, no items) still closes; a reward item with no row in the item table shows as an
+    // empty card.
+    [Fact]
+    public void RewardPanels_EmptyRewardCloses_UnknownItemShowsEmptyCard()
+    {
+        using var run = new GameRun();
+        sdUICharacter.Instance.ShowLTDisplayRewardItemUI(new QuickEndResultData { items = { [999] = 3 } });
+        string s = Node(run.Do("wait 1\nscreen"), "LTShowRewardItemUI(Clone)");
+        Assert.Contains("ItemName: Text \"\"", s);
+        Assert.Contains("ItemCount: Text \"3\"", s);
+        sdUICharacter.Instance.ShowLTDisplayRewardItemUI(new QuickEndResultData());
+        Assert.DoesNotContain("LTShowRewardItemUI(Clone)", run.Do("click LTShowRewardItemUI/CloseBtn\nwait 1\nscreen"));
+        sdUICharacter.Instance.tBag = new TempBag();
+        sdUICharacter.Instance.ShowLTDisplayLevelRewardItemUI();
+        Assert.DoesNotContain("LTLeveRewardItemUI(Clone)", run.Do("click LTLeveRewardItemUI/CloseBtn\nwait 1\nscreen"));
+        LTShowItemInfo card = new GameObject("Card").AddComponent<LTShowItemInfo>();
+        Assert.Null(Record.Exception(() => card.RefreshItem(999)));
     }
 
     [Theory]
