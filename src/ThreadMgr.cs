@@ -157,7 +157,10 @@ public class ThreadMgr
         }
     }
 
-    private bool startCloneBln = false;
+    private volatile bool startCloneBln = false;
+    // Numbers the clone loops started; a worker whose loop is not the latest stops, so switching
+    // off and on while a worker is still inside its config call leaves one loop running.
+    private volatile int cloneLoopId = 0;
 
     public void StartClonehashTable(sdGameLevel.LevelType levelType)
     {
@@ -167,7 +170,7 @@ public class ThreadMgr
     public void StartCloneHashTable(bool bln)
     {
         // A worker is queued only on a false-to-true change, so repeated true calls never start a
-        // second loop.
+        // second loop; one queued after an off and on replaces the earlier one.
         if (startCloneBln == bln)
         {
             return;
@@ -175,13 +178,13 @@ public class ThreadMgr
         startCloneBln = bln;
         if (startCloneBln)
         {
-            ThreadPool.QueueUserWorkItem(OnRunCloneHashTable);
+            ThreadPool.QueueUserWorkItem(OnRunCloneHashTable, ++cloneLoopId);
         }
     }
 
     private void OnRunCloneHashTable(object obj)
     {
-        while (startCloneBln && !isDestroy)
+        while (startCloneBln && !isDestroy && (int)obj == cloneLoopId)
         {
             if (sdConfDataMgr.Instance().OnRunCloneHaseTable())
             {
