@@ -90,23 +90,10 @@ public class ThreadMgr
 
     private void OnRunThread1(object obj)
     {
+        Action action;
         // Destroy stops workers only between actions; anything left stays queued.
-        while (!isDestroy)
+        while (!isDestroy && TakeAction(threadList1, ref count1, out action))
         {
-            Action action;
-            // The check and the take are one step, since a second StartThread can run another
-            // worker on the same queue.
-            lock (queueLock)
-            {
-                if (threadList1.Count == 0)
-                {
-                    break;
-                }
-                action = threadList1.Dequeue();
-                // Count drops when an action is taken, not when it finishes, so CountCurr can be
-                // zero while the last action still runs.
-                count1 = threadList1.Count;
-            }
             // Null actions are skipped.
             if (action != null)
             {
@@ -117,18 +104,9 @@ public class ThreadMgr
 
     private void OnRunThread2(object obj)
     {
-        while (!isDestroy)
+        Action action;
+        while (!isDestroy && TakeAction(threadList2, ref count2, out action))
         {
-            Action action;
-            lock (queueLock)
-            {
-                if (threadList2.Count == 0)
-                {
-                    break;
-                }
-                action = threadList2.Dequeue();
-                count2 = threadList2.Count;
-            }
             if (action != null)
             {
                 action.Invoke();
@@ -138,22 +116,34 @@ public class ThreadMgr
 
     private void OnRunThread3(object obj)
     {
-        while (!isDestroy)
+        Action action;
+        while (!isDestroy && TakeAction(threadList3, ref count3, out action))
         {
-            Action action;
-            lock (queueLock)
-            {
-                if (threadList3.Count == 0)
-                {
-                    break;
-                }
-                action = threadList3.Dequeue();
-                count3 = threadList3.Count;
-            }
             if (action != null)
             {
                 action.Invoke();
             }
+        }
+    }
+
+    /// <summary>
+    /// Checks and takes the queue's next action in one locked step, since a second StartThread can
+    /// run another worker on the same queue; false when the queue is empty. Count drops when an
+    /// action is taken, not when it finishes, so CountCurr can be zero while the last action still
+    /// runs.
+    /// </summary>
+    private bool TakeAction(Queue<Action> queue, ref int count, out Action action)
+    {
+        lock (queueLock)
+        {
+            if (queue.Count == 0)
+            {
+                action = null;
+                return false;
+            }
+            action = queue.Dequeue();
+            count = queue.Count;
+            return true;
         }
     }
 
