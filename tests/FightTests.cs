@@ -27,6 +27,12 @@ public class FightTests
         return GameObject.Find("Level_1_1").transform.Find(name).GetComponent<sdGameMonster>();
     }
 
+    // The boss area's trigger is hit, as the hero walking in does: the boss comes in.
+    static void WakeBoss()
+    {
+        GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+    }
+
     // The scene's sound list with the key "roar", as the PlayMaker audio action finds it.
     static void AddRoarSound()
     {
@@ -141,7 +147,7 @@ public class FightTests
         using (var run = new GameRun())
         {
             run.Do(ToLevel);
-            GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            WakeBoss();
             run.Do("wait 6");
             sdGameMonster boss = Monster("BossArea/Boss");
             boss.OnHurt(Hero, boss.MaxHP, false);
@@ -332,8 +338,7 @@ public class FightTests
         using (var run = new GameRun())
         {
             run.Do(ToLevel);
-            Transform area = GameObject.Find("Level_1_1").transform.Find("BossArea");
-            area.GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            WakeBoss();
             Assert.Contains("bossName: Text \"哥布林首领\"", run.Do("wait 1\nscreen"));
             sdGameMonster boss = Monster("BossArea/Boss");
             Animation anim = boss.GetComponent<Animation>();
@@ -355,7 +360,7 @@ public class FightTests
         using (var run = new GameRun())
         {
             run.Do(ToLevel);
-            GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            WakeBoss();
             Assert.Contains("bossName: Text \"哥布林首领\"", run.Do("wait 1\nscreen"));
             Assert.DoesNotContain("Exception", run.Log("click PauseBtn\nwait 1\nclick QuitBtn\nwait 1"));
             Assert.Contains("LTLevelMapUI(Clone)", run.Do("screen"));
@@ -380,7 +385,7 @@ public class FightTests
             AddRoarState(fsm);
             fsm.AddState("End", new SendMessage { functionName = "PlayMakerMovieComplete" });
             fsm.AddTransition("Roar", "ROARED", "End");
-            area.GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            WakeBoss();
             Assert.Null(fsm.ActiveStateName);
             for (int i = 0; i < 40 && fsm.ActiveStateName == null; i++) run.Do("wait 0.1");
             Assert.Equal("Roar", fsm.ActiveStateName);
@@ -450,7 +455,7 @@ public class FightTests
         using (var run = new GameRun())
         {
             run.Do(ToLevel);
-            GameObject.Find("Level_1_1").transform.Find("BossArea").GetComponent<LevelGameObjectActive>().OnTriggerHitted(null, new int[] { 0, 0, 0, 1 });
+            WakeBoss();
             run.Do("wait 6");
             sdGameMonster boss = Monster("BossArea/Boss");
             GameObject rage = boss.transform.Find("Rage").gameObject;
