@@ -169,7 +169,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                     // The last step can overshoot the gain; addexp is the overshoot, subtracted so
                     // the level-up below and the final text use the exact total. E.g. gain 250, step 2:
                     // nowexp ends at 250 with no overshoot, but gain 251 ends at 252 and addexp is 1.
-                    int addexp = (int)nowexp - exp;
+                    int addexp = nowexp - exp;
                     curExp -= addexp;
                     levelValueDesCharVic.GetComponent<Text>().text = curExp + "/" + lvup;
                 }
@@ -320,7 +320,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
         victoryBlock.SetActive(true);
         failBlock.SetActive(false);
 
-        exp = (int)result.m_Experience;
+        exp = result.m_Experience;
         // The pet gains the same amount as the player.
         petExp = exp;
         // The panel is kept for the next victory, so the counts and the delay start afresh.
@@ -472,7 +472,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                 {
                     GameObject item = rewardItems[i];
                     item.SetActive(true);
-                    int tID = (int)result.m_Items.m_Items[i].m_TID;
+                    int tID = result.m_Items.m_Items[i].m_TID;
                     LTShowItemInfo lt = item.GetComponent<LTShowItemInfo>();
                     lt.RefreshItem(tID);
                 }
@@ -486,7 +486,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                     item.SetActive(true);
                     rewardItems[i] = item;
 
-                    int tID = (int)result.m_Items.m_Items[i].m_TID;
+                    int tID = result.m_Items.m_Items[i].m_TID;
                     LTShowItemInfo lt = item.GetComponent<LTShowItemInfo>();
                     lt.RefreshItem(tID);
                 }

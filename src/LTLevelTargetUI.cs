@@ -790,7 +790,7 @@ public class LTLevelTargetUI : RPGPanelBase<LTLevelTargetUI>
         this.isStartLoad = true;
         // Difficulty and the current level are set before the offline level ack, since the level
         // start reads them.
-        Singleton<sdGlobalDatabase>.Instance.globalData["LevelDifficulty"] = (int)0;
+        Singleton<sdGlobalDatabase>.Instance.globalData["LevelDifficulty"] = 0;
 
         sdLevelInfo.SetCurLevelId(m_LevelID);
 

@@ -84,7 +84,7 @@ public class QuickEndManager : Singleton<QuickEndManager>
     }
     public int getTodayQuickEndMaxTime(int levelid)
     {
-        QuickEndConfigData config = getQuickEndConfig((int)levelid);
+        QuickEndConfigData config = getQuickEndConfig(levelid);
         if (config != null)
             return config.quickEndTime;
         return 0;
