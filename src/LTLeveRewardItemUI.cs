@@ -56,7 +56,7 @@ public class LTLeveRewardItemUI : RPGPanelBase<LTLeveRewardItemUI>
             if (rewardItems.ContainsKey(itemIndex))
             {
                 rewardItems[itemIndex].RefreshItem(
-                    (int)100,
+                    (int)TemplateIDCustom.Coin,
                     0,
                     pData.money);
             }
@@ -64,7 +64,7 @@ public class LTLeveRewardItemUI : RPGPanelBase<LTLeveRewardItemUI>
             {
                 ShowRewardItem item = GetNewItem();
                 item.RefreshItem(
-                     (int)100,
+                     (int)TemplateIDCustom.Coin,
                     0,
                      pData.money);
                       rewardItems[itemIndex] = item;

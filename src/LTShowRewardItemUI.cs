@@ -44,7 +44,7 @@ public class LTShowRewardItemUI : RPGPanelBase<LTShowRewardItemUI> {
             if (rewardItems.ContainsKey(itemIndex))
             {
                 rewardItems[itemIndex].RefreshItem(
-                    100,
+                    (int)TemplateIDCustom.Coin,
                     0,
                     pData.CoinCount);
             }
@@ -52,7 +52,7 @@ public class LTShowRewardItemUI : RPGPanelBase<LTShowRewardItemUI> {
             {
                 ShowRewardItem item = GetNewItem();
                 item.RefreshItem(
-                    100,
+                    (int)TemplateIDCustom.Coin,
                     0,
                     pData.CoinCount);
                 rewardItems[itemIndex] = item;

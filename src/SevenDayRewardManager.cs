@@ -71,11 +71,11 @@ public class SevenDayRewardManager : MonoBehaviour
         var tbl = sdConfDataMgr.Instance().GetItemById(item.itemID.ToString());
         // Item 100 goes to coins and 102 to diamonds. Every other item is routed by its Class and
         // SubClass from the item table.
-        if (item.itemID == 100)
+        if (item.itemID == (int)TemplateIDCustom.Coin)
         {
             Singleton<sdGameItemMgr>.Instance.AddCoin(item.Count);
         }
-        else if (item.itemID == 102)
+        else if (item.itemID == (int)TemplateIDCustom.Diamond)
         {
             Singleton<sdGameItemMgr>.Instance.AddDiamond(item.Count);
         }

@@ -192,11 +192,11 @@ public class TreasureBoxRewardPanel : RPGPanelBase<TreasureBoxRewardPanel>
         {
             var temp = itemList[i];
 
-            if (temp.itemID == 100)
+            if (temp.itemID == (int)TemplateIDCustom.Coin)
             {
                 Singleton<sdGameItemMgr>.Instance.AddCoin(temp.Count);
             }
-            else if (temp.itemID == 102)
+            else if (temp.itemID == (int)TemplateIDCustom.Diamond)
             {
                 Singleton<sdGameItemMgr>.Instance.AddDiamond(temp.Count);
             }
