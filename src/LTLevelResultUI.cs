@@ -154,13 +154,13 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                 // Each frame adds 1/120 of the gained experience, so the bar fills in about 120
                 // frames; e.g. 600 exp adds 5 per frame. Gains under 120 would give 0, so the step
                 // is raised to 1 and the count still finishes.
-                int exp1 = exp / 120;
-                if (exp1 <= 0)
+                int expStep = exp / 120;
+                if (expStep <= 0)
                 {
-                    exp1 = 1;
+                    expStep = 1;
                 }
-                nowexp += exp1;
-                curExp += exp1;
+                nowexp += expStep;
+                curExp += expStep;
                 if (nowexp >= exp)
                 {
                     expStop = true;
@@ -238,14 +238,14 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
             {
                 // Same stepping as the player bar: 1/120 of the pet's gain per frame, never less
                 // than 1.
-                int exp0 = petExp / 120;
-                if (exp0 <= 0)
+                int petExpStep = petExp / 120;
+                if (petExpStep <= 0)
                 {
-                    exp0 = 1;
+                    petExpStep = 1;
                 }
-                petNowexp += exp0;
-                // petCurExp is unsigned; the cast of exp0 relies on it being at least 1 here.
-                petCurExp += (ulong)exp0;
+                petNowexp += petExpStep;
+                // petCurExp is unsigned; the cast of petExpStep relies on it being at least 1 here.
+                petCurExp += (ulong)petExpStep;
                 if (petNowexp >= petExp)
                 {
                     petStartLevelAni = false;
@@ -343,8 +343,8 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
             // Throws if the Job property does not parse as an integer.
             m_job = int.Parse(sdGameLevel.instance.mainChar.Property["Job"].ToString());
             // Level need for the starting level; 0 marks the level as capped.
-            int tempLv = sdConfDataMgr.Instance().GetLevelExp(m_job.ToString(), m_level.ToString());
-            if (tempLv == 0)
+            int needExp = sdConfDataMgr.Instance().GetLevelExp(m_job.ToString(), m_level.ToString());
+            if (needExp == 0)
             {
                 lvMax = true;
             }
@@ -357,7 +357,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
 
             if (curLevel != null)
             {
-                if (tempLv == 0)
+                if (needExp == 0)
                 {
                     curLevel.GetComponent<Text>().text = m_level.ToString();
                     levelValueDesCharVic.GetComponent<Text>().text = LanguageManager.GetString("LevelFull");
@@ -366,19 +366,19 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                 else
                 {
                     curLevel.GetComponent<Text>().text = m_level.ToString();
-                    levelValueDesCharVic.GetComponent<Text>().text = curExp + "/" + tempLv;
+                    levelValueDesCharVic.GetComponent<Text>().text = curExp + "/" + needExp;
                 }
             }
 
             if (lvPic != null)
             {
-                if (tempLv == 0)
+                if (needExp == 0)
                 {
                     lvPic.GetComponent<Image>().fillAmount = 1.0f;
                 }
                 else
                 {
-                    lvPic.GetComponent<Image>().fillAmount = ((float)curExp / (float)tempLv);
+                    lvPic.GetComponent<Image>().fillAmount = ((float)curExp / (float)needExp);
                 }
             }
         }
@@ -396,10 +396,10 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
             m_Pettemplateid = cliPetInfo.m_uiTemplateID;
 
             petCurExp = Singleton<sdUICharacter>.Instance.petOldExp;
-            UInt64 temppet = Singleton<sdNewPetMgr>.Instance.GetPetCurLevelNeedExp(cliPetInfo.m_uiTemplateID, cliPetInfo.m_iAbility, m_petlevel);
+            UInt64 petNeedExp = Singleton<sdNewPetMgr>.Instance.GetPetCurLevelNeedExp(cliPetInfo.m_uiTemplateID, cliPetInfo.m_iAbility, m_petlevel);
 
             petExpValue.text = string.Empty;            
-            if (temppet == 0)
+            if (petNeedExp == 0)
             {
                 petLvMax = true;
             }
@@ -414,7 +414,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
 
             if (petCurLevel != null)
             {
-                if (temppet == 0)
+                if (petNeedExp == 0)
                 {
                     petCurLevel.GetComponent<Text>().text = string.Format(LanguageManager.GetString("LevelCurr"), m_petlevel.ToString());
                     LevelValueDesPetVic.GetComponent<Text>().text = LanguageManager.GetString("LevelFull");
@@ -423,19 +423,19 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
                 else
                 {
                     petCurLevel.GetComponent<Text>().text = string.Format(LanguageManager.GetString("LevelCurr"), m_petlevel.ToString());
-                    LevelValueDesPetVic.GetComponent<Text>().text = petCurExp + "/" + temppet;
+                    LevelValueDesPetVic.GetComponent<Text>().text = petCurExp + "/" + petNeedExp;
                 }
             }
              
             if (petlvPic != null)
             {
-                if (temppet == 0)
+                if (petNeedExp == 0)
                 {
                     petlvPic.GetComponent<Image>().fillAmount = 1.0f;
                 }
                 else
                 {
-                    petlvPic.GetComponent<Image>().fillAmount = (float)petCurExp / (float)temppet;
+                    petlvPic.GetComponent<Image>().fillAmount = (float)petCurExp / (float)petNeedExp;
                 }
             }
         }
@@ -514,11 +514,11 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
 	{
 		// Expects at least as many descriptions and results as there are goal slots (three),
 		// otherwise the indexing throws.
-		List<string> temp = Singleton<LevelScoreManager>.Instance.getDescriptions(plevelid);
-		List<int> res = Singleton<LevelScoreManager>.Instance.getScoreResult();
+		List<string> descriptions = Singleton<LevelScoreManager>.Instance.getDescriptions(plevelid);
+		List<int> results = Singleton<LevelScoreManager>.Instance.getScoreResult();
 		for (int i = 0; i <TargetItem.Length; i++)
 		{
-			TargetItem[i].GetComponent<LTLevelResultTargetItem>().TargetDes = temp[i];
+			TargetItem[i].GetComponent<LTLevelResultTargetItem>().TargetDes = descriptions[i];
 			// A score of -1 shows every goal as failed whatever the stored results say.
 			if(score ==-1)
 			{
@@ -527,7 +527,7 @@ public class LTLevelResultUI : RPGPanelBase<LTLevelResultUI>
 			else
 			{
 				// A result of 1 marks a goal as met.
-				TargetItem[i].GetComponent<LTLevelResultTargetItem>().RefreshInfo(res[i]==1);
+				TargetItem[i].GetComponent<LTLevelResultTargetItem>().RefreshInfo(results[i]==1);
 			}
 		}
 	}
