@@ -470,9 +470,9 @@ public class LTLevelTargetUI : RPGPanelBase<LTLevelTargetUI>
     private void SetPetModelEffectState(Transform mPetTrans)
     {
         string path = "Effect/MainChar/Buff/TX_nuqi_004";
-        GameObject obj11 = Singleton<ResourceMgr>.Instance.LoadEffect(path);
+        GameObject effectPrefab = Singleton<ResourceMgr>.Instance.LoadEffect(path);
 
-        GameObject mPetEffect = Instantiate(obj11) as GameObject;
+        GameObject mPetEffect = Instantiate(effectPrefab) as GameObject;
         HowinMonoUtil.SetLayer(mPetEffect, LayerMask.NameToLayer("UI"));
         mPetEffect.transform.SetParent(mPetTrans);
         mPetEffect.transform.localScale = Vector3.one * 0.4f;
@@ -509,9 +509,9 @@ public class LTLevelTargetUI : RPGPanelBase<LTLevelTargetUI>
         pushGroup.SetActive(false);
         BossDes.text = levelItem.levelProp["desc"].ToString();
         string monsterPath = levelItem.levelProp["ResourcePath"].ToString();
-        int numPath = int.Parse(levelItem.levelProp["AimType"].ToString());
+        int aimType = int.Parse(levelItem.levelProp["AimType"].ToString());
         // AimType 2 is only logged; the 3D model is loaded anyway.
-        if (numPath == 2)
+        if (aimType == 2)
         {
             HowinLog.Error("暂时屏蔽 图片模式");
         }
@@ -554,8 +554,6 @@ public class LTLevelTargetUI : RPGPanelBase<LTLevelTargetUI>
         {
             return;
         }
-        int len = obj.name.ToString().Length;
-
         GameObject model;
         // Only the @RenderNode child is copied. FindChild returns null if it is missing, and
         // .gameObject then throws.
@@ -608,13 +606,13 @@ public class LTLevelTargetUI : RPGPanelBase<LTLevelTargetUI>
     // 刷新达标内容 pLevelID:关卡的ID号
     public void RefreshTargetText(int pLevelID)
     {
-        string[] strings = LevelScoreManager.Instance.getDescriptions(pLevelID).ToArray();//关卡目标描述
+        string[] descriptions = LevelScoreManager.Instance.getDescriptions(pLevelID).ToArray();//关卡目标描述
 
-        // strings is indexed into Stars and getStarList, so it must not hold more than three
-        // descriptions or more entries than getStarList.
-        for (int i = 0; i < strings.Length; i++)
+        // descriptions is indexed into Stars and getStarList, so it must not hold more than three
+        // entries, nor more than getStarList.
+        for (int i = 0; i < descriptions.Length; i++)
         {
-            Stars[i].transform.FindChild("content").GetComponent<Text>().text = strings[i];
+            Stars[i].transform.FindChild("content").GetComponent<Text>().text = descriptions[i];
             Stars[i].transform.FindChild("Check").gameObject.SetActive(getStarList[i] == 1);
         }
     }
