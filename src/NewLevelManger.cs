@@ -156,16 +156,16 @@ public class NewLevelManger:Singleton<NewLevelManger> {
         // false.
         if (IsNewDay())
         {
-            Hashtable tl = RoleRecordData.GetTable(LocalRecordKey.LevelInfo);
-            if (tl != null && tl.Count > 0)
+            Hashtable levelTable = RoleRecordData.GetTable(LocalRecordKey.LevelInfo);
+            if (levelTable != null && levelTable.Count > 0)
             {
-                IDictionaryEnumerator Enumerator = tl.GetEnumerator();
-                while (Enumerator.MoveNext())
+                IDictionaryEnumerator enumerator = levelTable.GetEnumerator();
+                while (enumerator.MoveNext())
                 {
-                    Hashtable tl2 = Enumerator.Value as Hashtable;
+                    Hashtable levelRecord = enumerator.Value as Hashtable;
                     // Every stage's used-times counter is reset to the string "0", and the table
                     // is saved once after the loop.
-                    tl2[LocalRecordKey.LevelUsedTimes] = "0";
+                    levelRecord[LocalRecordKey.LevelUsedTimes] = "0";
                 }
                 RoleRecordData.Save();
             }
@@ -252,8 +252,8 @@ public class NewLevelManger:Singleton<NewLevelManger> {
                 }
                 // AttackReference is stored as a string in the level table and must parse as an
                 // int.
-                int b = int.Parse(sdLevelInfo.levelInfos[i].levelProp["AttackReference"].ToString());
-                if (b > tCombat)
+                int attackReference = int.Parse(sdLevelInfo.levelInfos[i].levelProp["AttackReference"].ToString());
+                if (attackReference > tCombat)
                 {
                     return true;
                 }
@@ -277,9 +277,9 @@ public class NewLevelManger:Singleton<NewLevelManger> {
 
     public void ConfirmCallback()
     {
-        // Range(0, 3) on ints excludes 3, so a is 0, 1 or 2 with equal odds.
-        int a = UnityEngine.Random.Range(0, 3);
-        switch (a)
+        // Range(0, 3) on ints excludes 3, so page is 0, 1 or 2 with equal odds.
+        int page = UnityEngine.Random.Range(0, 3);
+        switch (page)
         {
             case 0:
                 // Falls back to the weapon page when skills are already maxed.
