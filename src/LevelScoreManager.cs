@@ -88,26 +88,26 @@ public class LevelScoreManager : Singleton<LevelScoreManager>
 				break;
 			}
 			
-			int Type = int.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Type_"+i].ToString());
-			int flag = 0;
-			switch(Type)
+			int goalType = int.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Type_"+i].ToString());
+			int met = 0;
+			switch(goalType)
 			{
 			case 0:
 				// For example, Data_1 = 90 and fightTime 85.2 give 1.
-				flag = Singleton<LevelScoreManager>.Instance.fightTime <= float.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Data_"+i].ToString()) ? 1 : 0;
+				met = Singleton<LevelScoreManager>.Instance.fightTime <= float.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Data_"+i].ToString()) ? 1 : 0;
 				break;
 			case 1:
-				flag = Singleton<LevelScoreManager>.Instance.fightTime_Boss <= float.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Data_"+i].ToString()) ? 1 : 0;
+				met = Singleton<LevelScoreManager>.Instance.fightTime_Boss <= float.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Data_"+i].ToString()) ? 1 : 0;
 				break;
 			case 2:
 				// Met when the kills reach Data. For example, 5 kills against Data 5 give 1.
-				flag = Singleton<LevelScoreManager>.Instance.getKilledMonsterCount(int.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Ext"+i+"_1"].ToString())) >= float.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Data_"+i].ToString()) ? 1 : 0;
+				met = Singleton<LevelScoreManager>.Instance.getKilledMonsterCount(int.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Ext"+i+"_1"].ToString())) >= float.Parse((table[sdLevelInfo.GetCurLevelId().ToString()] as Hashtable)["Data_"+i].ToString()) ? 1 : 0;
 				break;
 			default:
 				break;
 			}
 			
-			result.Add(flag);
+			result.Add(met);
 		}
 		return result;
 	}
@@ -145,9 +145,9 @@ public class LevelScoreManager : Singleton<LevelScoreManager>
 				break;
 			}
 			
-			int Type = int.Parse((table[levelID.ToString()] as Hashtable)["Type_"+i].ToString());
+			int goalType = int.Parse((table[levelID.ToString()] as Hashtable)["Type_"+i].ToString());
 			string desc = string.Empty;
-			switch(Type)
+			switch(goalType)
 			{
 			case 0:
 				desc = string.Format(LanguageManager.GetString("LevelScoreInfo_Type0"), float.Parse((table[levelID.ToString()] as Hashtable)["Data_"+i].ToString()));
