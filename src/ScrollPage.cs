@@ -187,16 +187,16 @@ public class ScrollPage : MonoBehaviour,UnityEngine.EventSystems.IEventSystemHan
         // page sits at 0.
         itemCount = rect.content.childCount;
 
-        int tmpcout = 0;//排除没有显示的对象
+        int activeCount = 0;//排除没有显示的对象
 
         for (int i = 0; i < itemCount; i++)
         {
             if (rect.content.GetChild(i).gameObject.activeSelf)
             {
-                tmpcout++;  
+                activeCount++;  
             }
         }
-        itemCount = tmpcout;
+        itemCount = activeCount;
 
         if (ToggleMgr != null)
         {
@@ -277,24 +277,24 @@ public class ScrollPage : MonoBehaviour,UnityEngine.EventSystems.IEventSystemHan
         }
         else
         {
-            int tmp = currentPageIndex + 1;
-            if (tmp > itemCount - 1)
+            int nextIndex = currentPageIndex + 1;
+            if (nextIndex > itemCount - 1)
             {
-                tmp = 0;
+                nextIndex = 0;
             }
             
-            int offset = Math.Abs(tmp - currentPageIndex);
+            int offset = Math.Abs(nextIndex - currentPageIndex);
 
-            if (tmp != currentPageIndex)
+            if (nextIndex != currentPageIndex)
             {
-                currentPageIndex = tmp;
+                currentPageIndex = nextIndex;
                 if (OnPageChanged != null)
                 {
                     OnPageChanged(pages.Count, currentPageIndex);
                 }
                 isShowAni = false;
             }
-            targethorizontal = pages[tmp];
+            targethorizontal = pages[nextIndex];
             if (offset > 0)
             {
                 smooting = 4 * offset;
