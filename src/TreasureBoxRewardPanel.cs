@@ -55,20 +55,20 @@ public class TreasureBoxRewardPanel : RPGPanelBase<TreasureBoxRewardPanel>
         // not shown.
         for (int i = 0; i < list.Count; i++)
         {
-            Transform temp = getPanelObject("RewardItem" + (i + 1));
-            if (temp == null)
+            Transform slot = getPanelObject("RewardItem" + (i + 1));
+            if (slot == null)
             {
                 break;
             }
             var data = sdConfDataMgr.Instance().GetItemById(list[i].itemID.ToString());
-            UIManagerExten.SetSpriteByName(temp.Find("bg/ItemIcon").GetComponent<Image>(), data["IconPath"].ToString());
-            var name = temp.Find("count").GetComponent<Text>();
+            UIManagerExten.SetSpriteByName(slot.Find("bg/ItemIcon").GetComponent<Image>(), data["IconPath"].ToString());
+            var countText = slot.Find("count").GetComponent<Text>();
             // The quality value counts from 1 and is capped at the color count. With 4 colors,
             // quality 6 uses colors[3]. A quality of 0 gives index -1.
-            name.GetComponent<Candlelight.UI.SimpleGradient>().BottomColor = colors[Mathf.Min(int.Parse(data["Quility"].ToString()), colors.Length) - 1];
-            name.text = data["ShowName"] + "x" + list[i].Count;
+            countText.GetComponent<Candlelight.UI.SimpleGradient>().BottomColor = colors[Mathf.Min(int.Parse(data["Quility"].ToString()), colors.Length) - 1];
+            countText.text = data["ShowName"] + "x" + list[i].Count;
 
-            temp.gameObject.SetActive(true);
+            slot.gameObject.SetActive(true);
         }
 
         // Hides any slots left over from a longer earlier list. It walks upward until no slot with
@@ -77,10 +77,10 @@ public class TreasureBoxRewardPanel : RPGPanelBase<TreasureBoxRewardPanel>
 
         while (true)
         {
-            Transform temp = getPanelObject("RewardItem" + (nextIndex + 1));
-            if (temp != null)
+            Transform slot = getPanelObject("RewardItem" + (nextIndex + 1));
+            if (slot != null)
             {
-                temp.gameObject.SetActive(false);
+                slot.gameObject.SetActive(false);
                 nextIndex++;
             }
             else
@@ -190,26 +190,26 @@ public class TreasureBoxRewardPanel : RPGPanelBase<TreasureBoxRewardPanel>
     {
         for (int i = 0; i < itemList.Count; i++)
         {
-            var temp = itemList[i];
+            var reward = itemList[i];
 
-            if (temp.itemID == (int)TemplateIDCustom.Coin)
+            if (reward.itemID == (int)TemplateIDCustom.Coin)
             {
-                Singleton<sdGameItemMgr>.Instance.AddCoin(temp.Count);
+                Singleton<sdGameItemMgr>.Instance.AddCoin(reward.Count);
             }
-            else if (temp.itemID == (int)TemplateIDCustom.Diamond)
+            else if (reward.itemID == (int)TemplateIDCustom.Diamond)
             {
-                Singleton<sdGameItemMgr>.Instance.AddDiamond(temp.Count);
+                Singleton<sdGameItemMgr>.Instance.AddDiamond(reward.Count);
             }
             else
             {
-                var item = sdConfDataMgr.Instance().GetItemById(temp.itemID.ToString());
+                var item = sdConfDataMgr.Instance().GetItemById(reward.itemID.ToString());
 
-                int itemId = int.Parse(item["Class"].ToString());// 物品类型
+                int itemClass = int.Parse(item["Class"].ToString());// 物品类型
                 int subclass = int.Parse(item["SubClass"].ToString());// 物品子类型
 
                 // Class 101 is for pets. Subclass 2 (fragments) grants nothing here. Other pets
                 // are added using the id in the Expend field.
-                if (itemId == 101)
+                if (itemClass == 101)
                 {
                     if (subclass == 2)
                     { 
@@ -224,7 +224,7 @@ public class TreasureBoxRewardPanel : RPGPanelBase<TreasureBoxRewardPanel>
                 else
                 {
                     //获取物品放入包裹中
-                    sdItemMsg.msg_SCID_ROLE_BAG_SINGLE_ENTER_NTF_Offline(0, temp.itemID, temp.Count);
+                    sdItemMsg.msg_SCID_ROLE_BAG_SINGLE_ENTER_NTF_Offline(0, reward.itemID, reward.Count);
                 }
             }
         }
