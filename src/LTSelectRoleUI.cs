@@ -131,8 +131,7 @@ public class LTSelectRoleUI : RPGPanelBase<LTSelectRoleUI>
             sdGameLevel.instance.mainChar.RefreshProp();
         }
 
-        int temp = Singleton<LTRoleSuitManager>.Instance.GetRoleSuitCount();
-        mSuitCount = temp + 1;
+        mSuitCount = Singleton<LTRoleSuitManager>.Instance.GetRoleSuitCount() + 1;
   
 
         if (sdGameLevel.instance.mainChar != null)
@@ -533,10 +532,10 @@ public class LTSelectRoleUI : RPGPanelBase<LTSelectRoleUI>
 
             for (int i = 0; i < weaponParent.transform.childCount; i++)
             {
-                GameObject temp = weaponParent.transform.GetChild(i).gameObject;
-                if (temp.name.Contains(effectName))
+                GameObject child = weaponParent.transform.GetChild(i).gameObject;
+                if (child.name.Contains(effectName))
                 {
-                    weaponEffect = temp;
+                    weaponEffect = child;
                     break;
                 }
                 else

@@ -133,8 +133,7 @@ public class ReadyWarUI : RPGPanelBase<ReadyWarUI>
     public override void OnButtonClicked(Button btn)
     {
 
-        string _name = btn.name;
-        switch (_name)
+        switch (btn.name)
         {
             case "StartGame":
 
