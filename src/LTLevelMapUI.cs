@@ -44,14 +44,14 @@ public class LTLevelMapUI : RPGPanelBase<LTLevelMapUI>
 
     public void RefreshBtnEffect()
     {
-        GameObject pSkillEffect = getPanelObject("skillStrengthen").transform.FindChild("rotateEffect").gameObject;
-        pSkillEffect.SetActive(Singleton<LTRoleAttrMgr>.Instance.IsSkillBtnFlag());
+        GameObject rotateEffect = getPanelObject("skillStrengthen").transform.FindChild("rotateEffect").gameObject;
+        rotateEffect.SetActive(Singleton<LTRoleAttrMgr>.Instance.IsSkillBtnFlag());
 
-        pSkillEffect = getPanelObject("equipStrengthen").transform.FindChild("rotateEffect").gameObject;
-        pSkillEffect.SetActive(Singleton<LTRoleAttrMgr>.Instance.IsEquipBtnFlag());
+        rotateEffect = getPanelObject("equipStrengthen").transform.FindChild("rotateEffect").gameObject;
+        rotateEffect.SetActive(Singleton<LTRoleAttrMgr>.Instance.IsEquipBtnFlag());
 
-        pSkillEffect = getPanelObject("weaponStrengthen").transform.FindChild("rotateEffect").gameObject;
-        pSkillEffect.SetActive(Singleton<LTRoleAttrMgr>.Instance.IsWeanponBtnFlag());
+        rotateEffect = getPanelObject("weaponStrengthen").transform.FindChild("rotateEffect").gameObject;
+        rotateEffect.SetActive(Singleton<LTRoleAttrMgr>.Instance.IsWeanponBtnFlag());
     }
 
     /** 刷新地图的坐标*/
