@@ -14,8 +14,8 @@ public class SevenDayRewardManager : MonoBehaviour
         // The saved value is "date_lastClaimedDay_endFlag". When nothing is saved, the default is
         // yesterday, day 0, not ended, so the first call offers day 1. For example,
         // "<yesterday>_3_0" offers day 4.
-        string date = PlayerPrefs.GetString("loginDay", DateTime.Today.AddDays(-1).ToShortDateString() + "_0_0");
-        string[] values = date.Split('_');
+        string saved = PlayerPrefs.GetString("loginDay", DateTime.Today.AddDays(-1).ToShortDateString() + "_0_0");
+        string[] values = saved.Split('_');
         // An end flag of 1 means all seven days are claimed, so the panel is never offered
         // automatically again.
         if (int.Parse(values[2]) == 1)
@@ -36,8 +36,8 @@ public class SevenDayRewardManager : MonoBehaviour
 
     public static void ShowSevenDayReward()
     {
-        string date = PlayerPrefs.GetString("loginDay", DateTime.Today.AddDays(-1).ToShortDateString() + "_0_0");
-        string[] values = date.Split('_');
+        string saved = PlayerPrefs.GetString("loginDay", DateTime.Today.AddDays(-1).ToShortDateString() + "_0_0");
+        string[] values = saved.Split('_');
         bool isToday = false;
         if (int.Parse(values[2]) == 1)
         {
