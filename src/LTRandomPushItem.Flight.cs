@@ -16,6 +16,6 @@ public partial class LTRandomPushItem
         transform.localPosition = from;
         balloon.gameObject.SetActive(true);
         mTwen = transform.DOLocalMoveX(to.x, FlyTime).SetEase(xAxis);
-        mSeq = DOTween.Sequence().Append(mTwen).Join(transform.DOLocalMoveY(to.y, FlyTime).SetEase(yAxis)).AppendCallback(jo);
+        mSeq = DOTween.Sequence().Append(mTwen).Join(transform.DOLocalMoveY(to.y, FlyTime).SetEase(yAxis)).AppendCallback(HideBalloon);
     }
 }

@@ -126,7 +126,7 @@ public partial class LTRandomPushItem : MonoBehaviour
     /// <summary>
     /// 隐藏气球图标
     /// </summary>
-    void jo()
+    void HideBalloon()
     {
         balloon.gameObject.SetActive(false);
     }
