@@ -95,19 +95,19 @@ public class LTPushManager : Singleton<LTPushManager>
         {
             return -1;
         }
-        var _dicEmunerator = petSimpleData.GetEnumerator();
+        var enumerator = petSimpleData.GetEnumerator();
         int selectIndex = UnityEngine.Random.Range(0, petSimpleData.Count);
         int curPos = 0;
         // The enumerator is walked to reach the chosen position, because the collection is
         // enumerated rather than indexed.
-        while (_dicEmunerator.MoveNext())
+        while (enumerator.MoveNext())
         {	
             if (curPos == selectIndex)
             {
                 // Keys are numeric strings and must parse as ints.
-                if (Singleton<sdNewPetMgr>.Instance.unlockPetId.Contains(int.Parse(_dicEmunerator.Current.Key)))
+                if (Singleton<sdNewPetMgr>.Instance.unlockPetId.Contains(int.Parse(enumerator.Current.Key)))
                 {
-                    return int.Parse(_dicEmunerator.Current.Key);
+                    return int.Parse(enumerator.Current.Key);
                 }
             }
 			curPos++;
@@ -125,14 +125,14 @@ public class LTPushManager : Singleton<LTPushManager>
         {
             return -1;
         }
-        var _dicEmunerator = weaponConfig.GetEnumerator();
+        var enumerator = weaponConfig.GetEnumerator();
         int selectIndex = UnityEngine.Random.Range(0, weaponConfig.Count);
         int curPos = 0;
-        while (_dicEmunerator.MoveNext())
+        while (enumerator.MoveNext())
         {
             if (curPos == selectIndex)
             {
-                return _dicEmunerator.Current.Key;
+                return enumerator.Current.Key;
             }
             curPos++;
         }
@@ -157,14 +157,14 @@ public class LTPushManager : Singleton<LTPushManager>
         }
 
         // Weapon items carry template IDs, so each one is mapped to an item ID before comparing.
-        Hashtable rechargeGiftTable = Singleton<sdGameItemMgr>.Instance.GetAllItem(ItemType.ItemGroup_Weapon, 0);
-        if (rechargeGiftTable != null)
+        Hashtable weaponTable = Singleton<sdGameItemMgr>.Instance.GetAllItem(ItemType.ItemGroup_Weapon, 0);
+        if (weaponTable != null)
         {
-            IDictionaryEnumerator _enum = rechargeGiftTable.GetEnumerator();
-            while (_enum.MoveNext())
+            IDictionaryEnumerator enumerator = weaponTable.GetEnumerator();
+            while (enumerator.MoveNext())
             {
-                sdGameItem tmpItem = _enum.Value as sdGameItem;
-                int itemID = PayIDCustom.WeaponTIDtoItemID(tmpItem.templateID);
+                sdGameItem weaponItem = enumerator.Value as sdGameItem;
+                int itemID = PayIDCustom.WeaponTIDtoItemID(weaponItem.templateID);
                 if (itemID == weaponItemID)
                 {
                     return true;   
