@@ -74,7 +74,7 @@ public class LTItemDisplayUI : RPGPanelBase<LTItemDisplayUI>
             if (sourceRoleModel != null)
             {
                 DestroyPetModel();
-                mItemModel = Instantiate(sourceRoleModel) as GameObject;
+                mItemModel = Instantiate(sourceRoleModel);
                 mItemModel.name = "PetPropModel";
                 // Resets the parent transform so the fixed offset and scale below stay the same on
                 // every display.
@@ -155,7 +155,7 @@ public class LTItemDisplayUI : RPGPanelBase<LTItemDisplayUI>
             return;
         }
         DestroyPetModel();
-        mItemModel = Instantiate(obj) as GameObject;
+        mItemModel = Instantiate(obj);
         mItemModel.name = "PetPropModel";
 
         mItemModel.transform.parent = itemModelParent.transform;
@@ -195,7 +195,7 @@ public class LTItemDisplayUI : RPGPanelBase<LTItemDisplayUI>
         if (obj != null)
         {
             DestroyPetModel();
-            mItemModel = Instantiate(obj) as GameObject;
+            mItemModel = Instantiate(obj);
             mItemModel.transform.SetParent(itemModelParent.transform);
 
             mItemModel.transform.localPosition = param.pos;

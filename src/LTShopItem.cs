@@ -188,7 +188,7 @@ public class LTShopItem : MonoBehaviour
             // ShowLTItemPackageUI so that the panel instance exists.
             Singleton<sdUICharacter>.Instance.HideLTShopUI();
             //添加跳转 (到新手大礼包)
-            Singleton<sdUICharacter>.Instance.ShowLTItemPackageUI((ItemIDCustom)itemID);
+            Singleton<sdUICharacter>.Instance.ShowLTItemPackageUI(itemID);
             RPGPanelBase<LTItemPackageUI>.instance.SetFromShop();
         }
     }

@@ -78,7 +78,7 @@ public class LTSingleItemPushUI : RPGPanelBase<LTSingleItemPushUI>
             {
                 // The old clone goes first so only one model sits under the parent.
                 DestroyModel();
-                mItemModel = Instantiate(tmpRoleModel) as GameObject;
+                mItemModel = Instantiate(tmpRoleModel);
                 mItemModel.name = "PetPropModel";
                 // Parent reset so the offsets below apply in unrotated, unit-scale space.
                 itemModelParent.transform.localScale = Vector3.one;
