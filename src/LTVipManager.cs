@@ -259,11 +259,11 @@ public class LTVipManager : Singleton<LTVipManager>
                 int templateId = tempGift.ItemIDs[i];
                 int count = tempGift.ItemCounts[i];
 
-                if (templateId == 100)
+                if (templateId == (int)TemplateIDCustom.Coin)
                 {
                     Singleton<sdGameItemMgr>.Instance.AddCoin(count);
                 }
-                else if (templateId == 102)
+                else if (templateId == (int)TemplateIDCustom.Diamond)
                 {
                     Singleton<sdGameItemMgr>.Instance.AddDiamond(count);
                 }

@@ -14,19 +14,19 @@ public class PushConfigStruct
     public PushConfigStruct(Hashtable dataTable)
     {
         isRandomPet = dataTable["PushRandomPet"].ToString() == "1";
-        pushConfigCollection += isRandomPet ? 1 : 0;
+        pushConfigCollection += isRandomPet ? (int)PushAbleType.isRandomPet : 0;
         isRandomWeapon = dataTable["PushRandomWeapon"].ToString() == "1";
-        pushConfigCollection += isRandomWeapon ? 2 : 0;
+        pushConfigCollection += isRandomWeapon ? (int)PushAbleType.isRandomWeapon : 0;
         isRandomSuit = dataTable["PushRandomSuit"].ToString() == "1";
-        pushConfigCollection += isRandomSuit ? 4 : 0;
+        pushConfigCollection += isRandomSuit ? (int)PushAbleType.isRandomSuit : 0;
         isPushVIP = dataTable["PushVIP"].ToString() == "1";
-        pushConfigCollection += isPushVIP ? 8 : 0;
+        pushConfigCollection += isPushVIP ? (int)PushAbleType.isPushVIP : 0;
         isPushSuitPackage = dataTable["PushSuitPackage"].ToString() == "1";
-        pushConfigCollection += isPushSuitPackage ? 64 : 0;
+        pushConfigCollection += isPushSuitPackage ? (int)PushAbleType.isPushSuitPackage : 0;
         isPushPetPackage = dataTable["PushPetPackage"].ToString() == "1";
-        pushConfigCollection += isPushPetPackage ? 16 : 0;
+        pushConfigCollection += isPushPetPackage ? (int)PushAbleType.isPushPetPackage : 0;
         isPushWeaponPackage = dataTable["PushWeaponPackage"].ToString() == "1";
-        pushConfigCollection += isPushWeaponPackage ? 32 : 0;
+        pushConfigCollection += isPushWeaponPackage ? (int)PushAbleType.isPushWeaponPackage : 0;
     }
     /// <summary>
     /// Everything is enabled except the weapon package: 1+2+4+8+64+16 = 95.
@@ -34,19 +34,19 @@ public class PushConfigStruct
     public PushConfigStruct()
     {
         isRandomPet = true;
-        pushConfigCollection += isRandomPet ? 1 : 0;
+        pushConfigCollection += isRandomPet ? (int)PushAbleType.isRandomPet : 0;
         isRandomWeapon = true;
-        pushConfigCollection += isRandomWeapon ? 2 : 0;
+        pushConfigCollection += isRandomWeapon ? (int)PushAbleType.isRandomWeapon : 0;
         isRandomSuit = true;
-        pushConfigCollection += isRandomSuit ? 4 : 0;
+        pushConfigCollection += isRandomSuit ? (int)PushAbleType.isRandomSuit : 0;
         isPushVIP = true;
-        pushConfigCollection += isPushVIP ? 8 : 0;
+        pushConfigCollection += isPushVIP ? (int)PushAbleType.isPushVIP : 0;
         isPushSuitPackage = true;
-        pushConfigCollection += isPushSuitPackage ? 64 : 0;
+        pushConfigCollection += isPushSuitPackage ? (int)PushAbleType.isPushSuitPackage : 0;
         isPushPetPackage = true;
-        pushConfigCollection += isPushPetPackage ? 16 : 0;
+        pushConfigCollection += isPushPetPackage ? (int)PushAbleType.isPushPetPackage : 0;
         isPushWeaponPackage = false;
-        pushConfigCollection += isPushWeaponPackage ? 32 : 0;
+        pushConfigCollection += isPushWeaponPackage ? (int)PushAbleType.isPushWeaponPackage : 0;
     }
 
     public bool isRandomPet;
@@ -149,14 +149,14 @@ public class PushConfigStruct
                 }
                 break;
             case PushAbleType.isPushVIP:
-                result.id = 5001;
+                result.id = (int)ItemIDCustom.JuniorVip;
                 if (WithUI)
                 {
                     Singleton<sdUICharacter>.Instance.ShowLTVipUI(null);
                 }
                 break;
             case PushAbleType.isPushPetPackage:
-                result.id = 702;
+                result.id = (int)ItemIDCustom.PetPackage;
                 if (WithUI)
                 {
                     //展示宠物礼包
@@ -167,7 +167,7 @@ public class PushConfigStruct
                 Debug.LogError("武器礼包推送 待做");
                 break;
             case PushAbleType.isPushSuitPackage:
-                result.id = 701;
+                result.id = (int)ItemIDCustom.RoleSuitPackage;
                 if (WithUI)
                 {
                     //展示羽装 套装礼包*
