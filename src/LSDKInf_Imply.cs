@@ -251,15 +251,15 @@ using System.Text;
         /// </summary>
         int getLevelCount()
         {
-            LevelItem[] lis = sdLevelInfo.levelInfos;
-            if (lis == null)
+            LevelItem[] levelItems = sdLevelInfo.levelInfos;
+            if (levelItems == null)
             {
                 return -1;
             }
             int count = 0;
-            for (int i = 0; i < lis.Length; i++)
+            for (int i = 0; i < levelItems.Length; i++)
             {
-                if (isNormalLevel(lis[i].levelID))
+                if (isNormalLevel(levelItems[i].levelID))
                 {
                     count += 1;
                 }

@@ -95,10 +95,10 @@ public class LTVipUI : RPGPanelBase<LTVipUI>
 
             getDes.SetActive(false);
             getBtn.SetActive(false);
-            SuitSimpleData data2 = Singleton<LTRoleSuitManager>.Instance.GetSuitDataBySuitID(PayIDCustom.SuitIDToTID(2004, true));
-            if (!string.IsNullOrEmpty(data2.suitPushUISoundPath))
+            SuitSimpleData vipSuitData = Singleton<LTRoleSuitManager>.Instance.GetSuitDataBySuitID(PayIDCustom.SuitIDToTID(2004, true));
+            if (!string.IsNullOrEmpty(vipSuitData.suitPushUISoundPath))
             {
-                Singleton<LTPlayUISoundMgr>.Instance.PlayOneShotWithStopPreMusic(data2.suitPushUISoundPath);
+                Singleton<LTPlayUISoundMgr>.Instance.PlayOneShotWithStopPreMusic(vipSuitData.suitPushUISoundPath);
             }
         }
         RefreshVipItem();
@@ -126,11 +126,11 @@ public class LTVipUI : RPGPanelBase<LTVipUI>
             if (i < showIcount)
             {
                 item.gameObject.SetActive(true);
-                var temp = itemTable[vipData.ItemIDs[i].ToString()] as Hashtable;
-                var showName = temp["ShowName"].ToString();
+                var itemConfig = itemTable[vipData.ItemIDs[i].ToString()] as Hashtable;
+                var showName = itemConfig["ShowName"].ToString();
                 vipItems[i].showDes.text = showName + " X" + vipData.ItemCounts[i];
 
-                var iconName = temp["IconPath"].ToString();
+                var iconName = itemConfig["IconPath"].ToString();
                 UIManagerExten.SetSpriteByName(vipItems[i].itemImg, iconName);
             }
             else
