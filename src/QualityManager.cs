@@ -4,7 +4,7 @@ using UnityEngine;
 public class QualityManager : TSingleton<QualityManager>
 {
     int sysMemory = 0;
-    int screenWid = 0;
+    int screenHeight = 0;
     int[,] qualityList;
 
     public QualityManager()
@@ -17,8 +17,7 @@ public class QualityManager : TSingleton<QualityManager>
     public void SetQuality()
     {
         sysMemory = SystemInfo.systemMemorySize;
-        // screenWid holds Screen.height.
-        screenWid = Screen.height;
+        screenHeight = Screen.height;
         
         LogQualith();
 
@@ -51,10 +50,10 @@ public class QualityManager : TSingleton<QualityManager>
 		Debug.Log ("品质适配 MemorySize:" + sysMemory + " QualityLevel:" + QualitySettings.GetQualityLevel ()+" Screen:"+Screen.width+"X"+Screen.height);
 	}
 	
-	private bool CheckQuality(int memory,int screenWidth)
+	private bool CheckQuality(int memory,int heightLimit)
 	{
 		// A memory size of 0 is ignored, leaving only the height check.
-		return (sysMemory > 0 && sysMemory < memory)||screenWid < screenWidth;
+		return (sysMemory > 0 && sysMemory < memory)||screenHeight < heightLimit;
 	}
 
     //品质是否为低
