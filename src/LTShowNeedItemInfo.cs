@@ -64,27 +64,27 @@ public class LTShowNeedItemInfo : LTShowItemInfo
 		this.mSeq = DOTween.Sequence();
 		// Clones are animated so the original icons stay in place; DesTrans must be set or this
 		// throws.
-		Transform goItemtem = UnityEngine.Object.Instantiate<Image>(this.mClassIcon).transform;
-		goItemtem.parent = this.transform;
-		goItemtem.localScale = Vector3.one;
-		goItemtem.localPosition = Vector3.zero;
-		Tweener t = goItemtem.transform.DOLocalMove(this.DesTrans.localPosition, 1f, false);
+		Transform classClone = UnityEngine.Object.Instantiate<Image>(this.mClassIcon).transform;
+		classClone.parent = this.transform;
+		classClone.localScale = Vector3.one;
+		classClone.localPosition = Vector3.zero;
+		Tweener t = classClone.transform.DOLocalMove(this.DesTrans.localPosition, 1f, false);
 		this.mSeq.Append(t);
-		t = goItemtem.transform.DOScale(0.2f, 1f);
+		t = classClone.transform.DOScale(0.2f, 1f);
 		this.mSeq.Join(t);
-		Transform goClass = UnityEngine.Object.Instantiate<Image>(this.mItemIcon).transform;
-		goClass.parent = this.transform;
-		goClass.localScale = Vector3.one;
-		goClass.localPosition = Vector3.zero;
-		t = goClass.transform.DOLocalMove(this.DesTrans.localPosition, 1f, false);
+		Transform iconClone = UnityEngine.Object.Instantiate<Image>(this.mItemIcon).transform;
+		iconClone.parent = this.transform;
+		iconClone.localScale = Vector3.one;
+		iconClone.localPosition = Vector3.zero;
+		t = iconClone.transform.DOLocalMove(this.DesTrans.localPosition, 1f, false);
 		this.mSeq.Join(t);
-		t = goClass.transform.DOScale(0.2f, 1f);
+		t = iconClone.transform.DOScale(0.2f, 1f);
 		this.mSeq.Join(t);
 		// Both clones shrink to 0.2 while moving for one second, then are destroyed together.
 		this.mSeq.OnComplete(delegate()
 		{
-			UnityEngine.Object.DestroyImmediate(goClass.gameObject);
-			UnityEngine.Object.DestroyImmediate(goItemtem.gameObject);
+			UnityEngine.Object.DestroyImmediate(iconClone.gameObject);
+			UnityEngine.Object.DestroyImmediate(classClone.gameObject);
 		});
 		return this.mSeq;
 	}
