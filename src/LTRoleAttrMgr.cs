@@ -53,7 +53,7 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
     {
         Hashtable equipTable = RoleRecordData.GetTable(LocalRecordKey.Equip);
 
-        Hashtable itemTalble =  sdConfDataMgr.Instance().GetItemTable();
+        Hashtable itemTable =  sdConfDataMgr.Instance().GetItemTable();
 
         // Five slots, one per equipment position; a slot left at 0 means nothing is equipped
         // there.
@@ -65,7 +65,7 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
         while(itor.MoveNext())
         {
             Hashtable sdItem = itor.Value as Hashtable;
-            Hashtable itemData = itemTalble[sdItem["tid"].ToString()] as Hashtable;
+            Hashtable itemData = itemTable[sdItem["tid"].ToString()] as Hashtable;
             int index = GetItemIndex(itemData["Character"].ToString());
             if (index == 0)
                 continue;
@@ -161,8 +161,7 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
         if (ItemMergeTable.ContainsKey(pTID.ToString()))
         {
             Hashtable itemBaseInfo = ItemMergeTable[pTID.ToString()] as Hashtable;
-			int pid = int.Parse(itemBaseInfo ["P1.ItemID"].ToString ());
-            return pid;
+			return int.Parse(itemBaseInfo ["P1.ItemID"].ToString ());
         }
         return 0;
     }
@@ -466,7 +465,7 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
 
         
         //技能可升级
-        int curCoinNum = (int)Singleton<sdGameItemMgr>.Instance.GetRoleCoinCount();
+        int curCoinNum = Singleton<sdGameItemMgr>.Instance.GetRoleCoinCount();
         int[] curSkillIDs = Singleton<sdGameSkillMgr>.Instance.GetCurSkills();
         foreach (int skillId in curSkillIDs)
         {
@@ -540,7 +539,7 @@ public class LTRoleAttrMgr : Singleton<LTRoleAttrMgr> {
     /// </summary>
     public bool IsSkillBtnFlag()
     {
-        int curCoinNum = (int)Singleton<sdGameItemMgr>.Instance.GetRoleCoinCount();
+        int curCoinNum = Singleton<sdGameItemMgr>.Instance.GetRoleCoinCount();
         int[] curSkillIDs = Singleton<sdGameSkillMgr>.Instance.GetCurSkills();
         foreach (int skillId in curSkillIDs)
         {
@@ -738,10 +737,10 @@ public class WeaponGroup
     private Transform modelParent;
     private Text nameText, atkText;
     private string stateStr = string.Empty;
-    public WeaponGroup(LTRoleAttrUI attrUI, string str)
+    public WeaponGroup(LTRoleAttrUI attrUI, string suffix)
     {
         this.attrUI = attrUI;
-        stateStr = str;
+        stateStr = suffix;
         group = attrUI.getPanelObject("WeaponGroup" + stateStr).gameObject;
         modelParent = attrUI.getPanelObject("WeaponModel" + stateStr);
         nameText = attrUI.getPanelObject<Text>("WeaponName" + stateStr);
