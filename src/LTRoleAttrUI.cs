@@ -176,8 +176,8 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
         weaponGroupCurr = new WeaponGroup(this, "Curr");
         weaponGroupNext = new WeaponGroup(this, "Next");
         weaponGroupMax = new WeaponGroup(this, "Max");
-        LTShowNeedItemInfo[] list = needitemParent.transform.GetComponentsInChildren<LTShowNeedItemInfo>(true);
-        mShowNeedItemInfos = new List<LTShowNeedItemInfo>(list);
+        LTShowNeedItemInfo[] needItemInfos = needitemParent.transform.GetComponentsInChildren<LTShowNeedItemInfo>(true);
+        mShowNeedItemInfos = new List<LTShowNeedItemInfo>(needItemInfos);
 
         weaponUpgradeBtn = getPanelObject("weaponUpgradeBtn").gameObject;
         weaponOnekeyUpgradeBtn = getPanelObject("onekeyWeaponUpgradeBtn").gameObject;
@@ -228,12 +228,12 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
     public void RefreshRoleAttrSubUI()
     {
         roleLevel.text = LTRoleAttrMgr.Instance.GetRoleLevel().ToString();
-        int leveMax = LTRoleAttrMgr.Instance.GetRoleCurLevelMaxExp();
-        int lelevCurr = LTRoleAttrMgr.Instance.GetRoleCurLevelExp();
-        if (leveMax != 0)
+        int roleCurLevelMaxExp = LTRoleAttrMgr.Instance.GetRoleCurLevelMaxExp();
+        int roleCurLevelExp = LTRoleAttrMgr.Instance.GetRoleCurLevelExp();
+        if (roleCurLevelMaxExp != 0)
         {
-            roleLevelExpProgress.fillAmount = lelevCurr / (float)leveMax;
-            roleLevelExp.text = lelevCurr + " / " + leveMax;
+            roleLevelExpProgress.fillAmount = roleCurLevelExp / (float)roleCurLevelMaxExp;
+            roleLevelExp.text = roleCurLevelExp + " / " + roleCurLevelMaxExp;
         }
         else
         {
@@ -351,8 +351,7 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
                 per = 100f / LTRoleAttrMgr.Instance.CurAdvLevelMax * (LTRoleAttrMgr.Instance.CurAdvLevel);
             }
             roleExcitationDes.text = string.Format(LanguageManager.GetString("ScoreOvertakeTip"), (int)per);
-            int suitID = 0;
-            suitID = LTRoleSuitManager.Instance.CurRoleSuitID;
+            int suitID = LTRoleSuitManager.Instance.CurRoleSuitID;
             string name = LTRoleSuitManager.Instance.getSuitNameBySuitId(suitID);
             roleAdvDes.text = curRoleAdvLevel + " 级" + name;
             if (suitID == -1)
@@ -489,8 +488,7 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
         for (int i = 0; i < equipItemList.Count; i++)
         {
             mSeq = DOTween.Sequence();
-            Tweener tween = null;
-            tween = equipItemList[i].transform.DOLocalMove(pParent.localPosition, 0.2f, false);
+            Tweener tween = equipItemList[i].transform.DOLocalMove(pParent.localPosition, 0.2f, false);
             mSeq.Append(tween);
             tween = equipItemList[i].transform.DOScale(0.2f, 0.2f);
             mSeq.Join(tween);
@@ -955,8 +953,8 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
     /// <param name="to"></param>
     public void InitCombatValueChangeAni(int from, int to)
     {
-        dataFrom = (float)from;
-        dataTo = (float)to;
+        dataFrom = from;
+        dataTo = to;
         // Per-step increment for the combat-power counter. For example, going from 1000 to 1600
         // with FrameCount 60 gives a step of 10, so the counter reaches 1600 after 60 steps.
         delt = (dataTo - dataFrom) / FrameCount;
@@ -1399,7 +1397,7 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
     {
         if (obj != null)
         {
-            GameObject go = GameObject.Instantiate(obj) as GameObject;
+            GameObject go = GameObject.Instantiate(obj);
             Transform parentTrans = param.userdata2 as Transform;
             HowinMonoUtil.ResetLocal(go.transform, parentTrans);
             go.SetLayer(LayerMask.NameToLayer("UI"));
@@ -1467,15 +1465,15 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
         {//只是为能隐藏做准备
             if (weaponSkillItem.Count == 0)
             {
-                AttrUIWeaponSkillItem[] array = this.GetComponentsInChildren<AttrUIWeaponSkillItem>();
-                weaponSkillItem = new List<AttrUIWeaponSkillItem>(array);
+                AttrUIWeaponSkillItem[] skillItems = this.GetComponentsInChildren<AttrUIWeaponSkillItem>();
+                weaponSkillItem = new List<AttrUIWeaponSkillItem>(skillItems);
             }
             SkillBtnType btnType = SkillBtnType.ShortWeapon;
-            PayBtnCmpt it = weaponSkillOnekey.GetComponent<PayBtnCmpt>();
+            PayBtnCmpt btn = weaponSkillOnekey.GetComponent<PayBtnCmpt>();
             LPayItem itemPayHint = LPaymentConfigManager.GetPayConfigItem(PayIDCustom.QuickSkillTypeToTID((int)btnType), 10, DealPayReason.Awake);
-            if (it != null)
+            if (btn != null)
             {
-                it.RefreshBtn(itemPayHint);
+                btn.RefreshBtn(itemPayHint);
             }
         }
         else
@@ -1547,7 +1545,7 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
         {
             // The old model goes before the new one is parented, so that only the old one is destroyed.
             DestroyChild(skillWeaponModelParent);
-            GameObject go = GameObject.Instantiate(obj) as GameObject;
+            GameObject go = GameObject.Instantiate(obj);
             go.transform.SetParent(skillWeaponModelParent);
             go.transform.localPosition = Vector3.zero;
             go.SetLayer(LayerMask.NameToLayer("UI"));
@@ -1603,19 +1601,19 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
                 Singleton<sdUICharacter>.Instance.ShowMsgLine(LanguageManager.GetString("LevelFull"), Color.yellow);
             return false;
         }
-        bool flag = true;
+        bool canAdvance = true;
         for (int i = 0; i < equipItemList.Count; i++)
         {
             LTEquipItemBtn ins = equipItemList[i];
             // Advancing is allowed only when no slot is Advance_1 and every slot is merged (Equiped).
             if (ins.mEA == EquipAdvanced.Advance_1 || ins.mBtnState != EquipBtnState.Equiped)//判断是否全部装备都满级 ,在满级的情况下canmerge为红色
             {
-                flag = false;
+                canAdvance = false;
                 break;
             }
         }
 
-        if (!flag)
+        if (!canAdvance)
         {//判断哪些装备可以合成
 
             // Records the first Invalid slot and the first Valid slot. OnEquipAdvancedBtnClick
@@ -1640,7 +1638,7 @@ public class LTRoleAttrUI : RPGPanelBase<LTRoleAttrUI>
                 }
             }
         }
-        return flag;
+        return canAdvance;
     }
 
     /// <summary>
