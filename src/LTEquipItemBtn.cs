@@ -95,8 +95,8 @@ public class LTEquipItemBtn : LTButtonItem
         // Quility counts from 1, and the class sprite list is zero-based.
         string classStr = "Equip_" + LTRoleAttrMgr.classSpriteName[pClass - 1];
 
-        string ss = Singleton<LTRoleAttrMgr>.Instance.GetItemSpriteName(paramTId);
-        ItemIcon.SetSpriteByName(ss);
+        string iconStr = Singleton<LTRoleAttrMgr>.Instance.GetItemSpriteName(paramTId);
+        ItemIcon.SetSpriteByName(iconStr);
         ItemClass.SetSpriteByName(classStr);
     }
 
