@@ -200,47 +200,47 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
 			Hashtable table = GetSuitTabel ();
 			// Keys are sorted as strings, so "10" comes before "2". Indices follow that order, not
 			// numeric SID order.
-			ArrayList tempList = new ArrayList (table.Keys);
-			tempList.Sort ();
+			ArrayList keys = new ArrayList (table.Keys);
+			keys.Sort ();
             int index = 0;
-			for (int i = 0; i < tempList.Count; i++)
+			for (int i = 0; i < keys.Count; i++)
             {
                 // Row "-1" is skipped because index 0 already stands for the starting outfit.
-                if(tempList[i].ToString() == "-1")
+                if(keys[i].ToString() == "-1")
                 {
                     continue;
                 }
-                Hashtable itemTable = (Hashtable)table[tempList[i].ToString()];
+                Hashtable itemTable = (Hashtable)table[keys[i].ToString()];
                 SuitSimpleData data = new SuitSimpleData();
                 data.suitID = int.Parse(itemTable["SID"].ToString());
 				// An empty item cell becomes 0, which HideSuitModelEffect reads as "no item". A
 				// non-empty cell that is not a number throws.
-				int temp_int = 0;
+				int itemId = 0;
 				if(itemTable["Item1.ItemID"].ToString()!=string.Empty){
-					temp_int = int.Parse(itemTable["Item1.ItemID"].ToString());
+					itemId = int.Parse(itemTable["Item1.ItemID"].ToString());
 				}
 						
-                data.item_1_id = temp_int;
-				temp_int = 0;
+                data.item_1_id = itemId;
+				itemId = 0;
 				if(itemTable["Item2.ItemID"].ToString()!=string.Empty){
-					temp_int = int.Parse(itemTable["Item2.ItemID"].ToString());
+					itemId = int.Parse(itemTable["Item2.ItemID"].ToString());
 				}
-                data.item_2_id = temp_int;
-				temp_int = 0;
+                data.item_2_id = itemId;
+				itemId = 0;
 				if(itemTable["Item3.ItemID"].ToString()!=string.Empty){
-					temp_int = int.Parse(itemTable["Item3.ItemID"].ToString());
+					itemId = int.Parse(itemTable["Item3.ItemID"].ToString());
 				}
-                data.item_3_id = temp_int;
-				temp_int = 0;
+                data.item_3_id = itemId;
+				itemId = 0;
 				if(itemTable["Item4.ItemID"].ToString()!=string.Empty){
-					temp_int = int.Parse(itemTable["Item4.ItemID"].ToString());
+					itemId = int.Parse(itemTable["Item4.ItemID"].ToString());
 				}
-                data.item_4_id = temp_int;
-				temp_int = 0;
+                data.item_4_id = itemId;
+				itemId = 0;
 				if(itemTable["Item5.ItemID"].ToString()!=string.Empty){
-					temp_int = int.Parse(itemTable["Item5.ItemID"].ToString());
+					itemId = int.Parse(itemTable["Item5.ItemID"].ToString());
 				}
-                data.item_5_id = temp_int;
+                data.item_5_id = itemId;
                 data.IdelAniName = itemTable["IdleAni"].ToString();
                 data.ShowAniName = itemTable["EnterAni"].ToString();
                 data.suitName = itemTable["Name"].ToString();
@@ -250,9 +250,9 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
                 data.IsPerspectiveEffect = int.Parse(itemTable["PerspectiveEffect"].ToString()) == 1;
 
 				// Stays null when the cell is empty, so callers must null-check it before use.
-				string tempStr = itemTable["ShowAniExtraSkinFilePart"].ToString();
-				if(!string.IsNullOrEmpty(tempStr)){
-					data.showAniExtraSkinFilepath = tempStr.Split(';');
+				string extraSkinPaths = itemTable["ShowAniExtraSkinFilePart"].ToString();
+				if(!string.IsNullOrEmpty(extraSkinPaths)){
+					data.showAniExtraSkinFilepath = extraSkinPaths.Split(';');
 				}
 
                 data.EnterAniScaleTime = float.Parse(itemTable["EnterAniScaleTime"].ToString());
@@ -313,20 +313,20 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
     public int GetRoleSuitCount()
     {
         Hashtable suitTabel = this.GetSuitTabel();
-        int num = 0;
+        int count = 0;
         if (suitTabel != null)
         {
             IDictionaryEnumerator enumerator = suitTabel.GetEnumerator();
             while (enumerator.MoveNext())
             {
-                string str = enumerator.Key.ToString();
-                if (str != "-1")
+                string key = enumerator.Key.ToString();
+                if (key != "-1")
                 {
-                    num++;
+                    count++;
                 }
             }
         }
-        return num;
+        return count;
     }
 
     public Hashtable GetSuitTabel()
@@ -420,19 +420,19 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
         Hashtable dressSuits = TSingletonI<LocalRecordMgr>.Instance.getOwnDressSuits();
         if (dressSuits != null)
         {
-            int num = -1;
+            int lastIndex = -1;
             using (Dictionary<int, SuitSimpleData>.Enumerator enumerator = this.suitData.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
                     SuitSimpleData data = enumerator.Current.Value;
-                    if (dressSuits.ContainsKey(data.suitID.ToString()) && (data.Index > num))
+                    if (dressSuits.ContainsKey(data.suitID.ToString()) && (data.Index > lastIndex))
                     {
-                        num = data.Index;
+                        lastIndex = data.Index;
                     }
                 }
             }
-            return num;
+            return lastIndex;
         }
         return -1;
     }
@@ -498,18 +498,18 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
 			return;
 		SuitSimpleData suitdata = GetSuitDataBySuitID (suitId);
 		Hashtable itemTable = null;
-		string tempStr;
-		string tempStr2;
+		string effectPath;
+		string effectName;
 		string nodeName ;
 		if (suitdata.item_1_id != 0) {
 			itemTable = sdConfDataMgr.Instance().GetItemById(suitdata.item_1_id.ToString());
-			tempStr = itemTable["EffectPathUI"].ToString();
+			effectPath = itemTable["EffectPathUI"].ToString();
 			nodeName = itemTable["EffectAnchor"].ToString();
-			if(!string.IsNullOrEmpty(tempStr) && !string.IsNullOrEmpty(nodeName)){
+			if(!string.IsNullOrEmpty(effectPath) && !string.IsNullOrEmpty(nodeName)){
 				// Only the file name after the last '/' is kept. Any child whose name contains it
 				// is hidden, so a short name can match more children than meant.
-				string[] pathSplit = tempStr.Split('/');
-				tempStr2 = pathSplit[(pathSplit.Length -1)];
+				string[] pathSplit = effectPath.Split('/');
+				effectName = pathSplit[(pathSplit.Length -1)];
 				
 				Transform parentNode;
 				// "rendernode" means the model root itself. Any other anchor is looked up by name,
@@ -523,7 +523,7 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
 				if(parentNode != null){
 					for (int i = 0; i < parentNode.childCount; i++) {
 						Transform t = parentNode.GetChild(i);
-						if (t.name.Contains (tempStr2)) {
+						if (t.name.Contains (effectName)) {
 							t.gameObject.SetActive (false);
 						}
 					}
@@ -533,11 +533,11 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
 
 		if (suitdata.item_2_id != 0) {
 			itemTable = sdConfDataMgr.Instance().GetItemById(suitdata.item_2_id.ToString());
-			tempStr = itemTable["EffectPathUI"].ToString();
+			effectPath = itemTable["EffectPathUI"].ToString();
 			nodeName = itemTable["EffectAnchor"].ToString();
-			if(!string.IsNullOrEmpty(tempStr) && !string.IsNullOrEmpty(nodeName)){
-				string[] pathSplit = tempStr.Split('/');
-				tempStr2 = pathSplit[(pathSplit.Length -1)];
+			if(!string.IsNullOrEmpty(effectPath) && !string.IsNullOrEmpty(nodeName)){
+				string[] pathSplit = effectPath.Split('/');
+				effectName = pathSplit[(pathSplit.Length -1)];
 				
 				Transform parentNode;
 				if(nodeName == "rendernode"){
@@ -549,7 +549,7 @@ public class LTRoleSuitManager : Singleton<LTRoleSuitManager>
 				if(parentNode != null){
 					for (int i = 0; i < parentNode.childCount; i++) {
 						Transform t = parentNode.GetChild(i);
-						if (t.name.Contains (tempStr2)) {
+						if (t.name.Contains (effectName)) {
 							t.gameObject.SetActive (false);
 						}
 					}
