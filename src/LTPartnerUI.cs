@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine.UI;
@@ -149,9 +148,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       }
       this.mSelectdPetTemplateId = value;
       // Ownership is cached here. The Carry and Break handlers read this flag, not the manager.
-      bool isHaveSelectedPet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.mSelectdPetTemplateId);
-
-      this.mIsHaveSelectedPet = isHaveSelectedPet;
+      this.mIsHaveSelectedPet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.mSelectdPetTemplateId);
       if (this.mIsHaveSelectedPet)
       {
         this.OnCarryPetBtnClick();
@@ -325,11 +322,11 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     else
     {
       this.petSkillLoading.SetActive(false);
-      Transform transform = this.SkillShowResGo.transform.FindChild("总控制");
-      if (transform != null)
+      Transform controller = this.SkillShowResGo.transform.FindChild("总控制");
+      if (controller != null)
       {
-        PlayMakerFSM component = transform.GetComponent<PlayMakerFSM>();
-        component.SendEvent("点击播放");
+        PlayMakerFSM fsm = controller.GetComponent<PlayMakerFSM>();
+        fsm.SendEvent("点击播放");
       }
     }
   }
@@ -376,16 +373,16 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       // slots 0..4 cover two neighbours on each side. Wraps once in either direction: with 8 pets
       // and i = 0, slots get 6, 7, 0, 1, 2. A list with fewer than 2 pets can still give an
       // out-of-range value, because only one wrap is applied.
-      int num = i + j - 2;
-      if (num < 0)
+      int listIndex = i + j - 2;
+      if (listIndex < 0)
       {
-        num = this.mPetSimpleList.Count + num;
+        listIndex = this.mPetSimpleList.Count + listIndex;
       }
-      if (num >= this.mPetSimpleList.Count)
+      if (listIndex >= this.mPetSimpleList.Count)
       {
-        num -= this.mPetSimpleList.Count;
+        listIndex -= this.mPetSimpleList.Count;
       }
-      this.indexs[j] = num;
+      this.indexs[j] = listIndex;
     }
   }
 
@@ -397,20 +394,20 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     {
       return;
     }
-    int num = 0;
+    int index = 0;
     // The list is built only once, from template keys sorted as strings, and is kept for the life
     // of the panel. Template changes after the first build are not picked up.
     if (this.mPetSimpleList == null)
     {
-      ArrayList arrayList = new ArrayList(petTemplateTable.Keys);
-      arrayList.Sort();
+      ArrayList templateKeys = new ArrayList(petTemplateTable.Keys);
+      templateKeys.Sort();
       this.mPetSimpleList = new Dictionary<int, PetSimpleData>();
-      for (int i = 0; i < arrayList.Count; i++)
+      for (int i = 0; i < templateKeys.Count; i++)
       {
-        Hashtable hashtable = (Hashtable)petTemplateTable[arrayList[i].ToString()];
+        Hashtable hashtable = (Hashtable)petTemplateTable[templateKeys[i].ToString()];
         PetSimpleData petSimpleData = new PetSimpleData();
-        petSimpleData.index = num;
-        petSimpleData.templateId = int.Parse(arrayList[i].ToString());
+        petSimpleData.index = index;
+        petSimpleData.templateId = int.Parse(templateKeys[i].ToString());
         Hashtable petTemplate = sdConfDataMgr.Instance().GetPetTemplate(petSimpleData.templateId.ToString());
         petSimpleData.petName = petTemplate["Name"].ToString();
         petSimpleData.iconName = petTemplate["Icon"].ToString();
@@ -421,7 +418,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
         // mPetSimpleList[j + 1], so show indexes must run 1..Count with no gaps or duplicates. A
         // duplicate makes Add throw, and a gap makes the lookup throw.
         this.mPetSimpleList.Add(petSimpleData.showIndex, petSimpleData);
-        num++;
+        index++;
       }
     }
     if (this.skillLevelEffectGo == null)
@@ -435,15 +432,15 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       this.skillLevelEffectGo.transform.SetParent(this.petModelParent.transform);
       this.skillLevelEffectGo.SetActive(false);
     }
-    int num2 = 1;
+    int selectedSlot = 1;
     // -1 means "no pushed pet". A pushed pet is picked only for random-role accounts.
-    int mPetID = (!Singleton<ServerDataManager>.Instance.IsRandomRole()) ? -1 : Singleton<LTPushManager>.Instance.RandomPushPet();
+    int pushPetId = (!Singleton<ServerDataManager>.Instance.IsRandomRole()) ? -1 : Singleton<LTPushManager>.Instance.RandomPushPet();
     // Preselection applies only once the pet-buy guide has been shown or the first pet is above
     // level 1 (or the guide is switched off). Otherwise the free-get button is shown and the skill
-    // block stays hidden. num2 then stays 1, which is the second carousel slot.
+    // block stays hidden. selectedSlot then stays 1, which is the second carousel slot.
     if (Singleton<LTRookieGuideManager>.Instance.IsShieldGuide || Singleton<LTRookieGuideManager>.Instance.GetShowGuideFlag(LTGuideID.PET_BUY) || Singleton<sdNewPetMgr>.Instance.GetFirstPetLevel() > 1)
     {
-      if (mPetID == -1)
+      if (pushPetId == -1)
       {
         Hashtable table = RoleRecordData.GetTable(LocalRecordKey.PetTeam);
         if (table != null && table.ContainsKey("0"))
@@ -451,25 +448,25 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
           string pKeyString = RoleRecordData.GetTable(LocalRecordKey.PetTeam)["0"].ToString();
           // Reads the pet record named by team slot "0" and takes its PId as the template id. A
           // team entry with no pet record, or a non-numeric PId, throws here.
-          string text = (RoleRecordData.GetTable(LocalRecordKey.Pet)[pKeyString] as Hashtable)["PId"].ToString();
+          string petIdText = (RoleRecordData.GetTable(LocalRecordKey.Pet)[pKeyString] as Hashtable)["PId"].ToString();
           foreach (KeyValuePair<int, PetSimpleData> current in this.mPetSimpleList)
           {
-            if (current.Value.templateId == int.Parse(text))
+            if (current.Value.templateId == int.Parse(petIdText))
             {
               // showIndex is 1-based and carousel slots are 0-based, so showIndex 3 selects slot
               // 2. If several entries match, the last one wins.
-              num2 = current.Value.showIndex - 1;
+              selectedSlot = current.Value.showIndex - 1;
             }
           }
         }
       }
       else
       {
-        foreach (KeyValuePair<int, PetSimpleData> current2 in this.mPetSimpleList)
+        foreach (KeyValuePair<int, PetSimpleData> current in this.mPetSimpleList)
         {
-          if (current2.Value.templateId == mPetID)
+          if (current.Value.templateId == pushPetId)
           {
-            num2 = current2.Value.showIndex - 1;
+            selectedSlot = current.Value.showIndex - 1;
           }
         }
       }
@@ -480,10 +477,10 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       this.mFreeGetBtn.SetActive(true);
       this.petSkillBlock.SetActive(false);
     }
-    int num3 = EnhancelScrollView.GetInstance().scrollViewItems.Count;
+    int slotCount = EnhancelScrollView.GetInstance().scrollViewItems.Count;
     int count = this.mPetSimpleList.Count;
     List<EnhanceItem> scrollViewItems = EnhancelScrollView.GetInstance().scrollViewItems;
-    for (int j = 0; j < num3; j++)
+    for (int j = 0; j < slotCount; j++)
     {
       // Carousel slots beyond the pet count are hidden. Pets beyond the slot count never get a
       // slot.
@@ -493,9 +490,9 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
         UIManagerExten.SetSpriteByName(scrollViewItems[j].Icon, this.mPetSimpleList[j + 1].iconName, null);
         scrollViewItems[j].petId = this.mPetSimpleList[j + 1].templateId;
         scrollViewItems[j].itemIndex = j;
-        // The select callback only fires when the preselected slot exists. If num2 is not below
+        // The select callback only fires when the preselected slot exists. If selectedSlot is not below
         // both counts, nothing is selected.
-        if (num2 == j)
+        if (selectedSlot == j)
         {
           EnhancelScrollView.GetInstance().SelectedOprate(j);
         }
@@ -507,9 +504,9 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     }
     if (Singleton<LTRookieGuideManager>.Instance.IsGuidePetSkillPlayBtn())
     {
-      LTGuideTrigger componentInChildren = base.GetComponentInChildren<LTGuideTrigger>();
-      if (componentInChildren != null)
-        Singleton<LTRookieGuideManager>.Instance.ShowGuideByManualControl(componentInChildren);
+      LTGuideTrigger guideTrigger = base.GetComponentInChildren<LTGuideTrigger>();
+      if (guideTrigger != null)
+        Singleton<LTRookieGuideManager>.Instance.ShowGuideByManualControl(guideTrigger);
     }
   }
 
@@ -530,14 +527,14 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
   public void SwichPet(int pdelta)
   {
     this.ShowAniMask();
-    string empty = string.Empty;
+    string enterSoundPath = string.Empty;
     int count = EnhancelScrollView.GetInstance().scrollViewItems.Count;
     // pdelta is a 0-based carousel slot. The pet list is keyed from 1, hence + 1. The setter
     // refreshes the model, which lifts the mask shown above.
     this.SelectedTemplateID = this.mPetSimpleList[pdelta + 1].templateId;
-    empty = this.mPetSimpleList[pdelta + 1].enterSountPath;
+    enterSoundPath = this.mPetSimpleList[pdelta + 1].enterSountPath;
     UIManagerExten.SetSpriteByName(this.petNameImg, "PanelAtlas/PartneruiAtlas", this.mPetSimpleList[pdelta + 1].petImgSptName, null);
-    Singleton<LTRoleSuitManager>.Instance.PlayPetEnterMusic(empty);
+    Singleton<LTRoleSuitManager>.Instance.PlayPetEnterMusic(enterSoundPath);
   }
 
   public void RefreshPetUI(int selectedPetTempID)
@@ -631,9 +628,9 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
 
   public void OnPetSkillUpgradeBtnClick()
   {
-    bool active = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.SelectedTemplateID);
+    bool isHavePet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.SelectedTemplateID);
 
-    if (!active)
+    if (!isHavePet)
     {
       Singleton<sdUICharacter>.Instance.ShowMsgLine(LanguageManager.GetString("NOPet"));
     }
@@ -649,38 +646,38 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
         {
           if (petInfo != null)
           {
-            string text = petInfo["petSkillUpgradeSoundPath"].ToString();
-            if (!string.IsNullOrEmpty(text))
+            string soundPath = petInfo["petSkillUpgradeSoundPath"].ToString();
+            if (!string.IsNullOrEmpty(soundPath))
             {
-              Singleton<LTPlayUISoundMgr>.Instance.PlayOneShotWithStopPreMusic(text);
+              Singleton<LTPlayUISoundMgr>.Instance.PlayOneShotWithStopPreMusic(soundPath);
             }
           }
 
           this.petSkillUpgradeEffect.SetActive(true);
-          ParticleSystem component = this.petSkillUpgradeEffect.GetComponent<ParticleSystem>();
+          ParticleSystem skillParticle = this.petSkillUpgradeEffect.GetComponent<ParticleSystem>();
           float particleTotalTime = ToolsExtend.GetParticleTotalTime(this.petSkillUpgradeEffect.transform);
           // The coroutine hides the effect and lifts the mask shown below after the particle
           // lifetime. This has to happen after ShowAniMask so that both actions are paired.
           base.StartCoroutine(this.DelayCloseEffect(particleTotalTime));
-          component.Play();
+          skillParticle.Play();
           ulong dBID = sclientInfo.m_uuDBID;
           int score = (int)Singleton<sdNewPetMgr>.Instance.GetPetAttCoe(sclientInfo.m_uiTemplateID, sclientInfo.m_iUp, sclientInfo.m_iLevel);
           int score_ = (int)Singleton<sdNewPetMgr>.Instance.GetPetAttCoe(sclientInfo.m_uiTemplateID, sclientInfo.m_iUp, sclientInfo.m_iLevel + 1);
           // The combat score shown changes from the current skill level to the next. The popup
           // shows the difference, for example 1200 → 1350 shows +150.
-          int newPetScore = sdConfDataMgr.Instance().GetNewPetScore(dBID, sclientInfo.m_PetZXCSkillLevel);
-          int newPetScore2 = sdConfDataMgr.Instance().GetNewPetScore(dBID, sclientInfo.m_PetZXCSkillLevel + 1);
+          int curScore = sdConfDataMgr.Instance().GetNewPetScore(dBID, sclientInfo.m_PetZXCSkillLevel);
+          int nextScore = sdConfDataMgr.Instance().GetNewPetScore(dBID, sclientInfo.m_PetZXCSkillLevel + 1);
           if (this.combatChange != null)
           {
-            this.combatChange.InitCombatValueChangeAni(newPetScore, newPetScore2);
+            this.combatChange.InitCombatValueChangeAni(curScore, nextScore);
           }
           if (this.upgradeEffect)
           {
             this.upgradeEffect.SetActive(true);
-            ParticleSystem component2 = this.upgradeEffect.transform.GetComponent<ParticleSystem>();
-            component2.Play();
+            ParticleSystem upgradeParticle = this.upgradeEffect.transform.GetComponent<ParticleSystem>();
+            upgradeParticle.Play();
           }
-          string msg = LanguageManager.GetString("ScoreText") + " " + (newPetScore2 - newPetScore);
+          string msg = LanguageManager.GetString("ScoreText") + " " + (nextScore - curScore);
           Singleton<sdUICharacter>.Instance.ShowMsgLine(msg, Color.yellow, 1f, default(Vector3));
           this.ShowAniMask();
           sdPetMsg.Send_CS_PET_EVOLUTION(dBID, this.SelectedTemplateID);
@@ -693,7 +690,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
   {
     yield return new WaitForSeconds(delayTime);
     this.petSkillUpgradeEffect.SetActive(false);
-    this.HideAniMaks();
+    this.HideAniMask();
     yield break;
   }
 
@@ -794,9 +791,9 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     // userdata0 carries the template id through the async load, so the result is cached under the
     // pet requested, not the current selection. If loads overlap, the last one to finish becomes
     // the visible model.
-    int num = (int)param.userdata0;
+    int petTemplateID = (int)param.userdata0;
     this.mPetModel = GameObject.Instantiate<GameObject>(obj);
-    this.mPetModel.name = "PetPropModel" + num;
+    this.mPetModel.name = "PetPropModel" + petTemplateID;
     this.mPetModel.transform.parent = this.petModelParent.transform;
     this.mPetModel.transform.localPosition = param.pos;
     this.mPetModel.transform.localScale = param.scale;
@@ -804,24 +801,24 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     this.mPetModel.SetActive(true);
     sdConfDataMgr.Instance().OnModelPlayIdleAnm(this.mPetModel);
     // A reload of the same id replaces the cached entry. The older instance is not destroyed here.
-    if (this.mPetModelList.ContainsKey(num))
+    if (this.mPetModelList.ContainsKey(petTemplateID))
     {
-      this.mPetModelList[num] = this.mPetModel;
+      this.mPetModelList[petTemplateID] = this.mPetModel;
     }
     else
     {
-      this.mPetModelList.Add(num, this.mPetModel);
+      this.mPetModelList.Add(petTemplateID, this.mPetModel);
     }
     // The skill effect goes onto the model only once it is there.
-    this.RefreshPetModelEffect(num);
-    this.HideAniMaks();
+    this.RefreshPetModelEffect(petTemplateID);
+    this.HideAniMask();
   }
 
   public void RefreshPetModelEffect(int pPetTemplateID)
   {
-    bool active = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(pPetTemplateID);
+    bool isHavePet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(pPetTemplateID);
 
-    if (active)
+    if (isHavePet)
     {
       // The skill block stays hidden while the free-get button is up.
       this.petSkillBlock.SetActive(!this.mFreeGetBtn.gameObject.activeInHierarchy);
@@ -841,23 +838,23 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
   {
     // Hides any copy of the effect baked into the model. The shared effect instance is then moved
     // onto the current model, so only one model ever shows it.
-    Transform transform = this.mPetModel.transform.FindChild("TX_nuqi_004");
-    if (transform != null)
+    Transform effectTrans = this.mPetModel.transform.FindChild("TX_nuqi_004");
+    if (effectTrans != null)
     {
-      transform.gameObject.SetActive(false);
+      effectTrans.gameObject.SetActive(false);
     }
-    transform = this.skillLevelEffectGo.transform;
-    transform.gameObject.SetActive(true);
-    transform.transform.SetParent(this.mPetModel.transform);
-    transform.transform.localScale = Vector3.one * 0.4f;
-    transform.transform.localPosition = Vector3.zero;
+    effectTrans = this.skillLevelEffectGo.transform;
+    effectTrans.gameObject.SetActive(true);
+    effectTrans.SetParent(this.mPetModel.transform);
+    effectTrans.localScale = Vector3.one * 0.4f;
+    effectTrans.localPosition = Vector3.zero;
     // effectGos holds 3 entries, so the effect prefab must have at most 3 children. Levels 1, 2
     // and 3 or more switch on 1, 2 and 3 glows.
-    for (int i = 0; i < transform.childCount; i++)
+    for (int i = 0; i < effectTrans.childCount; i++)
     {
-      GameObject gameObject = transform.transform.GetChild(i).gameObject;
-      this.effectGos[i] = gameObject;
-      gameObject.SetActive(false);
+      GameObject glow = effectTrans.GetChild(i).gameObject;
+      this.effectGos[i] = glow;
+      glow.SetActive(false);
     }
     if (skillLevel >= 1)
     {
@@ -890,10 +887,10 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     // Any earlier preview is cleared first, so only one preview object exists at a time.
     this.DestroySkillShowRes(true);
     this.petSkillLoading.SetActive(true);
-    string text = petTemplate["skillShowPath"].ToString();
+    string skillShowPath = petTemplate["skillShowPath"].ToString();
     ResLoadParams resLoadParams = new ResLoadParams();
     resLoadParams.pos = new Vector3(0f, 0f, 0f);
-    Singleton<ResourceMgr>.Instance.LoadEffectNew(text, new Action<ResLoadParams, GameObject>(this.PetSkillResLoaded), resLoadParams);
+    Singleton<ResourceMgr>.Instance.LoadEffectNew(skillShowPath, new Action<ResLoadParams, GameObject>(this.PetSkillResLoaded), resLoadParams);
   }
 
   public void PetSkillResLoaded(ResLoadParams param, UnityEngine.Object obj)
@@ -909,13 +906,13 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       this.SkillShowResGo.transform.parent = sdGameLevel.instance.petSkillGO.transform;
       this.SkillShowResGo.transform.localPosition = param.pos;
       this.SkillShowResGo.transform.localScale = Vector3.one;
-      UnityEngine.Camera component = this.SkillShowResGo.transform.FindChild("Camera").GetComponent<UnityEngine.Camera>();
+      UnityEngine.Camera previewCamera = this.SkillShowResGo.transform.FindChild("Camera").GetComponent<UnityEngine.Camera>();
       // A new texture is created on every load, and the previous one is released here.
       if (showPetskillTex != null)
         UnityEngine.Object.Destroy(showPetskillTex);
       showPetskillTex = new RenderTexture(1280, 982, 1, RenderTextureFormat.Default, RenderTextureReadWrite.Linear);
 
-      component.targetTexture = showPetskillTex;
+      previewCamera.targetTexture = showPetskillTex;
       this.mPetSkillDiaplay.texture = showPetskillTex;
       this.mPetSkillDiaplay.gameObject.SetActive(true);
     }
@@ -958,9 +955,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     }
     // Ownership is checked for the stored selection, not for pPetTemplateID, so it can differ when
     // another id is passed.
-    bool isHaveSelectedPet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.mSelectdPetTemplateId);
-
-    this.mIsHaveSelectedPet = isHaveSelectedPet;
+    this.mIsHaveSelectedPet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.mSelectdPetTemplateId);
     this.RefreshPetUI(pPetTemplateID);
     this.DestroySkillShowRes(true);
     this.petSkillShowStart.SetActive(true);
@@ -977,9 +972,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     {
       return;
     }
-    bool isHaveSelectedPet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.mSelectdPetTemplateId);
-
-    this.mIsHaveSelectedPet = isHaveSelectedPet;
+    this.mIsHaveSelectedPet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(this.mSelectdPetTemplateId);
     this.RefreshPetUI(selectedTemplateID);
     this.RefreshPetSkillLevelInfo(selectedTemplateID);
     if (this.isShowBuyPetUI)
@@ -1005,15 +998,15 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
 
   public void RefreshPetSkillLevelInfo(int pSelectedTemplateID)
   {
-    bool flag = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(pSelectedTemplateID);
-    if (flag)
+    bool isHavePet = Singleton<sdNewPetMgr>.Instance.IsGetPetByTemplateID(pSelectedTemplateID);
+    if (isHavePet)
     {
       this.petSkillBlock.SetActive(!this.mFreeGetBtn.gameObject.activeInHierarchy);
       SClientPetInfo petInfoByTemplateID = Singleton<sdNewPetMgr>.Instance.GetPetInfoByTemplateID(pSelectedTemplateID);
       if (petInfoByTemplateID != null)
       {
         this.mFightingcapacity.text = sdConfDataMgr.Instance().GetNewPetScore(petInfoByTemplateID.m_uuDBID, petInfoByTemplateID.m_PetZXCSkillLevel) + string.Empty;
-        string text = petInfoByTemplateID.m_PetZXCSkillLevel.ToString();
+        string skillLevelText = petInfoByTemplateID.m_PetZXCSkillLevel.ToString();
         if (petInfoByTemplateID.IsPetSkillMax())
         {
           this.petSkillUpgradeBtn.SetActive(false);
@@ -1022,26 +1015,26 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
         else
         {
           this.petSkillUpgradeBtn.SetActive(true);
-          PayBtnCmpt component = this.petSkillUpgradeBtn.GetComponent<PayBtnCmpt>();
-          if (component != null)
+          PayBtnCmpt payBtn = this.petSkillUpgradeBtn.GetComponent<PayBtnCmpt>();
+          if (payBtn != null)
           {
             LPayItem payConfigItem = LPaymentConfigManager.GetPayConfigItem(PayIDCustom.PetIDToTID(this.SelectedTemplateID, false), petInfoByTemplateID.m_PetZXCSkillLevel + 1, DealPayReason.UPGRADE, false);
 
-            component.RefreshBtn(payConfigItem);
-            component.payDes.text = LanguageManager.GetString("PetBuyDes" + text);
+            payBtn.RefreshBtn(payConfigItem);
+            payBtn.payDes.text = LanguageManager.GetString("PetBuyDes" + skillLevelText);
           }
           this.petSkillLevelMax.SetActive(false);
         }
         int[] skillIDs = petInfoByTemplateID.skillIDs;
         int skillLevelMax = petInfoByTemplateID.skillLevelMax;
-        this.mPetSkillLevel.text = string.Format(LanguageManager.GetString("LevelCurr"), text);
+        this.mPetSkillLevel.text = string.Format(LanguageManager.GetString("LevelCurr"), skillLevelText);
         Hashtable petPropertyFromDBID = Singleton<sdNewPetMgr>.Instance.GetPetPropertyFromDBID(petInfoByTemplateID.m_uuDBID);
         // SpSkill from the owned pet's property table is unboxed straight to int. On the unowned
         // path the template value is parsed from text instead.
-        int key = (int)petPropertyFromDBID["SpSkill"];
-        Hashtable hashtable = sdConfDataMgr.Instance().m_MonsterSkillInfo[key] as Hashtable;
-        UIManagerExten.SetSpriteByName(this.mPetSkillIcon, hashtable["icon"].ToString(), null);
-        this.mPetSkillName.text = hashtable["strName"].ToString();
+        int spSkillId = (int)petPropertyFromDBID["SpSkill"];
+        Hashtable skillInfo = sdConfDataMgr.Instance().m_MonsterSkillInfo[spSkillId] as Hashtable;
+        UIManagerExten.SetSpriteByName(this.mPetSkillIcon, skillInfo["icon"].ToString(), null);
+        this.mPetSkillName.text = skillInfo["strName"].ToString();
         // Sprite arrays have 5 entries, so skill level must be in 1..5. Level 0 or 6 throws.
         UIManagerExten.SetSpriteByName(this.mPetSkillFrame, "PanelAtlas/PartneruiAtlas", this.petSkillFrameSPName[petInfoByTemplateID.m_PetZXCSkillLevel - 1], null);
         UIManagerExten.SetSpriteByName(this.mPetSkillLevelBg, "PanelAtlas/PartneruiAtlas", this.petSkillLevelBgSPName[petInfoByTemplateID.m_PetZXCSkillLevel - 1], null);
@@ -1051,14 +1044,14 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     {
       this.mFightingcapacity.text = sdConfDataMgr.Instance().GetNewPetScoreByTemplateID(pSelectedTemplateID, 1) + string.Empty;
       Hashtable petTemplate = sdConfDataMgr.Instance().GetPetTemplate(pSelectedTemplateID.ToString());
-      int key2 = int.Parse(petTemplate["SpSkill"].ToString());
-      Hashtable hashtable2 = sdConfDataMgr.Instance().m_MonsterSkillInfo[key2] as Hashtable;
-      UIManagerExten.SetSpriteByName(this.mPetSkillIcon, hashtable2["icon"].ToString(), null);
+      int spSkillId = int.Parse(petTemplate["SpSkill"].ToString());
+      Hashtable skillInfo = sdConfDataMgr.Instance().m_MonsterSkillInfo[spSkillId] as Hashtable;
+      UIManagerExten.SetSpriteByName(this.mPetSkillIcon, skillInfo["icon"].ToString(), null);
       this.mPetSkillLevel.text = "1";
       this.petSkillBlock.SetActive(false);
       this.petSkillUpgradeBtn.SetActive(false);
       this.petSkillLevelMax.SetActive(false);
-      this.mPetSkillName.text = hashtable2["strName"].ToString();
+      this.mPetSkillName.text = skillInfo["strName"].ToString();
     }
   }
 
@@ -1103,28 +1096,28 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
 
   public void AddPetFragement()
   {
-    int num;
-    int num2;
+    int pieceTid;
+    int addCount;
     // Fragment counts go into the local role record, not to the server, and are saved at once. The
     // panel refreshes even if the input fails to parse.
-    if (int.TryParse(this.inputid.text, out num) && int.TryParse(this.inputcount.text, out num2))
+    if (int.TryParse(this.inputid.text, out pieceTid) && int.TryParse(this.inputcount.text, out addCount))
     {
       Hashtable table = RoleRecordData.GetTable(LocalRecordKey.PetPiece);
-      Hashtable hashtable;
-      if (table.ContainsKey(num.ToString()))
+      Hashtable piece;
+      if (table.ContainsKey(pieceTid.ToString()))
       {
-        hashtable = (table[num.ToString()] as Hashtable);
-        int num3 = int.Parse(hashtable[LocalRecordKey.PetPieceCt].ToString());
-        num3 += num2;
-        hashtable[LocalRecordKey.PetPieceCt] = num3.ToString();
-        table[num.ToString()] = hashtable;
+        piece = (table[pieceTid.ToString()] as Hashtable);
+        int pieceCount = int.Parse(piece[LocalRecordKey.PetPieceCt].ToString());
+        pieceCount += addCount;
+        piece[LocalRecordKey.PetPieceCt] = pieceCount.ToString();
+        table[pieceTid.ToString()] = piece;
       }
       else
       {
-        hashtable = new Hashtable();
-        hashtable.Add(LocalRecordKey.PetPieceCt, num2.ToString());
-        hashtable.Add(LocalRecordKey.PetPieceTid, num.ToString());
-        table.Add(num.ToString(), hashtable);
+        piece = new Hashtable();
+        piece.Add(LocalRecordKey.PetPieceCt, addCount.ToString());
+        piece.Add(LocalRecordKey.PetPieceTid, pieceTid.ToString());
+        table.Add(pieceTid.ToString(), piece);
       }
       RoleRecordData.Save();
     }
@@ -1144,17 +1137,17 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
       this.nowPetLevel = petInfoByTemplateID.m_iLevel;
       // The level gain is counted inclusively and capped at 5, for example 3 → 6 gives 4.
       // prePetLevel is never assigned in this class, so it stays 0.
-      int num = this.nowPetLevel - this.prePetLevel + 1;
-      if (num > 5)
+      int levelGain = this.nowPetLevel - this.prePetLevel + 1;
+      if (levelGain > 5)
       {
-        num = 5;
+        levelGain = 5;
       }
     }
     if (this.upgradeEffect)
     {
       this.upgradeEffect.SetActive(true);
-      ParticleSystem component = this.upgradeEffect.transform.GetComponent<ParticleSystem>();
-      component.Play();
+      ParticleSystem upgradeParticle = this.upgradeEffect.transform.GetComponent<ParticleSystem>();
+      upgradeParticle.Play();
     }
   }
 
@@ -1173,7 +1166,7 @@ public class LTPartnerUI : RPGPanelBase<LTPartnerUI>
     this.ShowUIMask();
   }
 
-  private void HideAniMaks()
+  private void HideAniMask()
   {
     this.HideUIMask();
   }
