@@ -136,9 +136,9 @@ public class AttrUIWeaponSkillItem : MonoBehaviour
         ParticleSystem particleSystem = upgradeEffect.GetComponent<ParticleSystem>();
         particleSystem.Play();
 
-        float pp = ParticleSystemLength(upgradeEffect.transform);
-        // If the effect loops, pp is -1 and every wait in the coroutine becomes shorter.
-        StartCoroutine(DelayCloseEffect(pp, item.Level));
+        float effectLength = ParticleSystemLength(upgradeEffect.transform);
+        // If the effect loops, effectLength is -1 and every wait in the coroutine becomes shorter.
+        StartCoroutine(DelayCloseEffect(effectLength, item.Level));
 
     }
     #region 技能等级一闪而过的特效
@@ -147,8 +147,8 @@ public class AttrUIWeaponSkillItem : MonoBehaviour
         if (upgradeEffectImg != null)
         {
             upgradeEffectImg.gameObject.SetActive(true);
-            float offsetPox = GetOffsetX(skillLevel);
-            upgradeEffectImg.transform.localPosition = new Vector3(offsetPox, 21.4f, 0);
+            float offsetX = GetOffsetX(skillLevel);
+            upgradeEffectImg.transform.localPosition = new Vector3(offsetX, 21.4f, 0);
             if (upgradeEffectImgIndex == 0 || upgradeEffectImgIndex == 2)  //没有零星
             {
                 upgradeEffectImg.SetSpriteByName("PanelAtlas/RoleAttrAtlas", "skill_levelJindu_blue");
@@ -167,17 +167,17 @@ public class AttrUIWeaponSkillItem : MonoBehaviour
     }
     public float GetOffsetX(int skillLevel) //升级后技能等级上有一闪而过动画
     {
-        int temp = skillLevel % 10;
+        int slot = skillLevel % 10;
         // A multiple of ten is the last slot of a full bar, not the first of an empty one, so it
         // is mapped to slot 10.
-        if (temp == 0)
+        if (slot == 0)
         {
-            temp = 10;
+            slot = 10;
         }
 
         // Worked example: level 13 gives 13 % 10 = 3, so x = 26.9 + 2 * 15 = 56.9; level 20 maps
         // to slot 10, x = 161.9.
-        float pos = 26.9f + (temp - 1) * 15;
+        float pos = 26.9f + (slot - 1) * 15;
         return pos;
     }
     #endregion
@@ -229,7 +229,7 @@ public class AttrUIWeaponSkillItem : MonoBehaviour
     {       
         Hashtable ht = sdConfDataMgr.Instance().GetSkill(skillId.ToString());
         string skillLevelStr = Singleton<sdGameSkillMgr>.Instance.GetSkillLevel(skillId).ToString();
-        string skillnaStr = ht["strName"].ToString();//技能名字
+        string skillNameStr = ht["strName"].ToString();//技能名字
         string skillIconStr = ht["icon"].ToString();
         string skillDesStr = Singleton<sdGameSkillMgr>.Instance.GetSkillDes(skillId);
 
@@ -253,7 +253,7 @@ public class AttrUIWeaponSkillItem : MonoBehaviour
         RefreshLevelProgress(int.Parse(skillLevelStr));
 
         skillLevel.text = skillLevelStr;
-        skillName.text = skillnaStr;
+        skillName.text = skillNameStr;
         skillDes.text = skillDesStr;
         skillIcon.SetSpriteByName(skillIconStr);
 
