@@ -101,7 +101,7 @@ namespace LT
 			GameObject RenderObj = null;
 			// Instantiate renames the clone, so the suite's name is restored to let a
 			// single-object suite match partName.
-			GameObject newAvatarWidget = (GameObject)GameObject.Instantiate (avatarSuite);
+			GameObject newAvatarWidget = GameObject.Instantiate (avatarSuite);
 			newAvatarWidget.name = avatarSuite.name;
 			bool isDestroyNewAvatarWidget = true;
 			
@@ -153,7 +153,7 @@ namespace LT
 				SkinnedMeshRenderer skinnedMeshRenderer = childTrans.gameObject.GetComponent<SkinnedMeshRenderer> ();
 				MeshRenderer meshRenderer = childTrans.gameObject.GetComponent<MeshRenderer> ();
 				
-				bool flag = false;
+				bool attached = false;
 				if (skinnedMeshRenderer != null) {
 					skinnedMeshRenderer.receiveShadows = false;
 					Transform rootBone = skinnedMeshRenderer.rootBone;
@@ -185,7 +185,7 @@ namespace LT
 					// renderNodeObjects.
 					skinnedMeshRenderer.rootBone = (renderNodeObjects [skinnedMeshRenderer.rootBone.name] as GameObject).transform;
 					childTrans.parent = mHostObj.transform;
-					flag = true;
+					attached = true;
 					mCall.NotifySkinnedMeshChanged (skinnedMeshRenderer);
 				} else if (meshRenderer != null) {
 					meshRenderer.receiveShadows = false;
@@ -197,14 +197,14 @@ namespace LT
 						childTrans.localPosition = new Vector3 (0, 0, 0);
 						childTrans.localRotation = Quaternion.identity;
 						childTrans.localScale = Vector3.one;
-						flag = true;
+						attached = true;
 						mCall.NotifyStaticMeshChanged (meshRenderer);
 					}
 				}
 				
 				// The old part of the same name is removed only after a successful attach. It is
 				// unparented first because Destroy is deferred to the end of the frame.
-				if (flag) {
+				if (attached) {
 					if (renderNodeObjects.Contains (childTrans.name)) {
 						GameObject oldObj = renderNodeObjects [childTrans.name] as GameObject;
 						oldObj.transform.parent = null;
