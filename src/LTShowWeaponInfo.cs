@@ -42,8 +42,7 @@ public class LTShowWeaponInfo : LTShowItemInfo
 			Hashtable itemById = sdConfDataMgr.Instance().GetItemById(pItemID.ToString());
 			// StringExtra3 names the config column that holds the attack value.
 			string key = itemById["StringExtra3"].ToString();
-			int attackValue = int.Parse(itemById[key].ToString());
-			attack = attackValue;
+			attack = int.Parse(itemById[key].ToString());
 			// Level is the item id after its first five digits and must be exactly two digits,
 			// e.g. 1011005 gives "05", shown as 5.
 			string levelStr = pItemID.ToString().Remove(0, 5);

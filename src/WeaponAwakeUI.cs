@@ -36,7 +36,7 @@ public class WeaponAwakeUI : RPGPanelBase<WeaponAwakeUI>
         string suitName = Singleton<LTRoleSuitManager>.Instance.getSuitNameByRelevantWeapon(WeaponTID);
         string weaponName = sdConfDataMgr.Instance().GetItemById(mWeaponTID.ToString())["ShowName"].ToString();
         getPanelObject<Text>("TitleText").text = weaponName + "[" + suitName + LanguageManager.GetString("WeaponOwned")  +"]";
-        System.Collections.Hashtable formulaData = sdConfDataMgr.Instance().GetFormula(WeaponTID.ToString());
+        Hashtable formulaData = sdConfDataMgr.Instance().GetFormula(WeaponTID.ToString());
         // No formula entry means no further level: show only the current weapon, centred, with all
         // five stars lit and a full attack bar.
         if (formulaData == null)
@@ -255,7 +255,7 @@ public class WeaponAwakeUI : RPGPanelBase<WeaponAwakeUI>
         if (obj != null)
         {
             int index = (int)param.userdata2;
-            mWeaponModel[index] = GameObject.Instantiate(obj) as GameObject;
+            mWeaponModel[index] = GameObject.Instantiate(obj);
             Vector3 pOriScale = mWeaponModel[index].transform.lossyScale;
             Vector3 parentscale = getPanelObject("ScaleParent_" + index ).transform.parent.lossyScale;
 
@@ -298,7 +298,7 @@ public class WeaponAwakeUI : RPGPanelBase<WeaponAwakeUI>
     }
     public void LoadWeaponEffect(string path, GameObject efectGo,GameObject effectParent)
     {
-        GameObject prefab = Singleton<ResourceMgr>.Instance.LoadEffect(path) as GameObject;
+        GameObject prefab = Singleton<ResourceMgr>.Instance.LoadEffect(path);
         // efectGo is a by-value parameter, so the new effect is never stored in mWeaponEffect. It
         // is destroyed only along with its parent model.
         efectGo = GameObject.Instantiate(prefab);
