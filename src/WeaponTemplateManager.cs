@@ -75,11 +75,11 @@ public class WeaponTemplateManager : Singleton<WeaponTemplateManager>
         if (IsGetWeaponByIndex(pIndex))
         {
             //得到手里武器
-            Hashtable tWeapon1 = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.Weapon, 0);
-            Hashtable tWeapon2 = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.FashionWeapon, 0);
-            if (tWeapon1 != null)
+            Hashtable tWeapons = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.Weapon, 0);
+            Hashtable tFashionWeapons = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.FashionWeapon, 0);
+            if (tWeapons != null)
             {
-                IDictionaryEnumerator Enumerator = tWeapon1.GetEnumerator();
+                IDictionaryEnumerator Enumerator = tWeapons.GetEnumerator();
                 while (Enumerator.MoveNext())
                 {
                     sdGameItem pTemp = Enumerator.Value as sdGameItem;
@@ -90,9 +90,9 @@ public class WeaponTemplateManager : Singleton<WeaponTemplateManager>
                     }
                 }
             }
-            if (tWeapon2 != null)
+            if (tFashionWeapons != null)
             {
-                IDictionaryEnumerator Enumerator1 = tWeapon2.GetEnumerator();
+                IDictionaryEnumerator Enumerator1 = tFashionWeapons.GetEnumerator();
                 while (Enumerator1.MoveNext())
                 {
                     sdGameItem pTemp = Enumerator1.Value as sdGameItem;
@@ -132,8 +132,8 @@ public class WeaponTemplateManager : Singleton<WeaponTemplateManager>
     public int GetWeaponItemIdByIndex(int pIndex)
     {
         //得到手里武器
-        Hashtable tWeapon1 = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.Weapon, 0);
-        Hashtable tWeapon2 = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.FashionWeapon, 0);
+        Hashtable tWeapons = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.Weapon, 0);
+        Hashtable tFashionWeapons = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.FashionWeapon, 0);
         return 0;
     }
 
@@ -145,11 +145,11 @@ public class WeaponTemplateManager : Singleton<WeaponTemplateManager>
     public bool IsGetWeaponByIndex(int pIndex)
     {
         //得到手里武器
-        Hashtable tWeapon1 = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.Weapon, 0);
-        Hashtable tWeapon2 = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.FashionWeapon, 0);
-        if (tWeapon1 != null)
+        Hashtable tWeapons = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.Weapon, 0);
+        Hashtable tFashionWeapons = sdGameItemMgr.Instance.GetAllItem((int)GameItemType.FashionWeapon, 0);
+        if (tWeapons != null)
         {
-            IDictionaryEnumerator Enumerator = tWeapon1.GetEnumerator();
+            IDictionaryEnumerator Enumerator = tWeapons.GetEnumerator();
             while (Enumerator.MoveNext())
             {
                 sdGameItem pTemp = Enumerator.Value as sdGameItem;
@@ -162,9 +162,9 @@ public class WeaponTemplateManager : Singleton<WeaponTemplateManager>
 
             }
         }
-        if (tWeapon2 != null)
+        if (tFashionWeapons != null)
         {
-            IDictionaryEnumerator Enumerator = tWeapon2.GetEnumerator();
+            IDictionaryEnumerator Enumerator = tFashionWeapons.GetEnumerator();
             while (Enumerator.MoveNext())
             {
                 sdGameItem pTemp = Enumerator.Value as sdGameItem;
