@@ -46,7 +46,7 @@ public class RoleScaleShowAni : MonoBehaviour
     }
 
     [ContextMenu("动画")]
-    public void dodd()
+    public void DoAniFromMenu()
     {
         DoAni();
     }
