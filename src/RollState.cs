@@ -23,9 +23,9 @@ public class RollState : BehaviourState
 		if (actor != null)
 		{
 			c.Actor.TargetFaceDirection = vDir;
-			int EFailedReason = -1;
-			bool UseStateSuccess = c.Actor.CastSkill(Singleton<sdGameSkillMgr>.Instance.GetActiveRoll(actor), ref EFailedReason);
-			if (UseStateSuccess)
+			int failReason = -1;
+			bool castSuccess = c.Actor.CastSkill(Singleton<sdGameSkillMgr>.Instance.GetActiveRoll(actor), ref failReason);
+			if (castSuccess)
 			{
 				// Subscribed only after a successful cast. RollEnd removes the handler when the
 				// action state is left.
@@ -39,8 +39,8 @@ public class RollState : BehaviourState
 				Active(false, c);
 				if(c.Actor == sdGameLevel.instance.mainChar)
 				{
-					string LanuageIndex = string.Format("Error_{0}", EFailedReason);
-					Singleton<sdUICharacter>.Instance.ShowMsgLine(sdConfDataMgr.Instance().GetShowStr(LanuageIndex), Color.yellow, -1f, Vector3.zero);
+					string errorKey = string.Format("Error_{0}", failReason);
+					Singleton<sdUICharacter>.Instance.ShowMsgLine(sdConfDataMgr.Instance().GetShowStr(errorKey), Color.yellow, -1f, Vector3.zero);
 				}
 			}
 		}
