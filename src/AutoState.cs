@@ -45,12 +45,12 @@ public class AutoState : BehaviourState
                 // A finished chase searches at once, without waiting for the 0.5 s idle throttle.
                 if (null != nearestActor)
                 {
-                    bool isChaseState = true;
+                    bool changeTarget = true;
                     if (mTargetState.Active())
                     {
-                        isChaseState = lastTarget != nearestActor;
+                        changeTarget = lastTarget != nearestActor;
                     }
-                    if (isChaseState)
+                    if (changeTarget)
                     {
                         mTargetState.target = nearestActor;
                         mTargetState.LastHurtedTime = Time.time;

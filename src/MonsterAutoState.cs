@@ -38,15 +38,15 @@ public class MonsterAutoState : AutoState
                 // EyeDistance.
                 if (null != nearestActor)
                 {
-                    bool isChaseState = true;
+                    bool changeTarget = true;
                     if (mTargetState.Active())
                     {
                         // After a timeout the state is still active. If the same foe is still
                         // nearest, it is kept without resetting the timer, so the search repeats
                         // next frame.
-                        isChaseState = lastTarget != nearestActor;
+                        changeTarget = lastTarget != nearestActor;
                     }
-                    if (isChaseState)
+                    if (changeTarget)
                     {
                         mTargetState.target = nearestActor;
                         mTargetState.LastHurtedTime = Time.time;
