@@ -188,14 +188,14 @@ public class sdSkillBehaviourState : sdBehaviourState
 
 		// 概率分子大于技能组执行概率, 跳出
 		if (fMolecule <= mSkillGroupProbility) {
-			float fTemp = fMolecule;
+			float fRest = fMolecule;
 
 			foreach (SkillInfo rSI in mSkillInfoGroup) {
-				if (fTemp < rSI.SkillProbility) {
+				if (fRest < rSI.SkillProbility) {
 					iResult = rSI.SkillID;
 					break;
 				} else {
-					fTemp -= rSI.SkillProbility;
+					fRest -= rSI.SkillProbility;
 				}
 			}
 		}
@@ -248,13 +248,13 @@ public class sdSkillBehaviourState : sdBehaviourState
 			bool bCastSkill = false;
 			// IDs of 0 or below count as no skill.
 			if (mCurrentSkillID > 0) {
-				MonsterAutoFight mMAF = mBehaviourAdvancedState.MonsterAutoFightComponent;
-				sdGameMonster mMonster = mMAF.Monster;
+				MonsterAutoFight autoFight = mBehaviourAdvancedState.MonsterAutoFightComponent;
+				sdGameMonster monster = autoFight.Monster;
 
 				// 如果设置监测距离, 技能和目标满足监测距离, 才能放技能								
 				if (mDetectDistance) {
 					// 查询到技能
-					sdSkill pCastSkill = mMonster.skillTree.getSkill (mCurrentSkillID);
+					sdSkill pCastSkill = monster.skillTree.getSkill (mCurrentSkillID);
 					if (pCastSkill != null) {
 						sdBaseState pBaseState = pCastSkill.actionStateList [0];
 						// CastDistance is stored in thousandths, e.g. 3500 gives 3.5.
@@ -271,13 +271,13 @@ public class sdSkillBehaviourState : sdBehaviourState
 						}
 						// 如果满足距离, 释放技能
 						if (fDis < fConfigSkillDis) {
-							mMonster.CastSkill (mCurrentSkillID);
+							monster.CastSkill (mCurrentSkillID);
 							bCastSkill = true;
 						}
 					}
 				} else {
 					// 释放技能
-					mMonster.CastSkill (mCurrentSkillID);
+					monster.CastSkill (mCurrentSkillID);
 					bCastSkill = true;
 				}
 			}
