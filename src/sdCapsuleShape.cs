@@ -61,15 +61,15 @@ public class sdCapsuleShape
 
         // Both end spheres of c are checked first, because the later step only finds crossings
         // strictly inside c.
-        bool isgo = IsIntersect(start + point, c.radius);
-        if (isgo)
+        bool hit = IsIntersect(start + point, c.radius);
+        if (hit)
         {
-            return isgo;
+            return hit;
         }
-        isgo = IsIntersect(end + point, c.radius);
-        if (isgo)
+        hit = IsIntersect(end + point, c.radius);
+        if (hit)
         {
-            return isgo;
+            return hit;
         }
 
         float dot_start = Vector3.Dot(start, first_dir);
