@@ -72,10 +72,10 @@ public class MonsterAwayPath : MonoBehaviour {
             return;
         }
 
-        var curentPos = monster.transform.position;
+        var currentPos = monster.transform.position;
         // Height is ignored, so arrival means within 1 unit horizontally.
-        targetPos.y = curentPos.y;
-        if (Vector3.Distance(curentPos, targetPos) < 1)
+        targetPos.y = currentPos.y;
+        if (Vector3.Distance(currentPos, targetPos) < 1)
         {
             //下个目标点
             NextPos();
@@ -86,8 +86,8 @@ public class MonsterAwayPath : MonoBehaviour {
         {
             return;
         }
-        targetPos.y = curentPos.y;
-        monster._moveVector = (targetPos - curentPos).normalized;
+        targetPos.y = currentPos.y;
+        monster._moveVector = (targetPos - currentPos).normalized;
     }
 
     /// <summary>

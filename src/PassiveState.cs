@@ -80,17 +80,17 @@ public class PassiveState : sdBaseState {
 			if (data.ContainsKey("enterAction"))
 			{
 				string[] actions = data["enterAction"] as string[];
-				string _actionName = actions[Random.Range(0, actions.Length)];
-				if (_gameActor.AnimController != null && _gameActor.AnimController[_actionName] != null)
+				string actionName = actions[Random.Range(0, actions.Length)];
+				if (_gameActor.AnimController != null && _gameActor.AnimController[actionName] != null)
 				{
 					if (data.ContainsKey("insertAction"))
 					{
 						// A 2s clip gives the first insert action after 1.6 to 2.4 seconds.
-						insertAnimTime = _gameActor.AnimController[_actionName].length * Random.Range(0.8f, 1.2f);
+						insertAnimTime = _gameActor.AnimController[actionName].length * Random.Range(0.8f, 1.2f);
 					}
-					info = _actionName;
+					info = actionName;
 				}else{
-					HowinLog.Error("缺失动画", _gameActor.gameObject.name, _actionName);
+					HowinLog.Error("缺失动画", _gameActor.gameObject.name, actionName);
 				}
 			}
 		}

@@ -5,7 +5,7 @@ public class StaticMonsterControl : MonoBehaviour
 	public sdGameMonster monster;
 	private bool isInit;
 	
-	private bool visableState = true;
+	private bool visibleState = true;
 	
 	public void Init()
 	{
@@ -28,7 +28,7 @@ public class StaticMonsterControl : MonoBehaviour
 	
 	public void OnBecameVisible()
 	{
-		if (!visableState)
+		if (!visibleState)
 		{
 			changeActiveState(true);
 		}
@@ -36,7 +36,7 @@ public class StaticMonsterControl : MonoBehaviour
 	
 	public void OnBecameInvisible()
 	{
-		if (visableState)
+		if (visibleState)
 		{
 			changeActiveState(false);
 		}
@@ -44,11 +44,11 @@ public class StaticMonsterControl : MonoBehaviour
 	
 	private void changeActiveState(bool active)
 	{
-		// Visibility events before Init are ignored, so visableState stays true until then.
+		// Visibility events before Init are ignored, so visibleState stays true until then.
 		if (!isInit)
 			return;
 		
-		visableState = active;
+		visibleState = active;
 		
 		if (monster)
 		{

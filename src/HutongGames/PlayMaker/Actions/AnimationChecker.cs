@@ -17,7 +17,7 @@ namespace HutongGames.PlayMaker.Actions {
         public bool onlyOnce = true;
 
         private GameObject targetObj;
-        private Animation animaton;
+        private Animation animation;
 
         public override void Reset() {
             target = null;
@@ -26,7 +26,7 @@ namespace HutongGames.PlayMaker.Actions {
 
         public override void OnEnter() {
             targetObj = Fsm.GetOwnerDefaultTarget(target);
-            animaton = targetObj.GetComponent<Animation>();
+            animation = targetObj.GetComponent<Animation>();
 
             // The check also runs on entry, so the event can fire even when everyFrame is off.
             DoCheck();
@@ -41,9 +41,9 @@ namespace HutongGames.PlayMaker.Actions {
         }
 
         private void DoCheck() {
-            if (targetObj == null || animaton == null) { return; }
+            if (targetObj == null || animation == null) { return; }
 
-            if (triggerEvent != null && animaton.IsPlaying(aniClipName)) {
+            if (triggerEvent != null && animation.IsPlaying(aniClipName)) {
                 Fsm.Event(triggerEvent);
                 // Without onlyOnce the event is sent on every update while the clip plays. Finish
                 // stops further OnUpdate calls.
