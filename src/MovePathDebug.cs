@@ -27,25 +27,25 @@ public class MovePathDebug : MonoBehaviour
     void OnDrawGizmos()
     {
         // Everything is raised one unit so the lines stay visible above the ground.
-        Vector3 a = Vector3.up;
+        Vector3 lift = Vector3.up;
         Gizmos.color = Color.blue;
         // The blue start-to-target line is drawn even when there is no path.
-        Gizmos.DrawLine(pos + a, tar + a);
+        Gizmos.DrawLine(pos + lift, tar + lift);
 
         if (mWalkPath == null || mWalkPath.Count == 0)
             return;
 
         Gizmos.color = Color.red;
         // A large sphere marks the first waypoint; the rest get small ones.
-        Gizmos.DrawSphere(mWalkPath[0] + a, 0.4f);
-        Gizmos.DrawLine(pos + a, mWalkPath[0] + a);
+        Gizmos.DrawSphere(mWalkPath[0] + lift, 0.4f);
+        Gizmos.DrawLine(pos + lift, mWalkPath[0] + lift);
         
         if (mWalkPath.Count < 2)
             return;
         for (int i = 1; i < mWalkPath.Count; i++)
         {
-            Gizmos.DrawSphere(mWalkPath[i] + a, 0.1f);
-            Gizmos.DrawLine(mWalkPath[i] + a, mWalkPath[i - 1] + a);
+            Gizmos.DrawSphere(mWalkPath[i] + lift, 0.1f);
+            Gizmos.DrawLine(mWalkPath[i] + lift, mWalkPath[i - 1] + lift);
         }
     }
 }

@@ -12,7 +12,7 @@ public class NavMeshViewer : MonoBehaviour
         if (triangles != null)
         {
             MeshFilter filter = gameObject.AddComponent<MeshFilter>();
-            MeshRenderer meshRender = gameObject.AddComponent<MeshRenderer>();
+            gameObject.AddComponent<MeshRenderer>();
 
             filter.mesh = new Mesh();
             filter.mesh.vertices = vertices;

@@ -65,7 +65,7 @@ public class TimeScaleControl : Singleton<TimeScaleControl> {
 		{
 			return;
 		}
-		bool isStartLarge = (toScale - Time.timeScale) > 0 ? true : false;
+		bool isStartLarge = (toScale - Time.timeScale) > 0;
 		// Unscaled delta keeps the ramp moving while time is slowed or zero; e.g. velocity 2 over
 		// 0.1 s real time shifts scale by 0.2.
 		Time.timeScale = Mathf.Clamp(Time.timeScale + (isStartLarge ? 1 : -1) * Time.unscaledDeltaTime * ScaleChangeVelocity, 0f, 100f);
