@@ -1,123 +1,135 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace LT
 {
-    /// <summary>
-    /// walk_distance is the cost so far from the start, and distance is the estimate to the goal.
-    /// </summary>
-    public class LTAStarSearchNode
+    // A* over a grid of CellSize on the ground: a cell is walkable when it lies on the level's nav mesh
+    // (any ground when there is none) and no injected actor stands on it.
+    public class LTAStarPathFinder
     {
-        public float distance = 0f;
-        public Vector3 p = new Vector3();
-        public LTAStarSearchNode parent;
-        public LTAStarCoord v;
-        public float walk_distance = 0f;
+        public static float HeuristicWeightScale = 1.5f;
+        public const float CellSize = 0.5f;
+        public const EPathFindType Straight = (EPathFindType)1, AStar = (EPathFindType)2;
+        const int MaxSteps = 4000;
+        static Vector3[] navVerts = new Vector3[0];
+        static int[] navIndices = new int[0];
 
-        /// <summary>
-        /// Cost so far is the parent's plus this step. A node with no parent keeps its own value,
-        /// so the start stays at 0.
-        /// </summary>
-        public void SetStepWeight(float fStep)
+        public static void LoadNavMesh()
         {
-            if (this.parent != null)
-            {
-                this.walk_distance = this.parent.walk_distance + fStep;
-            }
+            NavMesh.Triangulate(out navVerts, out navIndices);
         }
 
-        /// <summary>
-        /// f = walk + distance × scale. For example, walk 3, distance 4 and scale 1.5 give 9.
-        /// </summary>
-        public float weight()
+        static bool Walkable(Vector3 p, sdGameActor self)
         {
-            return this.walk_distance + (this.distance * LTAStarPathFinder.HeuristicWeightScale);
-        }
-    }
-
-    public static class LTAStarUtils
-    {
-        /// <summary>
-        /// vArray must be non-empty, because element 0 seeds min and max.
-        /// </summary>
-        public static void CalcBound(Vector3[] vArray, ref Vector3 bound_min, ref Vector3 bound_max)
-        {
-            Vector3 min = vArray[0];
-            Vector3 max = vArray[0];
-            for (int i = 0; i < vArray.Length; i++)
+            if (navIndices.Length > 0)
             {
-                Vector3 t = vArray[i];
-                if (min.x > t.x) min.x = t.x;
-                if (min.y > t.y) min.y = t.y;
-                if (min.z > t.z) min.z = t.z;
-                if (max.x < t.x) max.x = t.x;
-                if (max.y < t.y) max.y = t.y;
-                if (max.z < t.z) max.z = t.z;
+                Ray ray = new Ray(p + Vector3.up * 50f, Vector3.down);
+                float dis = 100f;
+                bool onMesh = false;
+                for (int i = 0; i + 2 < navIndices.Length && !onMesh; i += 3)
+                    onMesh = LTAStarUtils.Ray_Triangle(ray, navVerts[navIndices[i]], navVerts[navIndices[i + 1]], navVerts[navIndices[i + 2]], ref dis);
+                if (!onMesh) return false;
             }
-
-            bound_min = min;
-            bound_max = max;
-        }
-
-        //射线和三角形求交。若射线与三角形相交则返回true,距离小于distance，若不相交则返回false；  
-        public static bool Ray_Triangle(Ray ray, Vector3 v0, Vector3 v1, Vector3 v2, ref float distance)
-        {
-            // Möller–Trumbore test. u, v and t are kept scaled by det until the final division.
-            Vector3 E1 = v1 - v0;
-            Vector3 E2 = v2 - v0;
-
-            Vector3 N = Vector3.Cross(ray.direction, E2);
-            float det = Vector3.Dot(E1, N);
-
-            Vector3 T;
-            // Flipping T makes det positive, so both faces are hit and the bounds below can
-            // compare against det.
-            if (det > 0)
+            foreach (sdActorInterface a in sdActorInterface.actors)
             {
-                T = ray.origin - v0;
+                sdGameActor g = a as sdGameActor;
+                if (g == null || g == self || !g.injected || g.IsDead()) continue;
+                Vector3 d = g.transform.position - p;
+                if (d.x * d.x + d.z * d.z < 0.36f) return false;
             }
-
-            else
-            {
-                T = v0 - ray.origin;
-                det = -det;
-            }
-
-
-            //射线和三角形平面平行  
-            if (det < 0.0001f) return false;
-
-
-            float u, v;
-            u = Vector3.Dot(T, N);
-            // u and v are barycentric coordinates times det. The hit is inside when u ≥ 0, v ≥ 0
-            // and u + v ≤ det.
-            if (u < 0 || u > det) return false;
-
-
-            Vector3 Q = Vector3.Cross(T, E1);
-
-            v = Vector3.Dot(ray.direction, Q);
-            if (v < 0 || u + v > det) return false;
-
-            float t = Vector3.Dot(E2, Q) / det;
-            // distance is in/out. Only nearer hits count, and it shrinks to each hit, so repeated
-            // calls keep the closest.
-            if (t < 0 || t > distance) return false;
-
-            distance = t;
             return true;
         }
-    }
 
+        static LTAStarCoord Coord(Vector3 p)
+        {
+            return new LTAStarCoord(Mathf.RoundToInt(p.x / CellSize), Mathf.RoundToInt(p.z / CellSize));
+        }
 
-    public class Node
-    {
-        public float f;
-        public Node left;
-        public Node next;
-        public LTAStarSearchNode obj;
-        public Node parent;
-        public Node pre;
-        public Node right;
+        static bool LineWalkable(Vector3 from, Vector3 to, sdGameActor self)
+        {
+            int steps = Mathf.CeilToInt(Vector3.Distance(from, to) / CellSize);
+            for (int i = 1; i < steps; i++)
+                if (!Walkable(Vector3.Lerp(from, to, (float)i / steps), self)) return false;
+            return true;
+        }
+
+        public static EPathFindType FindPath(sdGameActor self, Vector3 from, Vector3 to, List<Vector3> path)
+        {
+            path.Clear();
+            if (LineWalkable(from, to, self))
+            {
+                path.Add(to);
+                return Straight;
+            }
+            LTAStarCoord goal = Coord(to);
+            Dictionary<long, LTAStarSearchNode> best = new Dictionary<long, LTAStarSearchNode>();
+            HashSet<long> closed = new HashSet<long>();
+            LTAStarSearchNode start = new LTAStarSearchNode { p = from, v = Coord(from), distance = Vector3.Distance(from, to) };
+            Node open = null;
+            Push(ref open, start);
+            for (int steps = 0; open != null && steps < MaxSteps; steps++)
+            {
+                LTAStarSearchNode cur = Pop(ref open);
+                if (!closed.Add(cur.v.Key)) continue;
+                if (cur.v.x == goal.x && cur.v.z == goal.z)
+                {
+                    for (LTAStarSearchNode n = cur.parent; n != null && n.parent != null; n = n.parent) path.Insert(0, n.p);
+                    path.Add(to);
+                    return AStar;
+                }
+                for (int dx = -1; dx <= 1; dx++)
+                    for (int dz = -1; dz <= 1; dz++)
+                    {
+                        LTAStarCoord c = new LTAStarCoord(cur.v.x + dx, cur.v.z + dz);
+                        if ((dx == 0 && dz == 0) || closed.Contains(c.Key)) continue;
+                        Vector3 p = new Vector3(c.x * CellSize, from.y, c.z * CellSize);
+                        bool isGoal = c.x == goal.x && c.z == goal.z;
+                        if (!isGoal && !Walkable(p, self)) continue;
+                        LTAStarSearchNode n = new LTAStarSearchNode { p = p, v = c, parent = cur, distance = Vector3.Distance(p, to) };
+                        n.SetStepWeight((dx != 0 && dz != 0 ? 1.414f : 1f) * CellSize);
+                        LTAStarSearchNode old;
+                        if (best.TryGetValue(c.Key, out old) && old.walk_distance <= n.walk_distance) continue;
+                        best[c.Key] = n;
+                        Push(ref open, n);
+                    }
+            }
+            return EPathFindType.None;
+        }
+
+        // The open list is a binary tree ordered by weight; Pop takes its leftmost (cheapest) node.
+        static void Push(ref Node root, LTAStarSearchNode obj)
+        {
+            Node node = new Node { obj = obj, f = obj.weight() };
+            if (root == null)
+            {
+                root = node;
+                return;
+            }
+            Node at = root;
+            while (true)
+            {
+                if (node.f < at.f)
+                {
+                    if (at.left == null) { at.left = node; break; }
+                    at = at.left;
+                }
+                else
+                {
+                    if (at.right == null) { at.right = node; break; }
+                    at = at.right;
+                }
+            }
+            node.parent = at;
+        }
+
+        static LTAStarSearchNode Pop(ref Node root)
+        {
+            Node min = root;
+            while (min.left != null) min = min.left;
+            if (min.right != null) min.right.parent = min.parent;
+            if (min.parent == null) root = min.right;
+            else min.parent.left = min.right;
+            return min.obj;
+        }
     }
 }
