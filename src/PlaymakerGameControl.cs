@@ -130,15 +130,15 @@ public class PlaymakerGameControl : MonoBehaviour
         else
         { 
             Singleton<LevelScoreManager>.Instance.IsFight = true;
-            GameObject combo = Singleton<sdUICharacter>.Instance.GetFightUi();
-            if (combo != null)
+            GameObject fightUiObj = Singleton<sdUICharacter>.Instance.GetFightUi();
+            if (fightUiObj != null)
             {
-                sdFightUi fightUIComboInfo = combo.GetComponent<sdFightUi>();
-                if (fightUIComboInfo != null)
+                sdFightUi fightUi = fightUiObj.GetComponent<sdFightUi>();
+                if (fightUi != null)
                 {
                     // Adds the movie's length in seconds to combo time. Example: started at 100,
                     // ended at 112, adds 12.
-                    fightUIComboInfo.AddComboTime(System.DateTime.Now.Ticks / 10000000 - movieSceneStartTime);
+                    fightUi.AddComboTime(System.DateTime.Now.Ticks / 10000000 - movieSceneStartTime);
                 }
             }
         }

@@ -60,10 +60,10 @@ public partial class ShowBossName : RPGPanelBase<ShowBossName>
         bg.SetActive(false);
 
         ECreatureActionState state = ECreatureActionState.CREATURE_ACTION_STATE_LIMIT_SKILL;
-        sdActorInterface bossRetainer = sdGameLevel.instance.mainChar.Retainer;
-        if (bossRetainer!=null)
+        sdActorInterface retainer = sdGameLevel.instance.mainChar.Retainer;
+        if (retainer!=null)
         {
-            bossRetainer.AddDebuffState(state);
+            retainer.AddDebuffState(state);
         }
         sdGameLevel.instance.mainChar.AddDebuffState(state);
         isLockedSkill = true;
@@ -107,10 +107,10 @@ public partial class ShowBossName : RPGPanelBase<ShowBossName>
     private void UnlockSkill()
     {
         ECreatureActionState state = ECreatureActionState.CREATURE_ACTION_STATE_LIMIT_SKILL;
-        sdActorInterface bossRetainer = sdGameLevel.instance.mainChar.Retainer;
-        if (bossRetainer != null)
+        sdActorInterface retainer = sdGameLevel.instance.mainChar.Retainer;
+        if (retainer != null)
         {
-            bossRetainer.RemoveDebuffState(state);
+            retainer.RemoveDebuffState(state);
         }
         sdGameLevel.instance.mainChar.RemoveDebuffState(state);
         isLockedSkill = false;

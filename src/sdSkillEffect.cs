@@ -16,7 +16,7 @@ public class sdSkillEffect
             if ( !target.CheckBuff(effect.byTgtCheckType, effect.dwTgtBuffID) )
                 return false;
 
-            int monsterType = effect.byMonsterBodyTypeFlag;
+            int bodyTypeFlag = effect.byMonsterBodyTypeFlag;
 
             ActorType type = target.GetActorType();
             if ( type == ActorType.AT_Monster || type == ActorType.AT_Pet )
@@ -25,7 +25,7 @@ public class sdSkillEffect
                 int bodyType = (int)monster.Property["BodyType"];
 
                 // Body-type flag is a bitmask: body type 2 passes only if bit 2 (value 4) is set.
-                if ( ( monsterType & 1<<bodyType ) == 0 )
+                if ( ( bodyTypeFlag & 1<<bodyType ) == 0 )
                     return false;
             }
         }
