@@ -47,17 +47,17 @@ public class LevelTeachTip : sdTriggerReceiver
 		}
     }
 
-	public IEnumerator DelayPauseGame(int dealayTime)
+	public IEnumerator DelayPauseGame(int delayTime)
 	{
 
-		yield return new WaitForSeconds(dealayTime);
+		yield return new WaitForSeconds(delayTime);
 		TimeScaleControl.Instance.SetPause(true);
 	}
 
-	public IEnumerator DelayShowGuideUI(int dealayTime, int guideid, int btnIndex)
+	public IEnumerator DelayShowGuideUI(int delayTime, int guideid, int btnIndex)
 	{
 
-		yield return new WaitForSeconds(dealayTime);
+		yield return new WaitForSeconds(delayTime);
 		sdFightUi.instance.WildBoarImgAni( guideid, btnIndex);
 		
 	}

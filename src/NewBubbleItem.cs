@@ -104,7 +104,7 @@ public class NewBubbleItem : MonoBehaviour {
         //初始化数字之间的局相对位置
         numberPos = new float[len];
         numberDistance = mLogic.imgDistance;
-        ReSetNunberPos(numberPos);
+        ResetNumberPos(numberPos);
         
         for (int i = 0; i < pstr.Length; i++)
         {
@@ -174,7 +174,7 @@ public class NewBubbleItem : MonoBehaviour {
         //初始化数字之间的局相对位置
         numberPos = new float[len];
         numberDistance = mLogic.imgDistance;
-        ReSetNunberPos(numberPos);
+        ResetNumberPos(numberPos);
 
         for (int i = 0; i < pstr.Length; i++)
         {
@@ -279,7 +279,7 @@ public class NewBubbleItem : MonoBehaviour {
     /// 重置数字偏移位置
     /// </summary>
     /// <param name="pNumberPos"></param>
-    private void ReSetNunberPos(float[] pNumberPos)
+    private void ResetNumberPos(float[] pNumberPos)
     {
         // Centres the digits on 0 with a spacing of numberDistance; e.g. with spacing 25, three
         // digits sit at -25, 0, 25 and four at -37.5, -12.5, 12.5, 37.5.
@@ -295,8 +295,8 @@ public class NewBubbleItem : MonoBehaviour {
         else if (pNumberPos.Length > 2)
         {//三位或者四位数
             int num = pNumberPos.Length;//数字个数
-            bool valid = (num % 2) == 1;//是否是奇数
-            if (valid)
+            bool isOdd = (num % 2) == 1;//是否是奇数
+            if (isOdd)
             {
                 int mid = num / 2 + 1;
                 for (int i = 0; i < num; i++)
