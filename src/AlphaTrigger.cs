@@ -116,7 +116,7 @@ public class AlphaTrigger : MonoBehaviour
         Vector3 lastPos = pos;
         for (int i = 0; i < 360; i += 20)
         {
-            tmpPos = pos + Quaternion.AngleAxis((float)(i * 20), Vector3.up) * (hitRadius * Vector3.forward);
+            tmpPos = pos + Quaternion.AngleAxis(i * 20, Vector3.up) * (hitRadius * Vector3.forward);
             Gizmos.DrawLine(lastPos, tmpPos);
 
             lastPos = tmpPos;

@@ -63,7 +63,7 @@ public class BubblePoolManager : Singleton<BubblePoolManager>
         mObjPool.Clear();
         for (int i = 0; i < preLoadCount; i++)
         {
-            GameObject mObjSon = GameObject.Instantiate(mBubbleObj) as GameObject;
+            GameObject mObjSon = GameObject.Instantiate(mBubbleObj);
             mObjSon.transform.SetParent(bubbleParent.transform);
             mObjSon.transform.localPosition = Vector3.zero;
             mObjSon.SetActive(false);
@@ -93,7 +93,7 @@ public class BubblePoolManager : Singleton<BubblePoolManager>
         {
             // Overflow clones are not tracked in mShowBubbles, but returning one adds it to the
             // pool.
-            GameObject newObj = GameObject.Instantiate(mBubbleObj) as GameObject;
+            GameObject newObj = GameObject.Instantiate(mBubbleObj);
             newObj.name = "LackBubbleItem";
             newObj.transform.SetParent(bubbleParent.transform);
             newObj.transform.localPosition = Vector3.zero;

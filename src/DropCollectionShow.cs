@@ -99,7 +99,7 @@ public class DropCollectionShow : MonoBehaviour
 				dirlook.y = 0;
 				// Spawned Hight units above the drop point facing the camera horizontally; Start
 				// then tweens it down.
-				dropObj = (GameObject)GameObject.Instantiate(obj, DropPoint + Vector3.up * Hight, Quaternion.LookRotation(dirlook));
+				dropObj = GameObject.Instantiate(obj, DropPoint + Vector3.up * Hight, Quaternion.LookRotation(dirlook));
 			}
 			,null
 		);
@@ -250,7 +250,7 @@ public class DropCollectionShow : MonoBehaviour
 				}
 				if(!findInactive)
 				{
-					GameObject obj = (GameObject)GameObject.Instantiate(DropItems[0]);
+					GameObject obj = GameObject.Instantiate(DropItems[0]);
            			DropItems.Add(obj);
            			OnDropItem(param, obj);
 				}
@@ -321,7 +321,7 @@ public class DropCollectionShow : MonoBehaviour
 	{
 		// Horizontal offset of 1 to 2 times RandomLengthMin..RandomLengthMax units; defaults give
 		// 1 to 8 units.
-		return Quaternion.Euler(0, (float)UnityEngine.Random.Range(0, 360), 0) * Vector3.forward * UnityEngine.Random.Range(100*RandomLengthMin, 200*RandomLengthMax) * 0.01f;
+		return Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0) * Vector3.forward * UnityEngine.Random.Range(100*RandomLengthMin, 200*RandomLengthMax) * 0.01f;
 	}
 
     /// <summary>

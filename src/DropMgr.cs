@@ -219,7 +219,7 @@ public class DropMgr : Singleton<DropMgr>
 				}
 				if(!findInactive)
 				{
-					GameObject obj = (GameObject)GameObject.Instantiate(DropItems[0]);
+					GameObject obj = GameObject.Instantiate(DropItems[0]);
            			DropItems.Add(obj);
            			OnDropItem(param, obj);
 				}
@@ -283,7 +283,7 @@ public class DropMgr : Singleton<DropMgr>
 	
 	static Vector3 getRandomDropDirection()
 	{
-		return Quaternion.Euler(0, (float)UnityEngine.Random.Range(0, 360), 0) * new Vector3(0f, 0f, 1f) * UnityEngine.Random.Range(100, 200) * 0.01f;
+		return Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0) * new Vector3(0f, 0f, 1f) * UnityEngine.Random.Range(100, 200) * 0.01f;
 	}
 
     /// <summary>

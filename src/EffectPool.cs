@@ -62,7 +62,7 @@ public class EffectPool : Singleton<EffectPool>
         else
         {
             GameObject effectSource = ResourceMgr.Instance.LoadEffect(path);
-            GameObject temp = effectSource == null ? null : GameObject.Instantiate(effectSource) as GameObject;
+            GameObject temp = effectSource == null ? null : GameObject.Instantiate(effectSource);
             if (temp == null)
             {
                 HowinLog.Error("特效加载出错", path);
@@ -123,7 +123,7 @@ public class EffectPool : Singleton<EffectPool>
         List<EffectControl> listControl = GetControlList(path);
         for (int i = 0; i < count; i++)
         {
-            GameObject temp = GameObject.Instantiate(effectSource) as GameObject;
+            GameObject temp = GameObject.Instantiate(effectSource);
             EffectControl control = temp.AddComponent<EffectControl>();
             control.Init(path);
 

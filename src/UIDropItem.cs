@@ -68,7 +68,7 @@ public class UIDropItem : MonoBehaviour
             RootCanvas = UIManagerExten.getRootCanvas();
             // Cached once for all icons. It maps viewport 0..1 to canvas units: viewport (0.5,
             // 0.25) on a 1080x1920 canvas gives (540, 480).
-            canvasSize = (Vector3)((RectTransform)RootCanvas.transform).sizeDelta;
+            canvasSize = ((RectTransform)RootCanvas.transform).sizeDelta;
         }
         // Sharing the bag's parent lets this icon's anchoredPosition be steered toward
         // TargetPoint.anchoredPosition in the same parent rect.

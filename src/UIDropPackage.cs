@@ -31,6 +31,6 @@ public partial class UIDropPackage : MonoBehaviour
     public void test()
     {
         isTest = true;
-        DoPackageSpriteAni((Vector3)((UIManagerExten.getRootCanvas().transform as RectTransform).sizeDelta));
+        DoPackageSpriteAni((UIManagerExten.getRootCanvas().transform as RectTransform).sizeDelta);
     }
 }
