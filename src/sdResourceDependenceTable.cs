@@ -133,12 +133,10 @@ public class sdResourceDependenceTable : TSingleton<sdResourceDependenceTable>
         List<Hashtable> itemList = new List<Hashtable>();
         Hashtable dropList = null;
 
-        List<Hashtable> dropInfoList = new List<Hashtable>();
-        dropInfoList = (List<Hashtable>)mLevelDropInfos["drop"];
+        List<Hashtable> dropInfoList = (List<Hashtable>)mLevelDropInfos["drop"];
         for (int i = 0;i < dropInfoList.Count;i += 1)
         {
-            Hashtable dropInfo = new Hashtable();
-            dropInfo = dropInfoList[i];
+            Hashtable dropInfo = dropInfoList[i];
             if (int.Parse(dropInfo["DropID"] as string) == dropId)
             {
                 dropList = dropInfo;
@@ -168,10 +166,8 @@ public class sdResourceDependenceTable : TSingleton<sdResourceDependenceTable>
                     continue;
                 }
 
-                Hashtable groupInfo = new Hashtable();
-                groupInfo = groupList[i];
-                List<Hashtable> groupItemList = new List<Hashtable>();
-                groupItemList = (List<Hashtable>)groupInfo["DropItem"];
+                Hashtable groupInfo = groupList[i];
+                List<Hashtable> groupItemList = (List<Hashtable>)groupInfo["DropItem"];
                 
 
 				Hashtable itemTable = GetItemID (groupItemList, job);
@@ -212,8 +208,7 @@ public class sdResourceDependenceTable : TSingleton<sdResourceDependenceTable>
 
         
         int randomIndex = UnityEngine.Random.Range(0, totalNum);
-        Hashtable randomHash = new Hashtable();
-        randomHash = list[randomIndex];
+        Hashtable randomHash = list[randomIndex];
 
 			//掉落信息中加入物品ID
 			infoPack.Add ("ItemID", randomHash ["ItemID"] as string);
