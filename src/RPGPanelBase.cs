@@ -131,13 +131,12 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
     }
 
     /// <summary>
-    /// The parameter shadows the static instance: true applies the shown state at once with no mask
-    /// or wait, false runs the timed animation.
+    /// True applies the shown state at once with no mask or wait, false runs the timed animation.
     /// </summary>
-    IEnumerator PlayDoozyuiStartAni(bool instance)
+    IEnumerator PlayDoozyuiStartAni(bool instantAction)
     {
         //先设定为不可见
-        if (!instance)
+        if (!instantAction)
         {
 
             // A second start while animating is dropped, so the mask count is only raised once per
@@ -167,15 +166,15 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
         {
             if (element.gameObject.activeInHierarchy)
             {
-                element.Show(instance);
-                if (instance)
+                element.Show(instantAction);
+                if (instantAction)
                 {
                     element.isVisible = false;
                 }
             }
                
         });
-        if (!instance)
+        if (!instantAction)
         {
             // The wait is the longest in-animation among the elements, e.g. 0.3s and 0.5s give
             // 0.5s.
@@ -260,7 +259,7 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
     /// <summary>
     /// Starts or ends only the children whose element name matches, with no mask and no busy flag.
     /// </summary>
-    public void PlayDoozyuiAniByElementName(string elementName, bool isStart, bool instance = false)
+    public void PlayDoozyuiAniByElementName(string elementName, bool isStart, bool instantAction = false)
     {
         var ie = getPanelUIElementByElementName(elementName);
 
@@ -274,8 +273,8 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
             UIManager.firstPass = false;
             setEachUIElement(ie, (element) =>
             {
-                element.Show(instance);
-                if (instance)
+                element.Show(instantAction);
+                if (instantAction)
                 {
                     element.isVisible = false;
                 }
@@ -286,7 +285,7 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
             setEachUIElement(ie, (element) =>
             {
                 element.isVisible = true;
-                element.Hide(instance);
+                element.Hide(instantAction);
             });
         }
     }
@@ -456,9 +455,8 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
     /// Walks the whole tree depth first; children marked with "[s]" are stored under a filtered
     /// name and renamed to it, and those also marked "[b]" get a click handler.
     /// </summary>
-    private void SaveObjects(Transform obj)
+    private void SaveObjects(Transform trans)
     {
-        Transform trans = obj;
         for (int i = 0; i < trans.childCount; i++)
         {
             Transform childtrans = trans.GetChild(i);
@@ -483,7 +481,6 @@ public abstract class RPGPanelBase<T> : MonoBehaviour ,ILogPage,IClickCancel,IUI
             SaveObjects(childtrans);
             childtrans = null;
         }
-        trans = null;
     }
 
     virtual public void OnButtonClicked(Button btn)
