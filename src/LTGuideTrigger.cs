@@ -41,7 +41,7 @@ public class LTRookieGuideInfo
             RookieGuideData data = Singleton<LTRookieGuideManager>.Instance.mGuideTemplataInfo[mGuideId];
             if (data != null)
             {
-                return data.groupSunIndex;
+                return data.groupSubIndex;
             }
         }
         return mGuideGroupSubIndx;

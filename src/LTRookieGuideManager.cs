@@ -24,7 +24,7 @@ public enum LTGuideID  {
 
 /// <summary>
 /// Runs the step-by-step tutorial. Progress is a saved group index (ForceGuideGroupIndex) plus an
-/// in-memory sub-step (mForceGuideGroupSubIndex). A step shows only when its groupSunIndex is the
+/// in-memory sub-step (mForceGuideGroupSubIndex). A step shows only when its groupSubIndex is the
 /// sub-step plus one.
 /// </summary>
 public class LTRookieGuideManager : Singleton<LTRookieGuideManager> {
@@ -109,7 +109,7 @@ public class LTRookieGuideManager : Singleton<LTRookieGuideManager> {
 		RookieGuideData data = mGuideTemplataInfo [mguideId];
 		int guideid = mguideId;
 		while(true){
-			if(data.groupIndex != -1 && data.groupIndex == ForceGuideGroupIndex && mForceGuideGroupSubIndex == data.groupSunIndex-1 && data.isShowOnce && GetShowGuideFlag(data.guideID)){
+			if(data.groupIndex != -1 && data.groupIndex == ForceGuideGroupIndex && mForceGuideGroupSubIndex == data.groupSubIndex-1 && data.isShowOnce && GetShowGuideFlag(data.guideID)){
 				if(data.nextGuideId == 0){
 					guideid = 0;
 					break;
@@ -138,7 +138,6 @@ public class LTRookieGuideManager : Singleton<LTRookieGuideManager> {
 	/// and left at its 0.3 default. Other bad cells throw and stop the load partway through.
 	/// </summary>
 	public void InitData(Hashtable pTable){
-		Hashtable table = pTable;
 		IDictionaryEnumerator IDE = pTable.GetEnumerator ();
 		while (IDE.MoveNext()) {
 			Hashtable itemTable= (Hashtable)IDE.Value;
@@ -148,7 +147,7 @@ public class LTRookieGuideManager : Singleton<LTRookieGuideManager> {
 			data.guideDes = itemTable["guideDes"].ToString();
 			data.guideType = (LTGuideType)int.Parse(itemTable["guideType"].ToString());
 			data.isGroupClosure = int.Parse(itemTable["IsGroupClosure"].ToString()) ==1;
-			data.groupSunIndex = int.Parse(itemTable["guideGroupSubIndex"].ToString());
+			data.groupSubIndex = int.Parse(itemTable["guideGroupSubIndex"].ToString());
 			data.nextGuideId = int.Parse(itemTable["nextGuideId"].ToString());
 			data.isShowOnce = int.Parse(itemTable["guideTimes"].ToString()) == 1;
 			data.msgPos = itemTable["guideMsgPos"].ToString();
@@ -225,7 +224,7 @@ public class LTRookieGuideManager : Singleton<LTRookieGuideManager> {
 		RookieGuideData data = mGuideTemplataInfo [pGuideid];
 		LTRookieGuideInfo tempInfo = new LTRookieGuideInfo();
 		tempInfo.mGuideGroupId = data.groupIndex;
-		tempInfo.mGuideGroupSubIndx = data.groupSunIndex;
+		tempInfo.mGuideGroupSubIndx = data.groupSubIndex;
 
 		tempInfo.mGuideId = data.guideID;
 		tempInfo.mType = data.guideType;
@@ -261,7 +260,7 @@ public class LTRookieGuideManager : Singleton<LTRookieGuideManager> {
 			if(data.isShowOnce && GetShowGuideFlag(data.guideID)){
 				return false;
 			}else{
-				if(data.groupIndex == Singleton<LTRookieGuideManager>.Instance.ForceGuideGroupIndex && Singleton<LTRookieGuideManager>.Instance.mForceGuideGroupSubIndex == data.groupSunIndex-1){
+				if(data.groupIndex == Singleton<LTRookieGuideManager>.Instance.ForceGuideGroupIndex && Singleton<LTRookieGuideManager>.Instance.mForceGuideGroupSubIndex == data.groupSubIndex-1){
 					return true;
 				}
 			}
@@ -372,7 +371,7 @@ public class LTRookieGuideManager : Singleton<LTRookieGuideManager> {
 			return false;
 		// The pet guide counts as active until guide 11008 has been seen, whatever the current
 		// group is.
-		if(!GetShowGuideFlag(11008))
+		if(!GetShowGuideFlag(LTGuideID.PET_UPGRADE))
 			return true;
 		if (this.ForceGuideGroupIndex <= 2)
         {
@@ -389,7 +388,7 @@ public class RookieGuideData{
 	public string guideDes;
 	public LTGuideType guideType = LTGuideType.Force;
 	public bool isGroupClosure;
-	public int groupSunIndex = -1;
+	public int groupSubIndex = -1;
 	public int nextGuideId;
 	public bool isShowOnce;
 	public string msgPos;
