@@ -12,7 +12,7 @@ using System.Reflection;
 /// </summary>
 public class TestWnd : RPGPanelBase<TestWnd>
 {  
-    private string value = string.Empty;
+    private string dressId = string.Empty;
 
     private string E_rotatex = string.Empty;
     private string E_rotatey = string.Empty;
@@ -202,7 +202,7 @@ public class TestWnd : RPGPanelBase<TestWnd>
             {
                 Hashtable loaclInfo = new Hashtable();
                 HashTableUtils.SetUInt(loaclInfo, LocalRecordKey.LevelID, (uint)lvInfo.levelID);
-                loaclInfo[LocalRecordKey.LevelUsedTimes] = ((int)0).ToString();
+                loaclInfo[LocalRecordKey.LevelUsedTimes] = 0.ToString();
                 loaclInfo[LocalRecordKey.LevelStar] = "3";
                 loaclInfo[LocalRecordKey.LevelStar_List] = "1_1_1";
                 // Keyed by the stored LevelID value; a duplicate levelID in levelInfos makes Add
@@ -229,18 +229,18 @@ public class TestWnd : RPGPanelBase<TestWnd>
             GUILayout.Label("时装测试");
             GUILayout.BeginHorizontal();
             GUILayout.Label("传入ID:");
-            value = GUILayout.TextField(value);
+            dressId = GUILayout.TextField(dressId);
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
             GUILayout.Label("套装数据");
             if (GUILayout.Button("装备皮肤"))
             {
-                sdItemMsg.notifyDressItem(value, 1);
+                sdItemMsg.notifyDressItem(dressId, 1);
             }
             if (GUILayout.Button("卸掉皮肤"))
             {
-                sdItemMsg.notifyDressItem(value, 0);
+                sdItemMsg.notifyDressItem(dressId, 0);
             }
             GUILayout.EndHorizontal();
 
@@ -248,7 +248,7 @@ public class TestWnd : RPGPanelBase<TestWnd>
             GUILayout.Label("套装外观");
             if (GUILayout.Button("换套装"))
             {
-                sdGameLevel.instance.mainChar.SetDressBySid(value, true);
+                sdGameLevel.instance.mainChar.SetDressBySid(dressId, true);
             }
             if (GUILayout.Button("清套装外观"))
             {
