@@ -8,37 +8,36 @@ public static class Utils
 	{
 		// Empty pieces are dropped, so "1||2" gives [1,2]. int.Parse throws on any non-integer
 		// piece.
-		string[] array = context.Split(new char[]
+		string[] pieces = context.Split(new char[]
 		{
 			'|'
 		}, StringSplitOptions.RemoveEmptyEntries);
 		// Null, not an empty list.
-		if (array.Length == 0)
+		if (pieces.Length == 0)
 		{
 			return null;
 		}
 		List<int> list = new List<int>();
-		foreach (string s in array)
+		foreach (string s in pieces)
 		{
-			int item = int.Parse(s);
-			list.Add(item);
+			list.Add(int.Parse(s));
 		}
 		return list;
 	}
 
 	public static string GetGemStr(HeaderProto.SXITEM item)
 	{
-		string text = string.Empty;
+		string gemStr = string.Empty;
 		// Null item or no gems gives "". Gems 3 and 7 give "3|7", which Split reads back.
-		for (int i = 0; item != null && i < (int)item.m_GEMCount; i++)
+		for (int i = 0; item != null && i < item.m_GEMCount; i++)
 		{
-			text += item.m_GEM[i].m_TID;
-			if (i != (int)(item.m_GEMCount - 1))
+			gemStr += item.m_GEM[i].m_TID;
+			if (i != item.m_GEMCount - 1)
 			{
-				text += "|";
+				gemStr += "|";
 			}
 		}
-		return text;
+		return gemStr;
 	}
 
 	public static HeaderProto.SXITEM sdGameItemToSXITEM(sdGameItem item)
@@ -68,8 +67,8 @@ public static class Utils
 		if (itemUp != null)
 		{
 			// UpBaseExp is in ten-thousandths: 15000 with UpExp 200 gives 300, truncated.
-			float num = float.Parse(itemById["UpBaseExp"].ToString()) / 10000f;
-			return (int)(float.Parse(itemUp["UpExp"].ToString()) * num);
+			float baseExpRate = float.Parse(itemById["UpBaseExp"].ToString()) / 10000f;
+			return (int)(float.Parse(itemUp["UpExp"].ToString()) * baseExpRate);
 		}
 		return 0;
 	}
