@@ -36,11 +36,11 @@ public class CheckDrag : MonoBehaviour,IEndDragHandler , IPointerClickHandler,IB
         Singleton<LTRookieGuideManager>.Instance.SlidingEndPos = mEndPos;
 
         Vector2 moveVec = Singleton<LTRookieGuideManager>.Instance.SlidingStarPos;
-        Vector2 v2 = Singleton<LTRookieGuideManager>.Instance.SlidingEndPos;
+        Vector2 endPos = Singleton<LTRookieGuideManager>.Instance.SlidingEndPos;
         sdGameCamera mainCam = sdGameLevel.instance.mainCamera;
         // Movement as a fraction of screen size: a swipe must move more than 3% and finish within
         // 0.2 s to count as the guide's slide.
-        moveVec -= v2;
+        moveVec -= endPos;
         moveVec.x /= Screen.width;
         moveVec.y /= Screen.height;       
         if(Vector2.Distance(moveVec, Vector2.zero) > 0.03f

@@ -27,11 +27,11 @@ public class DragFingerAni : MonoBehaviour
         seq.AppendInterval(0.3f);
         seq.AppendCallback(() => {  finger.overrideSprite = sprites[1];});
         seq.AppendInterval(0.3f);
-        Tween migic = finger.transform.DOLocalMove(new Vector3(100, 0, 0), 1);
+        Tween moveTween = finger.transform.DOLocalMove(new Vector3(100, 0, 0), 1);
       
         // OnComplete is attached to the whole sequence. Because the loop count is -1, it never
         // runs; each loop restarts from the callbacks at the top.
-        seq.Append(migic).OnComplete(() =>
+        seq.Append(moveTween).OnComplete(() =>
          {
              finger.overrideSprite = sprites[0];
              finger.transform.localPosition = new Vector3(25, 0, 0);
